@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+public class DebugFunctions : MonoBehaviour 
+{
+	public void DeleteProgress()
+	{
+		// Wipes all saved progress and restarts without asking for confirmation.
+		SceneController.WipeProgressAndRestart();
+	}
+}

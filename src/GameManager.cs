@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// SpecialCooldownTimer shows its meter only while the state is Ingame.
+/// </summary>
+public enum GameState { WaitingForStart, Ingame, InCutscene, LevelEnd, WaitingForRevive }
+public enum GameMode { Walking, Racing }

@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+using UnityEngine.Networking;
+
+public class GetWWWTexture {
+
+	public static IEnumerator Do(
+		string url, Image target, Graphic failGraphic = null) 
+	{
+
+
+		// Returns without a request when the target Image is missing or destroyed.
+		if (!target)
+			yield break;
+
+		// Stays hidden on failure; failGraphic is not used.
+		target.enabled = false;
+
+		var www = UnityWebRequest.GetTexture(url);
+
+
+		yield return www.Send();
+
+		if(www.isError) {
+			Debug.Log(www.error);
+		}
+		else {
+			
+			UnityEngine.Texture2D cat = ((DownloadHandlerTexture) www.downloadHandler).texture;
+
+			// Download and assign the image
+			target.sprite = Sprite.Create(cat,    new Rect(0.0f, 0.0f, cat.width, cat.height), new Vector2(0.5f, 0.5f));
+			target.enabled = true;
+		}
+				
+								
+	}
+
+}
