@@ -1,8 +1,281 @@
-// Stand-in for Unity's legacy Animation component.
+// Stand-in for Unity's animation: the legacy Animation component with its AnimationStates,
+// AnimationClip (a length and events, no curves), AnimationEvent, Animator (triggers only),
+// AnimationCurve / Keyframe and Gradient. Plain own code. A clip plays for its length (set by
+// whoever builds the placeholder, default 0); its events are sent, by method name, to the
+// object's scripts when the clip's time passes theirs. Animation.Tick runs once a frame.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
-	public class Animation : Behaviour
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+
+	public sealed class AnimationEvent
 	{
-		internal static void Tick() { }
+		public float time;
+		public string functionName;
+		public string stringParameter;
+		public float floatParameter;
+		public int intParameter;
+		public Object objectReferenceParameter;
+	}
+
+	public sealed class AnimationClip : Object
+	{
+		readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
+		/// <summary>Stand-in: settable, as the clip has no curves to take it from.</summary>
+		public float length { get; set; }
+		public float frameRate { get; set; } = 60f;
+		public WrapMode wrapMode { get; set; }
+		public AnimationEvent[] events
+		{
+			get => m_events.ToArray();
+			set { m_events.Clear(); if (value != null) m_events.AddRange(value); }
+		}
+		public void AddEvent(AnimationEvent e) => m_events.Add(e);
+		internal List<AnimationEvent> EventList => m_events;
+		/// <summary>No curves, so there is no pose to sample.</summary>
+		public void SampleAnimation(GameObject go, float time) { }
+	}
+
+	/// <summary>[Serializable] so that Instantiate gives the copy its own states.</summary>
+	[Serializable]
+	public sealed class AnimationState
+	{
+		internal AnimationClip m_clip;
+		internal string m_name;
+		internal bool m_playing;
+		float m_time;
+		float m_eventsFrom;
+		bool m_eventsFromIncluded;
+
+		public AnimationClip clip => m_clip;
+		public string name => m_name;
+		public float length => m_clip != null ? m_clip.length : 0f;
+		public float speed = 1f;
+		public float time
+		{
+			get => m_time;
+			set { m_time = value; m_eventsFrom = value; m_eventsFromIncluded = false; }
+		}
+
+		internal void Begin()
+		{
+			m_playing = true;
+			m_eventsFrom = m_time;
+			m_eventsFromIncluded = true;
+		}
+
+		internal void Stop() { m_playing = false; m_time = 0f; }
+
+		internal void Advance(Animation owner, float dt)
+		{
+			float len = length;
+			WrapMode mode = m_clip != null ? m_clip.wrapMode : WrapMode.Default;
+			bool loops = mode == WrapMode.Loop || mode == WrapMode.PingPong;
+			m_time += dt * speed;
+			if (len <= 0f)
+			{
+				m_time = 0f;
+				if (!Fire(owner, 0f)) return;
+				if (!loops && mode != WrapMode.ClampForever) m_playing = false;
+				return;
+			}
+			if (loops)
+			{
+				while (m_time >= len)
+				{
+					m_time -= len;
+					if (!Fire(owner, len)) return;
+					m_eventsFrom = 0f; m_eventsFromIncluded = true;
+				}
+				Fire(owner, m_time);
+				return;
+			}
+			if (m_time < len) { Fire(owner, m_time); return; }
+			if (!Fire(owner, len)) return;
+			if (mode == WrapMode.ClampForever) m_time = len;
+			else Stop();
+		}
+
+		/// <summary>Sends the clip's events from the last point up to 'to'; false if this state stopped meanwhile.</summary>
+		bool Fire(Animation owner, float to)
+		{
+			if (m_clip != null)
+				foreach (AnimationEvent e in m_clip.EventList.Where(e => (m_eventsFromIncluded ? e.time >= m_eventsFrom : e.time > m_eventsFrom) && e.time <= to).OrderBy(e => e.time).ToArray())
+				{
+					foreach (Component c in owner.gameObject.m_components.ToArray())
+						if (c is MonoBehaviour mb) Engine.Send(mb, e.functionName, Argument(mb, e));
+					if (!m_playing || owner.m_destroyed) return false;
+				}
+			m_eventsFrom = to;
+			m_eventsFromIncluded = false;
+			return true;
+		}
+
+		static object Argument(Component c, AnimationEvent e)
+		{
+			var m = Engine.FindMethod(c.GetType(), e.functionName);
+			var p = m?.GetParameters();
+			if (p == null || p.Length == 0) return null;
+			Type t = p[0].ParameterType;
+			if (t == typeof(AnimationEvent)) return e;
+			if (t == typeof(string)) return e.stringParameter;
+			if (t == typeof(float)) return e.floatParameter;
+			if (t == typeof(int)) return e.intParameter;
+			if (t.IsEnum) return Enum.ToObject(t, e.intParameter);
+			return t.IsInstanceOfType(e.objectReferenceParameter) ? e.objectReferenceParameter : null;
+		}
+	}
+
+	public sealed class Animation : Behaviour, IEnumerable
+	{
+		List<AnimationState> m_states = new List<AnimationState>();
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+
+		public AnimationState this[string name] => Find(name);
+		public bool isPlaying => m_states.Any(s => s.m_playing);
+		public IEnumerator GetEnumerator() => m_states.ToList().GetEnumerator();
+
+		AnimationState Find(string name)
+		{
+			AnimationState s = m_states.FirstOrDefault(x => x.m_name == name);
+			if (s == null && clip != null && clip.name == name)
+				m_states.Add(s = new AnimationState { m_clip = clip, m_name = name });
+			return s;
+		}
+
+		public void AddClip(AnimationClip c, string newName)
+		{
+			if (c == null) return;
+			AnimationState s = m_states.FirstOrDefault(x => x.m_name == newName);
+			if (s != null) s.m_clip = c;
+			else m_states.Add(new AnimationState { m_clip = c, m_name = newName });
+		}
+
+		public AnimationClip GetClip(string name) => Find(name)?.m_clip;
+
+		public bool Play() => clip != null && Play(clip.name);
+		public bool Play(string name) => Play(name, PlayMode.StopSameLayer);
+		/// <summary>Stops the other states; a state already playing goes on from where it is, as in Unity.</summary>
+		public bool Play(string name, PlayMode mode)
+		{
+			AnimationState s = Find(name);
+			if (s == null)
+			{
+				Debug.LogWarning($"The animation state {name} could not be played because it couldn't be found!");
+				return false;
+			}
+			foreach (AnimationState other in m_states)
+				if (other != s && other.m_playing) other.Stop();
+			if (!s.m_playing) s.Begin();
+			return true;
+		}
+
+		/// <summary>No blending here: the named state plays, the others stop.</summary>
+		public bool CrossFade(string name, float fadeLength) => Play(name);
+
+		/// <summary>Stops every state and rewinds it, as in Unity.</summary>
+		public void Stop() { foreach (AnimationState s in m_states) s.Stop(); }
+		/// <summary>No curves, so there is no pose to sample.</summary>
+		public void Sample() { }
+
+		void OnEnable() { if (playAutomatically && clip != null) Play(); }
+		void OnDisable() => Stop();
+
+		/// <summary>Advances the playing states of active, enabled Animations (called by Engine.Step).</summary>
+		internal static void Tick()
+		{
+			float dt = Time.deltaTime;
+			foreach (Animation a in Object.FindObjectsOfType(typeof(Animation)))
+				foreach (AnimationState s in a.m_states.ToArray())
+					if (s.m_playing && !a.m_destroyed) s.Advance(a, dt);
+		}
+	}
+
+	/// <summary>Fires nothing: the scripts' Animator controllers are not rebuilt.</summary>
+	public class Animator : Behaviour
+	{
+		public void SetTrigger(string name) { }
+	}
+
+	public struct Keyframe
+	{
+		public float time, value, inTangent, outTangent;
+		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+		public Keyframe(float time, float value, float inTangent, float outTangent)
+		{
+			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
+		}
+	}
+
+	/// <summary>Hermite curve through its keys, clamped outside them (an empty curve gives 0).</summary>
+	[Serializable]
+	public sealed class AnimationCurve
+	{
+		public Keyframe[] keys = new Keyframe[0];
+		public AnimationCurve() { }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
+
+		public float Evaluate(float t)
+		{
+			if (keys.Length == 0) return 0f;
+			if (t <= keys[0].time) return keys[0].value;
+			Keyframe last = keys[keys.Length - 1];
+			if (t >= last.time) return last.value;
+			int i = 1;
+			while (keys[i].time < t) i++;
+			Keyframe a = keys[i - 1], b = keys[i];
+			float dt = b.time - a.time;
+			if (dt <= 0f) return b.value;
+			float s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
+			return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent
+				+ (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
+		}
+	}
+
+	public struct GradientColorKey
+	{
+		public Color color;
+		public float time;
+		public GradientColorKey(Color color, float time) { this.color = color; this.time = time; }
+	}
+
+	public struct GradientAlphaKey
+	{
+		public float alpha, time;
+		public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
+	}
+
+	/// <summary>Linear blend between its keys; white when it has none, as a new Unity Gradient.</summary>
+	[Serializable]
+	public sealed class Gradient
+	{
+		public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+		public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+
+		public void SetKeys(GradientColorKey[] colors, GradientAlphaKey[] alphas) { colorKeys = colors; alphaKeys = alphas; }
+
+		public Color Evaluate(float t)
+		{
+			Color c = Blend(colorKeys.Select(k => (k.time, k.color)).ToArray(), t, Color.white, (x, y, f) => Color.Lerp(x, y, f));
+			c.a = Blend(alphaKeys.Select(k => (k.time, k.alpha)).ToArray(), t, 1f, (x, y, f) => x + (y - x) * f);
+			return c;
+		}
+
+		static T Blend<T>((float time, T value)[] keys, float t, T none, Func<T, T, float, T> lerp)
+		{
+			if (keys.Length == 0) return none;
+			keys = keys.OrderBy(k => k.time).ToArray();
+			if (t <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (t <= keys[i].time)
+					return lerp(keys[i - 1].value, keys[i].value, (t - keys[i - 1].time) / Math.Max(keys[i].time - keys[i - 1].time, 1e-6f));
+			return keys[keys.Length - 1].value;
+		}
 	}
 }

@@ -136,7 +136,7 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- messages
 
-		static MethodInfo FindMethod(Type type, string name)
+		internal static MethodInfo FindMethod(Type type, string name)
 		{
 			if (s_methods.TryGetValue((type, name), out MethodInfo m)) return m;
 			for (Type t = type; t != null && t != typeof(Component); t = t.BaseType)
