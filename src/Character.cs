@@ -1,5 +1,4 @@
 using UnityEngine;
-using MaterialUI;
 using UnityEngine.UI;
 
 /// <summary>

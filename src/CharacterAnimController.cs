@@ -97,7 +97,7 @@ public class CharacterAnimController : MonoBehaviour
 		
 		switch (cause)
 		{
-			case PlayerCharacter.DeathCause.Falling:
+			case PlayerCharacter.DeathCause.NotOnGround:
 			{
 				// Falling death only returns to idle; no burn, scale or hide effect.
 				PlayAnimation (Animations.Idle);

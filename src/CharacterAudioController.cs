@@ -42,7 +42,7 @@ public class CharacterAudioController : MonoBehaviour
     {
         switch (cause)
         {
-			case PlayerCharacter.DeathCause.Falling:
+			case PlayerCharacter.DeathCause.NotOnGround:
             {
                 SingletonBehaviour<AudioManager>.Instance.PlaySFX(AudioSet.DeathByFalling, false);
                 break;

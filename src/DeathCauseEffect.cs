@@ -26,7 +26,7 @@ public class DeathCauseEffect : MonoBehaviour
     public void Animate(PlayerCharacter.DeathCause cause)
     {
         string result = string.Empty;
-        if (cause == PlayerCharacter.DeathCause.Fall)
+        if (cause == PlayerCharacter.DeathCause.NotOnGround)
         {
             result = GetRandomStringFromArray(m_fallDeathTexts);
         }

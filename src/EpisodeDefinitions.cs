@@ -79,7 +79,7 @@ public static class EpisodeDefinitions
 		{
 			// Index-2 turns the 1-based Index into the previous episode's array slot, e.g. Index 3
 			// reads slot 1.
-			EpisodeSaveData prevEpisodeData = SaveData.GetEpisodeSaveData( StoryEPDefs [epDef.Index-2] );
+			SaveData.EpisodeSaveData prevEpisodeData = SaveData.GetEpisodeSaveData( StoryEPDefs [epDef.Index-2] );
 			if(prevEpisodeData.Locked)
 			{
 				return true;
@@ -94,7 +94,7 @@ public static class EpisodeDefinitions
 		if(epDef.Index > 1)
 		{
 			// Same 1-based offset as the story list; the Index must belong to a racing episode.
-			EpisodeSaveData prevEpisodeData = SaveData.GetEpisodeSaveData( RacingEPDefs [epDef.Index-2] );
+			SaveData.EpisodeSaveData prevEpisodeData = SaveData.GetEpisodeSaveData( RacingEPDefs [epDef.Index-2] );
 			if(prevEpisodeData.Locked)
 			{
 				return true;

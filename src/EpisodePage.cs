@@ -61,7 +61,7 @@ public class EpisodePage : MonoBehaviour
 
         // Only playthrough and boss episodes are set up here; any other episode type leaves the
         // content untouched.
-        if (m_epDef.Type == EpisodeDefinition.EpisodeType.Playthrough) {
+        if (m_epDef.Type == EpisodeDefinition.EpisodeType.Levels) {
             if (m_levelSelection.IsEpisodeLocked(m_epDef)) {
                 InitializeLockedState();
             }

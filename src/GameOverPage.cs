@@ -54,7 +54,7 @@ public class GameOverPage : Popup
         base.Open();
 
         // Modes other than default and racing open the popup without either content group.
-        if (GameManager.GameMode == GameMode.Default) {
+        if (GameManager.GameMode == GameMode.Walking) {
             OpenEnd();
         }
         else if (GameManager.GameMode == GameMode.Racing) {

@@ -47,7 +47,7 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
         // Start finishes would hit a null camera.
         m_uiCamera = GetComponent<Camera>();
 
-        if (GameManager.GameMode == GameMode.Walk)
+        if (GameManager.GameMode == GameMode.Walking)
         {
             RacingHUD.SetActive(false);
         }
@@ -73,7 +73,7 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
         Debug.Log("wq debug IngameUIManager::OnStartPrewarm method executed...");
 
         // Walk mode shows the tap prompt; racing mode runs its own prewarm countdown instead.
-        if (GameManager.GameMode == GameMode.Walk)
+        if (GameManager.GameMode == GameMode.Walking)
         {
             m_tapToStart.SetActive(true);
             Text[] txts = m_tapToStart.GetComponentsInChildren<Text>();
@@ -105,7 +105,7 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
     {
         m_dashMeterContent.SetActive(false);
 
-        if (GameManager.GameMode == GameMode.Walk)
+        if (GameManager.GameMode == GameMode.Walking)
         {
             IngameMissionsPage.ShowAllMissionItems();
         }
@@ -206,7 +206,7 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
         // Input is disabled first so no tap reaches the game while the pause page is opening.
         SingletonBehaviour<UserInput>.Instance.SetInputEnabled(false);
         PausePage.Open();
-        if (GameManager.GameMode == GameMode.Walk)
+        if (GameManager.GameMode == GameMode.Walking)
         {
             IngameMissionsPage.ShowPaused();
         }

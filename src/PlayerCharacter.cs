@@ -134,7 +134,7 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
     {
         if (InSpecial) return;
 
-        if (GameManager.GameMode == GameMode.Classic) {
+        if (GameManager.GameMode == GameMode.Walking) {
             SwitchLeg();
             RunTapCheck();
         }
@@ -147,7 +147,7 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
     {
         if (InSpecial) return;
 
-        if (GameManager.GameMode == GameMode.Classic)
+        if (GameManager.GameMode == GameMode.Walking)
         {
             SwitchLeg();
             RunTapCheck();
@@ -162,7 +162,7 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
     public void OnGameStart()
     {
         Debug.Log("wq debug PlayerCharacter::OnGameStart method executed..., GameManager.GameMode=" + GameManager.GameMode);
-        if (GameManager.GameMode == GameMode.Classic) {
+        if (GameManager.GameMode == GameMode.Walking) {
             SwitchLeg(true);
             SetRotationSpeed(m_initialRotationSpeed);
         }
@@ -173,7 +173,7 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
 
     void Update()
     {
-        if (GameManager.GameMode == GameMode.Classic)
+        if (GameManager.GameMode == GameMode.Walking)
         {
             UpdateWalking();
         }
@@ -448,7 +448,7 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
 
     void OnSwipe(Vector3 input)
     {
-        if (GameManager.GameMode == GameMode.Classic)
+        if (GameManager.GameMode == GameMode.Walking)
         {
             if (!m_canDoSpecial || SingletonBehaviour<GameManager>.Instance.GameState != GameState.Ingame)
                 return;
@@ -647,7 +647,7 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
 
     public void Die(DeathCause cause)
     {
-        if (GameManager.GameMode == GameMode.Classic) {
+        if (GameManager.GameMode == GameMode.Walking) {
             transform.parent = null;
         }
 
