@@ -1,11 +1,13 @@
 public enum MissionType
 {
+	None = -1,
 	FinishLevel = 0,
 	Collect = 1,
 	Find = 2,
 	Defeat = 3,
 	Dash = 4,
 	Physics = 5,
+	DefeatBoss = 6,
 	Custom = 100
 }
 
