@@ -234,7 +234,7 @@ public static class SaveData
 			SaveLevelLocked( firstLevelDef, false );
 
 			//Unlock first episode
-			EpisodeDefinition firstEpisodeDef = new EpisodeDefinition( "Kitchen Nightmares I" );
+			EpisodeDefinition firstEpisodeDef = EpisodeDefinitions.GetStoryEpisodeDefinition( EpisodeDefinitions.StoryEpisodeID.KitchenI );
 			SaveEpisodeLocked( firstEpisodeDef, false );
 
 			//Unlock first character
