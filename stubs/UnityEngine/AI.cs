@@ -6,7 +6,6 @@ namespace UnityEngine.AI
 	public sealed class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f;
-		public float stoppingDistance;
 		Vector3 m_destination;
 		bool m_hasDestination;
 
@@ -25,8 +24,8 @@ namespace UnityEngine.AI
 			if (!m_hasDestination || Time.deltaTime <= 0f) return;
 			Vector3 to = m_destination - transform.position;
 			float dist = to.magnitude;
-			if (dist <= Mathf.Max(stoppingDistance, 1e-4f)) { m_hasDestination = false; return; }
-			float step = Mathf.Min(speed * Time.deltaTime, dist - stoppingDistance);
+			if (dist <= 1e-4f) { m_hasDestination = false; return; }
+			float step = Mathf.Min(speed * Time.deltaTime, dist);
 			Vector3 dir = to / dist;
 			transform.position += dir * step;
 			velocity = dir * (step / Time.deltaTime);
@@ -38,7 +37,7 @@ namespace UnityEngine.AI
 	}
 
 	/// <summary>A link that nothing walks: activated is kept, occupied stays false.</summary>
-	public sealed class OffMeshLink : Component
+	public sealed class OffMeshLink : Behaviour
 	{
 		public bool activated = true;
 		public bool occupied => false;

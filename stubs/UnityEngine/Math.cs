@@ -223,6 +223,7 @@ namespace UnityEngine
 		public float xMax => x + width;
 		public float yMax => y + height;
 		public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
+		public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
 	}
 
 	public struct Bounds
@@ -256,6 +257,7 @@ namespace UnityEngine
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Log(float f) => (float)Math.Log(f);
 		public static float Log(float f, float p) => (float)Math.Log(f, p);
+		public static float Log10(float f) => (float)Math.Log10(f);
 		public static float Sign(float f) => f >= 0 ? 1f : -1f;
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;

@@ -128,6 +128,7 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 		public string tag = "Untagged";
 		public int layer;
+		public bool isStatic;
 		public HideFlags hideFlags;
 
 		public GameObject() : this("New Game Object") { }

@@ -163,6 +163,8 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public GameObject gameObject => collider.gameObject;
 		public ContactPoint[] contacts { get; internal set; }
+		/// <summary>This body's velocity less the other's (a kinematic or missing body counts as still).</summary>
+		public Vector3 relativeVelocity { get; internal set; }
 	}
 
 	public struct RaycastHit
@@ -171,6 +173,7 @@ namespace UnityEngine
 		public Vector3 point;
 		public Vector3 normal;
 		public float distance;
+		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 	}
 
 	public struct LayerMask
@@ -203,6 +206,9 @@ namespace UnityEngine
 		static Dictionary<(Collider, Collider), bool> s_touching = new Dictionary<(Collider, Collider), bool>();
 
 		static Collider[] LiveColliders() => Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToArray();
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+			SphereCast(origin, 0f, direction, out hitInfo, maxDistance, layerMask);
 
 		/// <summary>The nearest collider whose box (grown by radius) the sphere moving from origin meets; boxes it starts inside are skipped, as in Unity.</summary>
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
@@ -297,7 +303,13 @@ namespace UnityEngine
 			int axis = overlap.x <= overlap.y && overlap.x <= overlap.z ? 0 : overlap.y <= overlap.z ? 1 : 2;
 			Vector3 normal = Vector3.zero;
 			normal[axis] = s.center[axis] >= o.center[axis] ? 1f : -1f;
-			return new Collision { collider = other, contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = normal } } };
+			return new Collision { collider = other, relativeVelocity = Velocity(self) - Velocity(other), contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = normal } } };
+		}
+
+		static Vector3 Velocity(Collider c)
+		{
+			Rigidbody rb = c.attachedRigidbody;
+			return rb != null && !rb.isKinematic ? rb.velocity : Vector3.zero;
 		}
 
 		/// <summary>To the scripts on the collider's object and, if it differs, on its Rigidbody's object.</summary>
