@@ -16,8 +16,23 @@ namespace Host
 			"Poppy", "Butters", "Peppe", "Doh Nut", "Hammie", "Cinnamonster", "Choco-Loco"
 		};
 
+		/// <summary>The mission icons that MissionDefinition loads from Resources "Mission_Icons_01" (blank placeholders).</summary>
+		static readonly string[] MissionIcons =
+		{
+			"Mission_Icon_SugarCube_01", "Mission_Icon_Lollipop_01", "Mission_Icon_Key_01", "Mission_Icon_CoffeeCup_01",
+			"Mission_Icon_SodaCan_01", "Mission_Icon_Milk_Carton_01", "Mission_Icon_Paper_Roll_01", "Mission_Icon_Wine_Bottle_01",
+			"Mission_Icon_Drinking_Bottle_01", "Mission_Icon_Football_01", "Mission_Icon_RubberBall_01", "Mission_Icon_Beer_Bottle_01",
+			"Mission_Icon_Boss_01", "Mission_Icon_PotChaser_01", "Mission_Icon_Vacuum_01", "Mission_Icon_Toaster_01",
+			"Mission_Icon_Lawn_Mower_01", "Mission_Icon_Tennis_Machine_01", "Mission_Icon_Chainsaw_01", "Mission_Icon_LeafBlower_01",
+			"Mission_Icon_Sprinkler_01", "Mission_Icon_BikeWheel_01", "Mission_Icon_Car_Wheel_01", "Mission_Icon_Jackhammer_01",
+			"Mission_Icon_Conrete_Mixer_01"
+		};
+
 		public static void Register()
 		{
+			if (Resources.Load("Mission_Icons_01") == null)
+				foreach (string icon in MissionIcons)
+					Resources.Register("Mission_Icons_01", new Sprite { name = icon });
 			Engine.Composers["Init"] = Init;
 		}
 
@@ -42,6 +57,10 @@ namespace Host
 					: i == CharacterNames.Length - 1 ? CharacterLibraryItem.UnlockType.IAP : CharacterLibraryItem.UnlockType.SC
 			}).ToArray();
 			Add<TimeManager>("TimeManager");
+			Add<ALVORIA.CrossPromotion.CrossPromotion>("CrossPromotion").ID = "this-game";
+			Add<AdManager>("AdManager");
+			Add<IAPManager>("IAPManager");
+			Add<SocialManager>("SocialManager");
 			Add<Initializer>("Initializer");
 		}
 	}
