@@ -9,7 +9,8 @@ namespace Game.Tests
 		public void FirstLaunchUnlocksFirstAssetsAndAsksForMainMenu()
 		{
 			string asked = null;
-			Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Error) asked = text; };
+			Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) asked = text; };
+			Application.logMessageReceived += log;
 			Run(0.5f);
 
 			Assert.True(PlayerPrefs.GetInt("HasLaunchedGameBefore") == 1);
@@ -19,6 +20,9 @@ namespace Game.Tests
 			Assert.Equal(CharacterLibrary.Instance.Characters[0].Character, CharacterLibrary.CurrentCharacter);
 			Assert.Equal(0, PlayerPrefs.GetInt("IsNewVersion3", 1));
 			Assert.Contains("'MainMenu'", asked ?? "");
+			Assert.True(IAPManager.IsInitialized());
+			Assert.True(Social.localUser.authenticated);
+			Application.logMessageReceived -= log;
 		}
 
 		[Fact]
