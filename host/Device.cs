@@ -54,12 +54,12 @@ namespace Host
 		static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 		static bool Say(string text) { Console.Out.WriteLine(text); return false; }
 
-		/// <summary>Invokes onClick of the active, interactable Button on the GameObject named name.</summary>
+		/// <summary>Clicks the active, interactable Button on the GameObject named name (its handlers' exceptions are logged, as in Unity).</summary>
 		public static bool Tap(string name)
 		{
 			Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.interactable);
 			if (button == null) return Say("No active, interactable button " + name);
-			button.onClick.Invoke();
+			Engine.Send(button, "OnPointerClick", new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
 			return true;
 		}
 

@@ -39,19 +39,25 @@ namespace Host
 			Make("PackAd", page.m_storeOnline.transform);
 			page.m_storeOffline = Make("StoreOffline", page.m_storeContent.transform);
 			page.m_dashPopup = Make("DashPopup", content);
+			Button("ButtonCloseDash", page.m_dashPopup.transform, page.Close);
 			page.m_adSCText = Add<Text>("AdSCText", page.m_storeContent.transform);
 			Button("ButtonCloseStore", content, page.Close);
 			Fill(page.gameObject);
 			return page;
 		}
 
-		/// <summary>The prize wheel page: its timer, the wheel with its audio under the hidden content.</summary>
+		/// <summary>The prize wheel page: the wheel with its audio and the timer's texts under the hidden content.</summary>
 		public static global::SpinnerPage SpinnerPage(Transform parent)
 		{
 			var page = Make("SpinnerPage", parent, typeof(SpinnerTimer)).AddComponent<global::SpinnerPage>();
 			page.m_dontDestroyOnLoad = false;
 			page.m_content = Content(page.transform);
 			page.m_spinner = Make("Spinner", page.m_content.transform, typeof(SpinnerAudio)).AddComponent<Spinner>();
+			var timer = page.GetComponent<SpinnerTimer>();
+			timer.m_content = Make("Timer", page.m_content.transform);
+			timer.m_hours = Add<Text>("Hours", timer.m_content.transform);
+			timer.m_minutes = Add<Text>("Minutes", timer.m_content.transform);
+			timer.m_seconds = Add<Text>("Seconds", timer.m_content.transform);
 			Fill(page.gameObject);
 			return page;
 		}

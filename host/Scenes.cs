@@ -34,6 +34,7 @@ namespace Host
 				foreach (string icon in MissionIcons)
 					Resources.Register("Mission_Icons_01", new Sprite { name = icon });
 			Engine.Composers["Init"] = Init;
+			Engine.Composers["MainMenu"] = MainMenuScene;
 		}
 
 		public static GameObject Make(string name, Transform parent = null, params Type[] components)

@@ -8,9 +8,6 @@ namespace Game.Tests
 		[Fact]
 		public void FirstLaunchUnlocksFirstAssetsAndAsksForMainMenu()
 		{
-			string asked = null;
-			Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) asked = text; };
-			Application.logMessageReceived += log;
 			Run(0.5f);
 
 			Assert.True(PlayerPrefs.GetInt("HasLaunchedGameBefore") == 1);
@@ -19,10 +16,9 @@ namespace Game.Tests
 			Assert.True(SaveData.IsCharacterUnlocked(CharacterLibrary.Instance.Characters[0]));
 			Assert.Equal(CharacterLibrary.Instance.Characters[0].Character, CharacterLibrary.CurrentCharacter);
 			Assert.Equal(0, PlayerPrefs.GetInt("IsNewVersion3", 1));
-			Assert.Contains("'MainMenu'", asked ?? "");
+			Assert.Equal("MainMenu", Engine.ActiveScene);
 			Assert.True(IAPManager.IsInitialized());
 			Assert.True(Social.localUser.authenticated);
-			Application.logMessageReceived -= log;
 		}
 
 		[Fact]

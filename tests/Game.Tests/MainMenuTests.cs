@@ -1,0 +1,173 @@
+using System.Collections.Generic;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MainMenuTests : GameTest
+	{
+		static GameObject Find(string name) => Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+
+		[Fact]
+		public void MainMenuOpensFromInitWithSavedCoinsAndStars()
+		{
+			Run(0.5f);
+			SaveData.SaveSCAmount(350);
+			Restart();
+			Run(0.5f);
+
+			string screen = Device.Show();
+			Assert.Contains("scene: MainMenu", screen);
+			Assert.Contains("text SCText: 350", screen);
+			Assert.Contains("text CurrentStarsText: 0", screen);
+			Assert.Contains("text MaxStarsText: " + LevelDefinitions.GetStoryLevelCount() * 3, screen);
+			Assert.Null(GameObject.Find("ButtonSpinner"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void MutesArePersistedAndAppliedToTheAudioManagersSources()
+		{
+			Run(0.5f);
+			AudioManager audio = AudioManager.Instance;
+			Assert.Equal(10, Object.FindObjectsOfType<PooledAudioSource>().Length);
+			Assert.Equal(audio.m_sfxSourceFlat, audio.PlaySFX(audio.GenericUIAudioClips.ButtonClickPositive));
+			Assert.False(audio.m_sfxSourceFlat.mute);
+
+			Assert.True(Device.Tap("ButtonSettings"));
+			Run(0.5f);
+			Assert.True(Device.Tap("ButtonMusic"));
+			Assert.True(Device.Tap("ButtonSFX"));
+			Assert.True(audio.m_musicSourcePrimary.mute && audio.m_musicSourceSecondary.mute);
+			Assert.True(audio.m_ambientSourcePrimary.mute && audio.m_sfxSourceFlat.mute);
+			Assert.True(audio.PlaySFX(audio.GenericUIAudioClips.ButtonClickNegative, Vector3.one).mute);
+
+			Restart();
+			Run(0.5f);
+			audio = AudioManager.Instance;
+			Assert.True(SaveData.IsMusicMuted() && SaveData.IsSFXMuted());
+			Assert.True(audio.m_musicSourcePrimary.mute && audio.m_sfxSourceFlat.mute);
+			Assert.True(Object.FindObjectsOfType<PooledAudioSource>().All(p => p.ASource.mute));
+
+			Assert.True(Device.Tap("ButtonSettings"));
+			Run(0.5f);
+			Assert.True(Device.Tap("ButtonMusic"));
+			Assert.False(audio.m_musicSourcePrimary.mute);
+			Assert.True(audio.m_sfxSourceFlat.mute);
+			Assert.True(Device.Tap("ButtonCloseSettings"));
+			Run(0.5f);
+			Assert.False(MainMenu.Instance.settingsPopup.m_content.activeSelf);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void BackKeyOpensTheQuitPopupOnlyWhenNoPageIsOpen()
+		{
+			Run(0.5f);
+			MainMenu menu = MainMenu.Instance;
+			Assert.True(Device.Tap("ButtonSettings"));
+			Run(0.5f);
+			Device.Execute("key Escape");
+			Run(0.5f);
+			Assert.False(menu.quitPopup.m_content.activeSelf);
+			Assert.True(Device.Tap("ButtonCloseSettings"));
+			Run(0.5f);
+
+			InAppPurchasePage.Instance.OpenStore();
+			Device.Execute("key Escape");
+			Run(0.5f);
+			Assert.False(menu.quitPopup.m_content.activeSelf);
+			InAppPurchasePage.Instance.Close();
+
+			Device.Execute("key Escape");
+			Run(0.5f);
+			Assert.True(menu.quitPopup.m_content.activeSelf);
+			Assert.True(Device.Tap("ButtonCloseQuit"));
+			Run(0.5f);
+			Assert.False(menu.quitPopup.m_content.activeSelf);
+
+			Device.Execute("key Escape");
+			Run(0.5f);
+			Assert.True(Device.Tap("ButtonQuit"));
+			Assert.True(Engine.QuitRequested);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void RateThisAppOpensOnceFromFortyLevelPlays()
+		{
+			Run(0.5f);
+			PlayerPrefs.SetInt("LevelPlayCount", 39);
+			Restart();
+			Run(0.5f);
+			Assert.False(MainMenu.Instance.RateThisAppPage.m_content.activeSelf);
+
+			SaveData.SaveLevelPlayCount();
+			Restart();
+			Run(0.5f);
+			Assert.True(MainMenu.Instance.RateThisAppPage.m_content.activeSelf);
+			Assert.True(Device.Tap("ButtonCloseRateThisApp"));
+			Run(0.5f);
+			Assert.False(MainMenu.Instance.RateThisAppPage.m_content.activeSelf);
+
+			Restart();
+			Run(0.5f);
+			Assert.False(MainMenu.Instance.RateThisAppPage.m_content.activeSelf);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void DashPopupOpensOnceAfterTheDashLevelUnlessBought()
+		{
+			Run(0.5f);
+			Assert.False(InAppPurchasePage.Instance.m_dashPopup.activeInHierarchy);
+			SaveData.SaveDashLevelCompleted();
+			Restart();
+			Run(0.5f);
+			Assert.True(InAppPurchasePage.Instance.m_dashPopup.activeInHierarchy);
+			Assert.True(Device.Tap("ButtonCloseDash"));
+			Assert.False(InAppPurchasePage.Instance.m_content.activeSelf);
+
+			Restart();
+			Run(0.5f);
+			Assert.False(InAppPurchasePage.Instance.m_dashPopup.activeInHierarchy);
+
+			PlayerPrefs.DeleteKey("DashAdShown");
+			SaveData.SaveDashPurchased();
+			Restart();
+			Run(0.5f);
+			Assert.False(InAppPurchasePage.Instance.m_dashPopup.activeInHierarchy);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void SettingsSignOutSignInAndPrivacyPolicy()
+		{
+			var logged = new List<string>();
+			Application.LogCallback log = (text, stack, type) => logged.Add(text);
+			Application.logMessageReceived += log;
+			Run(0.5f);
+			MainMenu menu = MainMenu.Instance;
+			Assert.True(Device.Tap("ButtonSettings"));
+			Run(0.5f);
+			Assert.Null(GameObject.Find("ButtonSignInToGoogle"));
+			Assert.Null(GameObject.Find("ButtonSignOutFromGoogle"));
+
+			menu.SignOutGooglePlay();
+			Assert.False(Social.localUser.authenticated);
+			Assert.True(Device.Tap("ButtonSignInToGoogle"));
+			Assert.True(Social.localUser.authenticated);
+			Assert.Equal("true", PlayerPrefs.GetString("AuthenticationChoise"));
+			Assert.True(Device.Tap("ButtonSignOutFromGoogle"));
+			Assert.False(Social.localUser.authenticated);
+			Assert.NotNull(GameObject.Find("ButtonSignInToGoogle"));
+
+			menu.settingsPopup.PrivacyPolicyButton();
+			Application.logMessageReceived -= log;
+			Assert.Contains(logged, l => l.StartsWith("Application.OpenURL: https://www.iubenda.com/privacy-policy/"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+	}
+}
