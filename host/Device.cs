@@ -13,10 +13,18 @@ namespace Host
 		public const float Frame = 1f / 60f;
 		static readonly Vector2 s_center = new Vector2(Screen.width / 2f, Screen.height / 2f);
 
+		/// <summary>The start sets it: waiting then takes real time too, as on the device (downloads finish meanwhile).</summary>
+		public static bool RealTime;
+
 		/// <summary>Runs frames for the given seconds of game time, stopping early on quit.</summary>
 		public static void Run(float seconds)
 		{
-			for (float t = 0; t < seconds - 1e-4f && !Engine.QuitRequested; t += Frame) Engine.Step(Frame);
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (float t = 0; t < seconds - 1e-4f && !Engine.QuitRequested; t += Frame)
+			{
+				Engine.Step(Frame);
+				if (RealTime && clock.Elapsed.TotalSeconds < t) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(t - clock.Elapsed.TotalSeconds));
+			}
 		}
 
 		/// <summary>Carries out one command line; returns false (and says why) when it can't.</summary>

@@ -11,6 +11,7 @@ namespace Host
 	{
 		public static int Main()
 		{
+			Device.RealTime = true;
 			Scenes.Register();
 			Engine.LoadNow("Init");
 			string line;

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -17,8 +20,17 @@ namespace Game.Tests
 		{
 			Directory.CreateDirectory(DataDir);
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+			// No test reaches outside this machine: the promotion address goes to a closed local port
+			// unless a test serves the promotion data.
+			Environment.SetEnvironmentVariable("GAME_URL_MAP", "https://promo.example/=http://127.0.0.1:9/");
 			Restart();
 		}
+
+		/// <summary>The game's static fields as a new process has them, restored on every launch.</summary>
+		static readonly List<(FieldInfo Field, object Value)> s_statics = typeof(SaveData).Assembly.GetTypes()
+			.Where(t => !t.ContainsGenericParameters)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToList();
 
 		/// <summary>Stops the game, keeping the saved prefs, and launches it again from Init.</summary>
 		protected void Restart()
@@ -26,6 +38,8 @@ namespace Game.Tests
 			if (Time.frameCount > 0) PlayerPrefs.Save();
 			Engine.Reset();
 			PlayerPrefs.Unload();
+			foreach (var (field, value) in s_statics) field.SetValue(null, value);
+			UnityEngine.SocialPlatforms.Local.ResetStandIn();
 			Scenes.Register();
 			Engine.LoadNow("Init");
 			Assert.Equal(0, Engine.ExceptionCount);

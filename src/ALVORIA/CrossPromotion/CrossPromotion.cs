@@ -67,6 +67,9 @@ namespace ALVORIA.CrossPromotion
             {
                 return;
             }
+
+            m_loadRoutine = StartCoroutine(LoadData());
+            m_timeOutRoutine = StartCoroutine(Timer());
         }
 
         /// <summary>
@@ -239,7 +242,11 @@ namespace ALVORIA.CrossPromotion
         /// <returns></returns>
         IEnumerator Timer()
         {
-            m_timer += Time.deltaTime;
+            while (m_timer <= m_timeOutTime)
+            {
+                m_timer += Time.deltaTime;
+                yield return null;
+            }
 
             if(m_timer > m_timeOutTime)
             {
@@ -252,10 +259,6 @@ namespace ALVORIA.CrossPromotion
                 {
                     Debug.Log("Loading Cross Promotion data timed out.");
                 }
-            }
-            else
-            {
-                yield return null; 
             }
         }
 
