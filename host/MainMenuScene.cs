@@ -79,7 +79,7 @@ namespace Host
 			Button("ButtonCloseRateThisApp", menu.RateThisAppPage.m_content.transform, menu.RateThisAppPage.Close);
 
 			menu.CrossPromo = Popup<CrossPromotionInterstitial>("CrossPromotionInterstitial", canvas);
-			var item = Add<CrossPromotionItem>("CrossPromotionItem", menu.CrossPromo.m_content.transform);
+			var item = menu.CrossPromo.m_crossPromotionItem = Add<CrossPromotionItem>("CrossPromotionItem", menu.CrossPromo.m_content.transform);
 			item.m_buttonPrefab = Prefab("CrossPromotionButton", go =>
 			{
 				var link = go.AddComponent<CrossPromotionButton>();
