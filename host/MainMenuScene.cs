@@ -116,18 +116,99 @@ namespace Host
 			return page;
 		}
 
-		/// <summary>The level selection: a scroll snap whose screen 0 holds no episode, with its arrows.</summary>
+		/// <summary>The level selection: a scroll snap whose screen 0 holds no episode, then one EpisodePage per story episode.</summary>
 		static LevelSelection LevelSelectionScreens(Transform canvas)
 		{
 			GameObject go = Make("LevelSelection", canvas);
 			var scroll = go.AddComponent<HorizontalScrollSnap>().GetComponent<ScrollRect>();
 			scroll.content = Make("Screens", go.transform, typeof(RectTransform)).GetComponent<RectTransform>();
 			Make("Screen0", scroll.content);
+			foreach (EpisodeDefinitions.StoryEpisodeID id in System.Enum.GetValues(typeof(EpisodeDefinitions.StoryEpisodeID)))
+				EpisodePage(scroll.content, id);
 			var selection = go.AddComponent<LevelSelection>();
 			selection.m_arrowLeft = Button("ButtonArrowLeft", go.transform, selection.PreviousPage).gameObject;
 			selection.m_arrowRight = Button("ButtonArrowRight", go.transform, selection.NextPage).gameObject;
 			return selection;
 		}
+
+		static void EpisodePage(Transform screens, EpisodeDefinitions.StoryEpisodeID id)
+		{
+			EpisodeDefinition episode = EpisodeDefinitions.GetStoryEpisodeDefinition(id);
+			var page = Add<global::EpisodePage>("Episode" + episode.Index, screens);
+			page.m_episode = id;
+			Transform t = page.transform;
+			page.m_episodeTopics = new[] { Add<Text>("Topic", t) };
+
+			var idle = Clip("EpisodeIdle01", 2f);
+			idle.wrapMode = WrapMode.Loop;
+			page.m_idleAnimator = Animator(Make("Idle", t), idle);
+			page.m_idleAnimator.clip = idle;
+			page.m_pageSwitchAnimator = Animator(Make("PageSwitch", t), Clip("PageSwitch", 0.2f));
+			page.m_pageSwitchAnimator.clip = page.m_pageSwitchAnimator.GetClip("PageSwitch");
+
+			page.m_levelContent = Make("LevelContent", t);
+			page.m_levelsParent = Make("Levels", page.m_levelContent.transform);
+			int levels = LevelDefinitions.GetLevelDefinitionsFromEpisode(episode).Count;
+			for (int i = 0; i < levels; i++) LevelButton(page.m_levelsParent.transform);
+
+			page.m_prewarmContent = Make("PrewarmContent", t);
+			page.m_prewarmContent.SetActive(false);
+			page.m_prewarmTopic = Add<Text>("PrewarmTopic", page.m_prewarmContent.transform);
+			Button("ButtonPlay", page.m_prewarmContent.transform, page.Play);
+			Button("ButtonClosePrewarm", page.m_prewarmContent.transform, page.ClosePrewarm);
+			// Found by EpisodePage.Start among active children only, so the missions sit beside the prewarm content.
+			page.m_missionsParent = Make("Missions", t);
+			for (int i = 1; i <= 3; i++) MissionItem(page.m_missionsParent.transform, i);
+
+			page.m_unlockableContent = Make("UnlockableContent", t);
+			page.m_currentStarsText = Add<Text>("CurrentStars", page.m_unlockableContent.transform);
+			page.m_requiredStarsText = Add<Text>("RequiredStars", page.m_unlockableContent.transform);
+			page.m_priceText = Add<Text>("Price", page.m_unlockableContent.transform);
+			Button("ButtonUnlockEpisode" + episode.Index, page.m_unlockableContent.transform, page.UnlockViaSC);
+			page.m_lockedContent = Make("LockedContent", t);
+		}
+
+		static void LevelButton(Transform levels)
+		{
+			GameObject go = Button("LevelButton", levels, null).gameObject;
+			var button = go.AddComponent<global::LevelButton>();
+			go.GetComponent<Button>().onClick.AddListener(button.Open);
+			button.m_lvlNumberTexts = Add<Text>("Number", go.transform);
+			button.m_contentLocked = Make("Locked", go.transform);
+			button.m_contentUnlocked = Make("Unlocked", go.transform);
+			button.m_unlockEffectPrefab = Prefab("LevelUnlockEffect", fx => fx.AddComponent<ParticleSystem>());
+			button.m_levelButtonStars = new LevelButtonStar[3];
+			for (int i = 0; i < 3; i++)
+			{
+				var star = button.m_levelButtonStars[i] = Add<LevelButtonStar>("Star" + (i + 1), go.transform);
+				star.m_active = Make("Active", star.transform);
+				star.m_active.SetActive(false);
+				star.m_deactive = Make("Deactive", star.transform);
+			}
+		}
+
+		static void MissionItem(Transform missions, int n)
+		{
+			var item = Add<MissionUIItem>("Mission" + n, missions);
+			item.m_descText = new[] { Add<Text>("MissionText" + n, item.transform) };
+			item.m_descIcon = new[] { Add<Image>("MissionIcon" + n, item.transform) };
+			item.m_descCount = new[] { Add<Text>("MissionCount" + n, item.transform) };
+			item.m_contentAchieved = Make("MissionDone" + n, item.transform);
+			item.m_contentNotAchieved = Make("MissionNotDone" + n, item.transform);
+		}
+
+		/// <summary>The overlay that SceneController instantiates from Resources "LoadingScreen".</summary>
+		static GameObject LoadingScreen() => Prefab("LoadingScreen", go =>
+		{
+			var screen = go.AddComponent<global::LoadingScreen>();
+			screen.m_bg = go.AddComponent<Image>();
+			screen.m_bgColors = new[] { new Color(0.9f, 0.5f, 0.2f), new Color(0.3f, 0.6f, 0.9f), new Color(0.5f, 0.8f, 0.3f) };
+			screen.m_appearAnimation = Clip("LoadingScreenAppear", 0.3f);
+			screen.m_disappearAnimation = Clip("LoadingScreenDisappear", 0.3f);
+			screen.m_animator = Animator(go, screen.m_appearAnimation, screen.m_disappearAnimation);
+			screen.m_tipText = Add<Text>("TipText", go.transform);
+			screen.m_delayBeforeLoad = 1f;
+		});
 
 		/// <summary>The settings popup: audio mutes, restore, achievements, sign-in/out, privacy policy.</summary>
 		static SettingsPopup Settings(Transform canvas, MainMenu menu)

@@ -16,13 +16,14 @@ namespace Host
 			return content;
 		}
 
-		/// <summary>The character store: its camera, the content and the name texts.</summary>
+		/// <summary>The character store: its camera, the content with the name texts and the characters' scroll snap.</summary>
 		public static global::CharacterSelectionPage CharacterSelectionPage(Transform parent)
 		{
 			var page = Make("CharacterSelectionPage", parent, typeof(Camera)).AddComponent<global::CharacterSelectionPage>();
 			page.m_dontDestroyOnLoad = false;
 			page.m_content = Content(page.transform);
 			page.m_nameText = new[] { Add<Text>("NameText", page.m_content.transform) };
+			page.m_snapRect = Add<HorizontalScrollSnap>("Characters", page.m_content.transform);
 			Fill(page.gameObject);
 			return page;
 		}

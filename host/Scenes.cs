@@ -34,6 +34,7 @@ namespace Host
 				foreach (string icon in MissionIcons)
 					Resources.Register("Mission_Icons_01", new Sprite { name = icon });
 			Engine.Composers["Init"] = Init;
+			if (Resources.Load("LoadingScreen") == null) Resources.Register("LoadingScreen", LoadingScreen());
 			Engine.Composers["MainMenu"] = MainMenuScene;
 		}
 
