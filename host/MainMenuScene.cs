@@ -62,12 +62,10 @@ namespace Host
 			stars.m_currentStarsText = Add<Text>("CurrentStarsText", stars.transform);
 			stars.m_maxStarsText = Add<Text>("MaxStarsText", stars.transform);
 
-			global::SpinnerPage spinner = SpinnerPage(null);
-			global::InAppPurchasePage store = InAppPurchasePage(null);
-			global::CharacterSelectionPage characters = CharacterSelectionPage(null);
-			global::RacingMenu racing = RacingMenu(null);
-
-			menu.MainPage = MainPage(canvas, menu, spinner, racing);
+			SpinnerPage(null);
+			InAppPurchasePage(null);
+			CharacterSelectionPage(null);
+			menu.MainPage = MainPage(canvas, menu, RacingMenu(null));
 			menu.LevelSelection = LevelSelectionScreens(canvas);
 			menu.settingsPopup = Settings(canvas, menu);
 
@@ -92,13 +90,12 @@ namespace Host
 			menu.rectTransformExtras = new[] { menu.settingsPopup, menu.quitPopup, menu.RateThisAppPage, (Popup)menu.CrossPromo }
 				.Select(p => p.m_content.GetComponent<RectTransform>()).ToArray();
 
-			Fill(menu.gameObject);
 			Fill(canvas.gameObject);
 			Fill(audio.gameObject);
 		}
 
-		/// <summary>The bottom bar: spinner, store, leaderboards, characters, settings and racing buttons.</summary>
-		static MainPage MainPage(Transform canvas, MainMenu menu, global::SpinnerPage spinner, global::RacingMenu racing)
+		/// <summary>The bottom bar: spinner, store, leaderboards, characters and racing buttons.</summary>
+		static MainPage MainPage(Transform canvas, MainMenu menu, global::RacingMenu racing)
 		{
 			var page = Add<MainPage>("MainPage", canvas);
 			page.m_animBottomButtonsAppear = Clip("BottomButtonsAppear", 0.25f);
