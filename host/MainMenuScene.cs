@@ -103,8 +103,10 @@ namespace Host
 			page.m_bottomButtonsAnimator = Animator(page.gameObject, page.m_animBottomButtonsAppear, page.m_animBottomButtonsDisappear);
 			Transform bar = page.transform;
 
-			var spin = Button("ButtonSpinner", bar, null).gameObject.AddComponent<SpinnerOpenButton>();
-			spin.GetComponent<Button>().onClick.AddListener(spin.OpenSpinnerPage);
+			// The open-spinner script sits on the bar, which stays active: SpinnerPage.Initialize finds it with
+			// FindObjectOfType after MainMenu.Start has hidden ButtonSpinner, and a spin uses it unchecked.
+			var spin = page.gameObject.AddComponent<SpinnerOpenButton>();
+			spin.m_freeSpinNotification = Make("FreeSpinNotification", Button("ButtonSpinner", bar, spin.OpenSpinnerPage).transform);
 			var storeButton = Button("ButtonIAPStore", bar, null).gameObject.AddComponent<ButtonOpenIAPStore>();
 			storeButton.GetComponent<Button>().onClick.AddListener(storeButton.Open);
 			Button("ButtonLeaderboards", bar, null).gameObject.AddComponent<SocialButton>().m_type = SocialButton.Type.Leaderboards;

@@ -1,6 +1,7 @@
 // The pages that several scenes hold (the main menu and the levels): one builder each, so that
 // every scene composes them the same way. Each page sits on its own object under parent, its
 // content hidden until the page opens.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -47,20 +48,70 @@ namespace Host
 			return page;
 		}
 
-		/// <summary>The prize wheel page: the wheel with its audio and the timer's texts under the hidden content.</summary>
+		/// <summary>The prize wheel page: its Animation, the hidden content with the wheel (two rings of eight slots,
+		/// highlighters, effects, audio, arrow), the timer with the ad spin button, the bonus spin, collect and close
+		/// buttons, the swipe tutorial and the ad-failed popup.</summary>
 		public static global::SpinnerPage SpinnerPage(Transform parent)
 		{
 			var page = Make("SpinnerPage", parent, typeof(SpinnerTimer)).AddComponent<global::SpinnerPage>();
 			page.m_dontDestroyOnLoad = false;
+			page.m_appearClip = Clip("SpinnerAppear", 0.4f);
+			page.m_disappearClip = Clip("SpinnerDisappear", 0.4f);
+			page.m_animator = Animator(page.gameObject, page.m_appearClip, page.m_disappearClip);
 			page.m_content = Content(page.transform);
-			page.m_spinner = Make("Spinner", page.m_content.transform, typeof(SpinnerAudio)).AddComponent<Spinner>();
+			Transform content = page.m_content.transform;
+
+			Spinner spinner = page.m_spinner = Make("Spinner", content, typeof(SpinnerAudio)).AddComponent<Spinner>();
+			spinner.m_topRing = Ring("TopRing", spinner.transform, SpinnerRing.Type.Top, Spinner.State.AfterSpin);
+			spinner.m_bottomRing = Ring("BottomRing", spinner.transform, SpinnerRing.Type.Bottom, Spinner.State.AfterBonusSpin);
+			spinner.m_highlighters = new[] { Spinner.Highlight.Prize, Spinner.Highlight.Multiplier, Spinner.Highlight.Full }
+				.Select(type => { var h = Add<SpinnerHighlighter>("Highlight" + type, spinner.transform); h.m_type = type; return h; }).ToArray();
+			var arrow = Clip("ArrowPoint", 0.5f);
+			spinner.m_arrow = Animator(Make("Arrow", spinner.transform), arrow);
+			spinner.m_arrow.clip = arrow;
+			Add<SpinnerEffects>("Effects", spinner.transform).m_flashFadeTime = 0.5f;
+
 			var timer = page.GetComponent<SpinnerTimer>();
-			timer.m_content = Make("Timer", page.m_content.transform);
+			timer.m_content = Make("Timer", content);
 			timer.m_hours = Add<Text>("Hours", timer.m_content.transform);
 			timer.m_minutes = Add<Text>("Minutes", timer.m_content.transform);
 			timer.m_seconds = Add<Text>("Seconds", timer.m_content.transform);
+			page.m_buttonSpin = Button("ButtonSpin", timer.m_content.transform, page.ActivateSpinThroughVideo).gameObject;
+			page.m_buttonBonusSpin = Button("ButtonBonusSpin", content, page.ActivateSpinThroughVideo).gameObject;
+			page.m_buttonCollect = Button("ButtonCollect", content, null).gameObject.AddComponent<SpinnerButtonCollect>();
+			page.m_buttonCollect.GetComponent<Button>().onClick.AddListener(page.m_buttonCollect.Collect);
+			page.m_buttonCollect.m_prize = Add<Text>("CollectPrize", page.m_buttonCollect.transform);
+			page.m_buttonClose = Button("ButtonCloseSpinner", content, page.Close).gameObject;
+			page.m_swipeTutorial = Make("SwipeTutorial", content);
+			page.m_swipeFinger = Make("SwipeFinger", page.m_swipeTutorial.transform).transform;
+			page.m_adFailedPopup = Make("AdFailedPopup", content);
+			Button("ButtonCloseAdFailed", page.m_adFailedPopup.transform, page.CloseAdResult);
+			page.m_adFailedPopup.SetActive(false);
 			Fill(page.gameObject);
 			return page;
+		}
+
+		/// <summary>A wheel ring: a Rigidbody turning about z (drag enough to stop a spin in seconds), eight slots
+		/// 45 degrees apart with their texts, and its dims.</summary>
+		static SpinnerRing Ring(string name, Transform spinner, SpinnerRing.Type type, Spinner.State afterState)
+		{
+			var body = Add<Rigidbody>(name, spinner);
+			body.useGravity = false;
+			body.angularDrag = 2f;
+			var ring = body.gameObject.AddComponent<SpinnerRing>();
+			ring.m_type = type;
+			ring.m_afterState = afterState;
+			ring.m_forceMinMax = new Vector2(20f, 30f);
+			ring.m_idleForce = 20f;
+			ring.m_slots = Enumerable.Range(1, 8).Select(i =>
+			{
+				GameObject slot = Make("Slot" + i, ring.transform, typeof(TextMesh));
+				slot.transform.localEulerAngles = new Vector3(0f, 0f, -45f * (i - 1));
+				return slot.AddComponent<SpinnerSlot>();
+			}).ToArray();
+			ring.m_dimFull = Make("DimFull", ring.transform);
+			ring.m_dimHole = Make("DimHole", ring.transform);
+			return ring;
 		}
 
 		/// <summary>The racing menu: its camera, the hidden content with the episodes' scroll snap.</summary>
