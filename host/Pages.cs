@@ -1,7 +1,6 @@
 // The pages that several scenes hold (the main menu and the levels): one builder each, so that
 // every scene composes them the same way. Each page sits on its own object under parent, its
 // content hidden until the page opens.
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -62,10 +61,35 @@ namespace Host
 			Transform content = page.m_content.transform;
 
 			Spinner spinner = page.m_spinner = Make("Spinner", content, typeof(SpinnerAudio)).AddComponent<Spinner>();
-			spinner.m_topRing = Ring("TopRing", spinner.transform, SpinnerRing.Type.Top, Spinner.State.AfterSpin);
-			spinner.m_bottomRing = Ring("BottomRing", spinner.transform, SpinnerRing.Type.Bottom, Spinner.State.AfterBonusSpin);
-			spinner.m_highlighters = new[] { Spinner.Highlight.Prize, Spinner.Highlight.Multiplier, Spinner.Highlight.Full }
-				.Select(type => { var h = Add<SpinnerHighlighter>("Highlight" + type, spinner.transform); h.m_type = type; return h; }).ToArray();
+			// A ring turns about z with drag enough to stop a spin in seconds; its eight slots sit 45 degrees apart.
+			SpinnerRing Ring(string name, SpinnerRing.Type type, Spinner.State afterState)
+			{
+				var body = Add<Rigidbody>(name, spinner.transform);
+				body.useGravity = false;
+				body.angularDrag = 2f;
+				var ring = body.gameObject.AddComponent<SpinnerRing>();
+				ring.m_type = type;
+				ring.m_afterState = afterState;
+				ring.m_forceMinMax = new Vector2(20f, 30f);
+				ring.m_idleForce = 20f;
+				ring.m_slots = new SpinnerSlot[8];
+				for (int i = 0; i < 8; i++)
+				{
+					ring.m_slots[i] = Make("Slot" + (i + 1), ring.transform, typeof(TextMesh)).AddComponent<SpinnerSlot>();
+					ring.m_slots[i].transform.localEulerAngles = new Vector3(0f, 0f, -45f * i);
+				}
+				ring.m_dimFull = Make("DimFull", ring.transform);
+				ring.m_dimHole = Make("DimHole", ring.transform);
+				return ring;
+			}
+			spinner.m_topRing = Ring("TopRing", SpinnerRing.Type.Top, Spinner.State.AfterSpin);
+			spinner.m_bottomRing = Ring("BottomRing", SpinnerRing.Type.Bottom, Spinner.State.AfterBonusSpin);
+			spinner.m_highlighters = new SpinnerHighlighter[3];
+			for (int i = 0; i < 3; i++)
+			{
+				spinner.m_highlighters[i] = Add<SpinnerHighlighter>("Highlight" + (Spinner.Highlight)i, spinner.transform);
+				spinner.m_highlighters[i].m_type = (Spinner.Highlight)i;
+			}
 			var arrow = Clip("ArrowPoint", 0.5f);
 			spinner.m_arrow = Animator(Make("Arrow", spinner.transform), arrow);
 			spinner.m_arrow.clip = arrow;
@@ -89,29 +113,6 @@ namespace Host
 			page.m_adFailedPopup.SetActive(false);
 			Fill(page.gameObject);
 			return page;
-		}
-
-		/// <summary>A wheel ring: a Rigidbody turning about z (drag enough to stop a spin in seconds), eight slots
-		/// 45 degrees apart with their texts, and its dims.</summary>
-		static SpinnerRing Ring(string name, Transform spinner, SpinnerRing.Type type, Spinner.State afterState)
-		{
-			var body = Add<Rigidbody>(name, spinner);
-			body.useGravity = false;
-			body.angularDrag = 2f;
-			var ring = body.gameObject.AddComponent<SpinnerRing>();
-			ring.m_type = type;
-			ring.m_afterState = afterState;
-			ring.m_forceMinMax = new Vector2(20f, 30f);
-			ring.m_idleForce = 20f;
-			ring.m_slots = Enumerable.Range(1, 8).Select(i =>
-			{
-				GameObject slot = Make("Slot" + i, ring.transform, typeof(TextMesh));
-				slot.transform.localEulerAngles = new Vector3(0f, 0f, -45f * (i - 1));
-				return slot.AddComponent<SpinnerSlot>();
-			}).ToArray();
-			ring.m_dimFull = Make("DimFull", ring.transform);
-			ring.m_dimHole = Make("DimHole", ring.transform);
-			return ring;
 		}
 
 		/// <summary>The racing menu: its camera, the hidden content with the episodes' scroll snap.</summary>
