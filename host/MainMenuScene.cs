@@ -213,6 +213,9 @@ namespace Host
 			var settings = Popup<SettingsPopup>("SettingsPopup", canvas);
 			Transform content = settings.m_content.transform;
 			settings.m_buttonsContent = Make("ButtonsContent", content);
+			settings.m_restoringContent = Make("RestoringContent", content);
+			settings.m_restoreSuccessContent = Make("RestoreSuccessContent", content);
+			settings.m_restoreFailedContent = Make("RestoreFailedContent", content);
 			Transform buttons = settings.m_buttonsContent.transform;
 			Button("ButtonMusic", buttons, null).gameObject.AddComponent<ButtonToggleAudioMute>().m_type = ButtonToggleAudioMute.Type.Music;
 			Button("ButtonSFX", buttons, null).gameObject.AddComponent<ButtonToggleAudioMute>().m_type = ButtonToggleAudioMute.Type.SFX;

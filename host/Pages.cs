@@ -28,7 +28,10 @@ namespace Host
 			return page;
 		}
 
-		/// <summary>The store: its camera, the content with the online store (PackAd) and offline store, the dash popup.</summary>
+		/// <summary>
+		/// The store: its camera, the content with the online store (PackAd, the four coin packs, the dash)
+		/// and offline store, the ad-for-coins button, the dash popup; the purchasing and video-result popups.
+		/// </summary>
 		public static global::InAppPurchasePage InAppPurchasePage(Transform parent)
 		{
 			var page = Make("InAppPurchasePage", parent, typeof(Camera)).AddComponent<global::InAppPurchasePage>();
@@ -37,14 +40,56 @@ namespace Host
 			Transform content = page.m_content.transform;
 			page.m_storeContent = Make("StoreContent", content);
 			page.m_storeOnline = Make("StoreOnline", page.m_storeContent.transform);
-			Make("PackAd", page.m_storeOnline.transform);
+			Transform online = page.m_storeOnline.transform;
+			Make("PackAd", online);
+			Add<Text>("RemoveAdsText", online).text = "Any purchase removes ads!";
+			for (int i = 1; i <= 4; i++)
+			{
+				GameObject go = Button("ButtonBuySCPack" + i, online, null).gameObject;
+				var pack = go.AddComponent<ButtonBuyIAPSCPack>();
+				go.GetComponent<Button>().onClick.AddListener(pack.Buy);
+				pack.m_iap = (IAPDefinitions.IAP_ID)i;
+				pack.m_iapItem = (IAPItem)(i - 1);
+				pack.m_amountText = Add<Text>("Amount" + i, go.transform);
+				pack.m_bonusText = Add<Text>("Bonus" + i, go.transform);
+				pack.m_priceText = Add<Text>("Price" + i, go.transform);
+			}
+			BuyDash("ButtonBuyDash", online);
 			page.m_storeOffline = Make("StoreOffline", page.m_storeContent.transform);
-			page.m_dashPopup = Make("DashPopup", content);
-			Button("ButtonCloseDash", page.m_dashPopup.transform, page.Close);
-			page.m_adSCText = Add<Text>("AdSCText", page.m_storeContent.transform);
+			Transform ad = Button("ButtonAdSC", page.m_storeContent.transform, page.ShowAdToGetSC).transform;
+			page.m_adSCText = Add<Text>("AdSCText", ad);
 			Button("ButtonCloseStore", content, page.Close);
+
+			page.m_dashPopup = Make("DashPopup", content);
+			page.m_dashPopup.SetActive(false);
+			BuyDash("ButtonBuyDashPopup", page.m_dashPopup.transform);
+			Button("ButtonCloseDash", page.m_dashPopup.transform, page.Close);
+
+			// Beside the content, so that they are ready (Start) before the store first opens.
+			var purchasing = page.m_purchasingPopup = Popup<PurchasingPopup>("PurchasingPopup", page.transform);
+			Transform panels = purchasing.m_content.transform;
+			purchasing.m_contentInProgress = Make("PurchaseInProgress", panels);
+			purchasing.m_contentSuccess = Make("PurchaseSuccess", panels);
+			purchasing.m_contentFailed = Make("PurchaseFailed", panels);
+			Button("ButtonClosePurchasing", panels, purchasing.Close);
+			var video = page.m_videoResultPopup = Popup<VideoResultPopup>("VideoResultPopup", page.transform);
+			panels = video.m_content.transform;
+			video.m_contentSuccess = Make("VideoSuccess", panels);
+			video.m_textAmount = Add<Text>("VideoAmount", video.m_contentSuccess.transform);
+			video.m_contentFailed = Make("VideoFailed", panels);
+			Button("ButtonCloseVideoResult", panels, video.Close);
 			Fill(page.gameObject);
 			return page;
+
+			static void BuyDash(string name, Transform parent)
+			{
+				GameObject go = Button(name, parent, null).gameObject;
+				var dash = go.AddComponent<ButtonBuyIAPDash>();
+				go.GetComponent<Button>().onClick.AddListener(dash.Buy);
+				dash.m_iapItem = IAPItem.UnlimitedDash;
+				dash.m_priceText = Add<Text>("DashPrice", go.transform);
+				dash.m_boughtContent = Make("DashBought", go.transform);
+			}
 		}
 
 		/// <summary>The prize wheel page: the wheel with its audio and the timer's texts under the hidden content.</summary>
