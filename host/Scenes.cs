@@ -34,6 +34,7 @@ namespace Host
 				foreach (string icon in MissionIcons)
 					Resources.Register("Mission_Icons_01", new Sprite { name = icon });
 			Engine.Composers["Init"] = Init;
+			foreach (LevelDefinition level in LevelDefinitions.GetStoryLevelsAsList().Where(l => l.Episode.Type == EpisodeDefinition.EpisodeType.Levels)) Engine.Composers[level.Scene] = LevelScene;
 		}
 
 		public static GameObject Make(string name, Transform parent = null, params Type[] components)
@@ -51,7 +52,7 @@ namespace Host
 			library.Characters = CharacterNames.Select((name, i) => new CharacterLibraryItem
 			{
 				Name = name,
-				Character = Engine.BuildAsset(() => { Character c = Add<Character>(name); c.m_name = name; return c; }),
+				Character = Engine.BuildAsset(() => CharacterModel(name)),
 				Unlock = i == 0 ? CharacterLibraryItem.UnlockType.Start
 					: i == 2 ? CharacterLibraryItem.UnlockType.Ad
 					: i == CharacterNames.Length - 1 ? CharacterLibraryItem.UnlockType.IAP : CharacterLibraryItem.UnlockType.SC
