@@ -182,6 +182,8 @@ namespace Host
 			goal.m_animProxy = go.GetComponent<AnimationEventProxy>();
 			goal.m_goalSequenceAnimation = animation;
 			Fill(go);
+			foreach (AudioClipData sound in new[] { goal.m_goalFireworks01Clip, goal.m_goalFireworks02Clip, goal.m_goalFireworks03Clip })
+				sound.Clip.length = 1f;
 
 			var trigger = Add<TriggerEvent>("GoalTrigger");
 			trigger.transform.position = GoalPosition;

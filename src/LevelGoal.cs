@@ -160,14 +160,14 @@ public class LevelGoal : MonoBehaviour
     public void PlayFireworks02()
     {
         Debug.Log("dev debug LevelGoal::PlayFireworks02 method exectued");
-        AudioManager.Instance.PlaySFX(m_goalFireworks01Clip, transform.position, false);
+        AudioManager.Instance.PlaySFX(m_goalFireworks02Clip, transform.position, false);
         m_goalFireworksParticle02.Play();
     }
 
     public void PlayFireworks03()
     {
         Debug.Log("dev debug LevelGoal::PlayFireworks03 method exectued");
-        AudioManager.Instance.PlaySFX(m_goalFireworks02Clip, transform.position, false);
+        AudioManager.Instance.PlaySFX(m_goalFireworks03Clip, transform.position, false);
         m_goalFireworksParticle03.Play();
     }
 
