@@ -23,16 +23,6 @@ namespace Host
 		static AudioClipDataList Sounds(string name) =>
 			new AudioClipDataList { Sets = new[] { new AudioClipData { Clip = new AudioClip { name = name } } } };
 
-		static AnimationClip Clip(string name, float length) => new AnimationClip { name = name, length = length };
-
-		static Animation Animated(GameObject go, params AnimationClip[] clips)
-		{
-			var animation = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
-			animation.playAutomatically = false;
-			foreach (AnimationClip clip in clips) animation.AddClip(clip, clip.name);
-			return animation;
-		}
-
 		/// <summary>The character prefab the library holds: the model with its two animated parts and clips.</summary>
 		public static Character CharacterModel(string name)
 		{
@@ -47,8 +37,8 @@ namespace Host
 			clips.WalkRight = Clip("WalkRight", 0.5f);
 			clips.HopStill = Clip("HopStill", 0.5f);
 			clips.HopWalk = Clip("HopWalk", 0.3f);
-			Animated(anim.m_characterAnimParent, clips.Idle, clips.WalkLeft, clips.WalkRight);
-			Animated(anim.m_hopAnimParent, clips.HopStill, clips.HopWalk);
+			Animator(anim.m_characterAnimParent, clips.Idle, clips.WalkLeft, clips.WalkRight);
+			Animator(anim.m_hopAnimParent, clips.HopStill, clips.HopWalk);
 			Fill(character.gameObject);
 			return character;
 		}
@@ -176,7 +166,7 @@ namespace Host
 			string[] events = { "PlaySoundWohoo", "PlaySoundPlayerCharge", "PlaySoundBreakCage", "PlayFireworks01", "PlayFireworks02", "PlayFireworks03", "PlayEvent" };
 			for (int i = 0; i < events.Length; i++)
 				sequence.AddEvent(new AnimationEvent { time = 0.2f * (i + 1), functionName = events[i] });
-			Animation animation = Animated(go, sequence);
+			Animation animation = Animator(go, sequence);
 			animation.clip = sequence;
 			var goal = go.AddComponent<LevelGoal>();
 			goal.m_animProxy = go.GetComponent<AnimationEventProxy>();

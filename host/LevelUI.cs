@@ -44,12 +44,12 @@ namespace Host
 			ui.CutsceneUI.m_content = Hidden("Letterbox", ui.CutsceneUI.transform);
 			ui.CutsceneUI.m_letterboxAppear = Clip("LetterboxAppear", 0.3f);
 			ui.CutsceneUI.m_letterboxDisappear = Clip("LetterboxDisappear", 0.3f);
-			ui.CutsceneUI.m_animator = Animated(ui.CutsceneUI.gameObject, ui.CutsceneUI.m_letterboxAppear, ui.CutsceneUI.m_letterboxDisappear);
+			ui.CutsceneUI.m_animator = Animator(ui.CutsceneUI.gameObject, ui.CutsceneUI.m_letterboxAppear, ui.CutsceneUI.m_letterboxDisappear);
 
 			ui.DeathCauseEffect = Add<DeathCauseEffect>("DeathCauseEffect", root);
 			ui.DeathCauseEffect.m_content = Hidden("DeathCauseContent", ui.DeathCauseEffect.transform);
 			ui.DeathCauseEffect.m_texts = new[] { Label("DeathCauseText", ui.DeathCauseEffect.m_content.transform) };
-			ui.DeathCauseEffect.m_animator = Animated(ui.DeathCauseEffect.gameObject);
+			ui.DeathCauseEffect.m_animator = Animator(ui.DeathCauseEffect.gameObject);
 			ui.DeathCauseEffect.m_animator.clip = Clip("DeathCause", 1f);
 
 			ui.IngameCurrencyHUD = CurrencyHUD(root, ui);
@@ -83,8 +83,8 @@ namespace Host
 			hud.m_scClipAppear = Clip("SCAppear", 0.3f);
 			hud.m_scClipDisappear = Clip("SCDisappear", 0.3f);
 			hud.m_highlightClip = Clip("SCHighlight", 0.3f);
-			hud.m_scParentAnimator = Animated(hud.m_scContent, hud.m_scClipAppear, hud.m_scClipDisappear);
-			hud.m_scHighlightAnimator = Animated(hud.m_scIcon.gameObject, hud.m_highlightClip);
+			hud.m_scParentAnimator = Animator(hud.m_scContent, hud.m_scClipAppear, hud.m_scClipDisappear);
+			hud.m_scHighlightAnimator = Animator(hud.m_scIcon.gameObject, hud.m_highlightClip);
 			hud.m_scPrefab = Prefab("SCFlying", go => go.AddComponent<RectTransform>());
 			hud.m_animSpeed = 2f;
 			hud.m_moreButton = Button("ButtonMoreSC", hud.transform, ui.OpenIAPStore).gameObject;

@@ -34,6 +34,8 @@ namespace Host
 				foreach (string icon in MissionIcons)
 					Resources.Register("Mission_Icons_01", new Sprite { name = icon });
 			Engine.Composers["Init"] = Init;
+			if (Resources.Load("LoadingScreen") == null) Resources.Register("LoadingScreen", LoadingScreen());
+			Engine.Composers["MainMenu"] = MainMenuScene;
 			foreach (LevelDefinition level in LevelDefinitions.GetStoryLevelsAsList().Where(l => l.Episode.Type == EpisodeDefinition.EpisodeType.Levels)) Engine.Composers[level.Scene] = LevelScene;
 		}
 
