@@ -67,6 +67,8 @@ namespace Host
 			PlayerCharacter player = Player();
 			LevelCamera();
 			LevelUI();
+			CharacterSelectionPage(null);
+			InAppPurchasePage(null);
 
 			var missions = Add<MissionManager>("MissionManager");
 			missions.m_dontDestroyOnLoad = false;

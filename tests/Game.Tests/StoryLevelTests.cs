@@ -70,9 +70,14 @@ namespace Game.Tests
 	public class StoryLevelTests : LevelTest
 	{
 		[Fact]
-		public void PlaysALevelFromTheIntroToLevelCompleted()
+		public void PlaysALevelFromTheMainMenuToLevelCompletedAndBack()
 		{
-			LoadLevel();
+			Run(0.5f);
+			Assert.True(Device.Tap("LevelButton_" + Level));
+			Run(0.2f);
+			Assert.True(Device.Tap("ButtonPlay"));
+			Run(1.5f);
+			Assert.Equal(Level, Engine.ActiveScene);
 			SkipIntro();
 			Assert.Equal("TAP TO START", Text("TapToStartText"));
 
@@ -90,6 +95,12 @@ namespace Game.Tests
 			AudioClip[] sounds = UnityEngine.Object.FindObjectsOfType<AudioSource>().Select(s => s.clip).ToArray();
 			Assert.Contains(goal.m_goalFireworks02Clip.Clip, sounds);
 			Assert.Contains(goal.m_goalFireworks03Clip.Clip, sounds);
+
+			Assert.True(Device.Tap("ButtonNext"));
+			Run(2f);
+			Assert.Equal("MainMenu", Engine.ActiveScene);
+			Run(3f);
+			Assert.True(Shown("LevelButton_Ep001Level002"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
@@ -202,6 +213,45 @@ namespace Game.Tests
 			Assert.Equal(2, SaveData.GetLevelPlayCount());
 			Assert.Equal(2, GameManager.GameplaysSinceLastCrossPromoSquare);
 			Assert.Equal(2, GameManager.GameplaysSinceLoadForSkippableAds);
+		}
+
+		[Fact]
+		public void PauseFreezesTimeAndEveryWayOutOfItRestoresTime()
+		{
+			LoadLevel();
+			SkipIntro();
+			Touch();
+			LevelData.Instance.TimeScale = 0.8f;
+			Assert.True(Device.Tap("ButtonPause"));
+			Assert.Equal(0f, Time.timeScale);
+			float timer = Game.PlayTimer;
+			Run(0.5f);
+			Assert.Equal(timer, Game.PlayTimer);
+			Assert.True(Device.Tap("ButtonResume"));
+			Assert.Equal(0.8f, Time.timeScale);
+			Assert.False(GameManager.Paused);
+
+			Run(0.2f);
+			Assert.True(Device.Tap("ButtonPause"));
+			int ads = UnityEngine.Advertisements.Advertisement.Shown.Count;
+			GameManager.GameplaysSinceLoadForSkippableAds = ALVORIA.CrossPromotion.CrossPromotion.AdInterval;
+			Assert.True(Device.Tap("ButtonPauseRestart"));
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(ads + 1, UnityEngine.Advertisements.Advertisement.Shown.Count);
+			Run(1.5f);
+			Assert.Equal(Level, Engine.ActiveScene);
+			Assert.Equal(1, GameManager.GameplaysSinceLoadForSkippableAds);
+
+			SkipIntro();
+			Touch();
+			Assert.True(Device.Tap("ButtonPause"));
+			Assert.True(Device.Tap("ButtonPauseMenu"));
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(ads + 1, UnityEngine.Advertisements.Advertisement.Shown.Count);
+			Run(1.5f);
+			Assert.Equal("MainMenu", Engine.ActiveScene);
+			Assert.True(LevelSelection.ReturningWithoutCompletion);
+			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
 		[Fact]
