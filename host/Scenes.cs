@@ -36,6 +36,7 @@ namespace Host
 			Engine.Composers["Init"] = Init;
 			if (Resources.Load("LoadingScreen") == null) Resources.Register("LoadingScreen", LoadingScreen());
 			Engine.Composers["MainMenu"] = MainMenuScene;
+			foreach (LevelDefinition level in LevelDefinitions.GetStoryLevelsAsList().Where(l => l.Episode.Type == EpisodeDefinition.EpisodeType.Levels)) Engine.Composers[level.Scene] = LevelScene;
 		}
 
 		public static GameObject Make(string name, Transform parent = null, params Type[] components)
@@ -53,7 +54,7 @@ namespace Host
 			library.Characters = CharacterNames.Select((name, i) => new CharacterLibraryItem
 			{
 				Name = name,
-				Character = Engine.BuildAsset(() => { Character c = Add<Character>(name); c.m_name = name; return c; }),
+				Character = Engine.BuildAsset(() => CharacterModel(name)),
 				Unlock = i == 0 ? CharacterLibraryItem.UnlockType.Start
 					: i == 2 ? CharacterLibraryItem.UnlockType.Ad
 					: i == CharacterNames.Length - 1 ? CharacterLibraryItem.UnlockType.IAP : CharacterLibraryItem.UnlockType.SC
