@@ -1,5 +1,5 @@
 // Stand-in for Unity's animation: the legacy Animation component with its AnimationStates,
-// AnimationClip (a length and events, no curves), AnimationEvent, Animator (triggers only),
+// AnimationClip (a length, events and Transform localPosition curves), AnimationEvent, Animator (triggers only),
 // AnimationCurve / Keyframe and Gradient. Plain own code. A clip plays for its length (set by
 // whoever builds the placeholder, default 0); its events are sent, by method name, to the
 // object's scripts when the clip's time passes theirs. Animation.Tick runs once a frame.
@@ -26,7 +26,8 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
-		/// <summary>Stand-in: settable, as the clip has no curves to take it from.</summary>
+		readonly List<(string Path, string Property, AnimationCurve Curve)> m_curves = new List<(string, string, AnimationCurve)>();
+		/// <summary>Stand-in: settable, not taken from the curves.</summary>
 		public float length { get; set; }
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
@@ -37,8 +38,19 @@ namespace UnityEngine
 		}
 		public void AddEvent(AnimationEvent e) => m_events.Add(e);
 		internal List<AnimationEvent> EventList => m_events;
-		/// <summary>No curves, so there is no pose to sample.</summary>
-		public void SampleAnimation(GameObject go, float time) { }
+		/// <summary>Stand-in: only Transform curves of "localPosition.x", ".y" or ".z" are sampled.</summary>
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) => m_curves.Add((relativePath, propertyName, curve));
+		public void SampleAnimation(GameObject go, float time)
+		{
+			foreach (var (path, property, curve) in m_curves)
+			{
+				Transform t = path == "" ? go.transform : go.transform.Find(path);
+				if (t == null) continue;
+				Vector3 p = t.localPosition;
+				p["xyz".IndexOf(property[property.Length - 1])] = curve.Evaluate(time);
+				t.localPosition = p;
+			}
+		}
 	}
 
 	/// <summary>[Serializable] so that Instantiate gives the copy its own states.</summary>
@@ -77,6 +89,7 @@ namespace UnityEngine
 			WrapMode mode = m_clip != null ? m_clip.wrapMode : WrapMode.Default;
 			bool loops = mode == WrapMode.Loop || mode == WrapMode.PingPong;
 			m_time += dt * speed;
+			if (m_clip != null && len > 0f) m_clip.SampleAnimation(owner.gameObject, loops ? m_time % len : Mathf.Min(m_time, len));
 			if (len <= 0f)
 			{
 				m_time = 0f;
