@@ -269,6 +269,7 @@ namespace Host
 
 			EnemyFollower boss = Boss("Boss", manager.m_bossPositions[0].position, 2, 2f);
 			boss.m_chaseTarget = manager.m_bossPositions[0];
+			boss.m_useDistanceChasing = false;
 			boss.gameObject.AddComponent<TriggerableObject>().m_identifierIndex = 2;
 			boss.m_customEventOnDeath.AddListener(data => manager.Finish());
 			manager.m_bossAI = boss;
