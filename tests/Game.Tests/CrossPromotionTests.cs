@@ -10,7 +10,7 @@ namespace Game.Tests
 {
 	public class CrossPromotionTests : GameTest
 	{
-		/// <summary>Serves stubs/promo-server on 127.0.0.1 with python's static file server, as the start does.</summary>
+		/// <summary>Serves stubs/promo-server on 127.0.0.1 with its serve.py, as the start does.</summary>
 		sealed class PromoServer : IDisposable
 		{
 			readonly Process m_process;
@@ -20,7 +20,7 @@ namespace Game.Tests
 			{
 				string root = AppContext.BaseDirectory;
 				while (!Directory.Exists(Path.Combine(root, "stubs", "promo-server"))) root = Path.GetDirectoryName(root);
-				m_process = Process.Start(new ProcessStartInfo("python3", $"-m http.server {Port} --bind 127.0.0.1 --directory stubs/promo-server")
+				m_process = Process.Start(new ProcessStartInfo("python3", $"stubs/promo-server/serve.py {Port}")
 				{
 					WorkingDirectory = root, RedirectStandardError = true, RedirectStandardOutput = true
 				});
@@ -46,18 +46,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ServedDataSetsThisGamesIntervalsAndLoadsTheImages()
+		public void ServedDataSetsThisGamesIntervalsAndTheMenuOpensTheInterstitial()
 		{
 			using (new PromoServer())
 			{
 				Restart();
 				RunUntil(() => CrossPromotion.IsInitialized, 10);
+				Run(0.5f);
 
-				Assert.True(CrossPromotion.IsInitialized);
+				Assert.Equal("MainMenu", Engine.ActiveScene);
 				Assert.Equal(3, CrossPromotion.AdInterval);
 				Assert.Equal(2, CrossPromotion.SquareInterval);
 				Assert.True(CrossPromotion.InterstitialEnabled);
 				Assert.All(CrossPromotion.Data.ItemData, item => Assert.Equal(64, item.Sprite.texture.width));
+				// On Android only the other game shown there can come up; its two links open their URLs.
+				string screen = Host.Device.Show();
+				Assert.Contains("title: Other game A", screen);
+				Assert.Contains("Text: Download", screen);
+				string opened = null;
+				Application.LogCallback log = (text, stack, type) => { if (text.StartsWith("Application.OpenURL")) opened = text; };
+				Application.logMessageReceived += log;
+				Assert.True(Host.Device.Tap("CrossPromotionButton(Clone)"));
+				Application.logMessageReceived -= log;
+				Assert.EndsWith("https://promo.example/download/android/other-game-a", opened);
+				Assert.Equal(0, Engine.ExceptionCount);
 			}
 		}
 	}
