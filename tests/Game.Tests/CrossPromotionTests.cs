@@ -72,5 +72,90 @@ namespace Game.Tests
 				Assert.Equal(0, Engine.ExceptionCount);
 			}
 		}
+
+		[Fact]
+		public void AMissingOrMalformedFileKeepsTheOfflineDefaultsAndNoInterstitial()
+		{
+			using (var server = new PromoServer())
+			{
+				// The address answers with the server's 404 page, which is no JSON.
+				Environment.SetEnvironmentVariable("GAME_URL_MAP", $"https://promo.example/=http://127.0.0.1:{server.Port}/missing/");
+				Restart();
+				RunUntil(() => false, 1.5f);
+
+				Assert.False(CrossPromotion.IsInitialized);
+				Assert.Equal(5, CrossPromotion.AdInterval);
+				Assert.Equal(4, CrossPromotion.SquareInterval);
+				Assert.False(CrossPromotion.InterstitialEnabled);
+				Assert.False(UnityEngine.Object.FindObjectOfType<CrossPromotionInterstitial>().m_content.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void GameplayCountersDecideAdsAndAnyPurchaseStopsSkippableAdsAndPromotion()
+		{
+			Run(0.5f);
+			GameManager.GameplaysSinceLoadForSkippableAds = 4;
+			Assert.False(AdManager.ShouldShowSkippableVideoAd());
+			GameManager.GameplaysSinceLoadForSkippableAds = 5;
+			Assert.True(AdManager.ShouldShowSkippableVideoAd());
+			Assert.Equal(0, GameManager.GameplaysSinceLoadForSkippableAds);
+
+			GameManager.GameplaysSinceLastCrossPromoSquare = 4;
+			Assert.True(AdManager.ShouldShowCrossPromo());
+			Assert.False(AdManager.ShouldShowRewardedLevelEnd());
+			GameManager.GameplaysSinceLastCrossPromoSquare = 5;
+			Assert.True(AdManager.ShouldShowRewardedLevelEnd());
+
+			SaveData.SaveHasBoughtIAP();
+			GameManager.GameplaysSinceLoadForSkippableAds = 5;
+			Assert.False(AdManager.ShouldShowSkippableVideoAd());
+			Assert.False(AdManager.ShouldShowCrossPromo());
+			Assert.True(AdManager.ShouldShowRewardedLevelEnd());
+		}
+
+		static ItemData Item(string id, string priority, string android, string ios, string type = "game") => new ItemData
+		{
+			ID = id, Priority = priority, ShowOnAndroid = android, ShowOnIOS = ios, Type = type,
+			URLDownloadIOS = id + "-ios", URLDownloadAndroid = id + "-android", URLYoutube = id + "-video"
+		};
+
+		[Fact]
+		public void RandomItemsFollowPriorityAndPlatformAndLinksFollowTheirType()
+		{
+			Run(0.1f);
+			CrossPromotion.Data = new Data
+			{
+				ItemData = new[] { Item("this-game", "9", "true", "true"), Item("a", "3", "true", "true"), Item("b", "1", "false", "true"), Item("c", "5", "true", "true", "link") },
+				URLFacebook = "fb", URLTwitter = "tw"
+			};
+			UnityEngine.Random.InitState(1);
+			try
+			{
+				var picks = new System.Collections.Generic.List<string>();
+				for (int i = 0; i < 400; i++) picks.Add(CrossPromotion.GetRandomPromoItem(true).ID);
+				Assert.All(picks, id => Assert.Equal("a", id));
+
+				Environment.SetEnvironmentVariable("GAME_PLATFORM", "IPhonePlayer");
+				picks.Clear();
+				for (int i = 0; i < 400; i++) picks.Add(CrossPromotion.GetRandomPromoItem().ID);
+				Assert.DoesNotContain("this-game", picks);
+				Assert.InRange(picks.FindAll(id => id == "c").Count, 200, 300);
+				Assert.InRange(picks.FindAll(id => id == "b").Count, 20, 80);
+
+				ItemData item = CrossPromotion.Data.ItemData[1];
+				Assert.Equal(new[] { "Download", "a-ios" }, CrossPromotion.GetLinkData(new Link { Type = "download" }, item));
+				Assert.Equal(new[] { "Watch Video", "a-video" }, CrossPromotion.GetLinkData(new Link { Type = "youtube" }, item));
+				Assert.Equal(new[] { "Facebook", "fb" }, CrossPromotion.GetLinkData(new Link { Type = "facebook" }, item));
+				Assert.Equal(new[] { "Twitter", "tw" }, CrossPromotion.GetLinkData(new Link { Type = "twitter" }, item));
+				Assert.Equal(new[] { "Default", "www.promo.example" }, CrossPromotion.GetLinkData(new Link { Type = "blog" }, item));
+				Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
+				Assert.Equal(new[] { "Download", "a-android" }, CrossPromotion.GetLinkData(new Link { Type = "download" }, item));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
+			}
+		}
 	}
 }
