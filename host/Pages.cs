@@ -16,14 +16,44 @@ namespace Host
 			return content;
 		}
 
-		/// <summary>The character store: its camera, the content with the name texts and the characters' scroll snap.</summary>
+		/// <summary>
+		/// The character store: its camera, the content with the name text, the characters' display list on a
+		/// scroll snap (one display per library character, made when the page first opens), the arrows, the
+		/// action button with its use / coins / ad / IAP contents, and the close button.
+		/// </summary>
 		public static global::CharacterSelectionPage CharacterSelectionPage(Transform parent)
 		{
 			var page = Make("CharacterSelectionPage", parent, typeof(Camera)).AddComponent<global::CharacterSelectionPage>();
 			page.m_dontDestroyOnLoad = false;
 			page.m_content = Content(page.transform);
-			page.m_nameText = new[] { Add<Text>("NameText", page.m_content.transform) };
-			page.m_snapRect = Add<HorizontalScrollSnap>("Characters", page.m_content.transform);
+			Transform content = page.m_content.transform;
+			page.m_nameText = new[] { Add<Text>("NameText", content) };
+
+			page.m_snapRect = Add<HorizontalScrollSnap>("Characters", content);
+			var scroll = page.m_snapRect.GetComponent<ScrollRect>();
+			scroll.content = Make("CharacterDisplays", scroll.transform, typeof(RectTransform)).GetComponent<RectTransform>();
+			page.m_displayList = page.m_snapRect.gameObject.AddComponent<CharacterDisplayList>();
+			page.m_displayList.m_contentParent = scroll.content;
+			page.m_displayList.m_displayPrefab = Prefab("CharacterDisplay", go =>
+				go.AddComponent<CharacterDisplay>().m_characterNode = Make("CharacterNode", go.transform).transform).GetComponent<CharacterDisplay>();
+
+			page.m_arrowLeft = Button("ButtonArrowLeftCharacter", content, page.PreviousScreen).gameObject;
+			page.m_arrowRight = Button("ButtonArrowRightCharacter", content, page.NextPage).gameObject;
+
+			GameObject action = Button("ButtonCharacterAction", content, null).gameObject;
+			var button = page.m_actionButton = action.AddComponent<CharacterSelectionActionButton>();
+			action.GetComponent<Button>().onClick.AddListener(button.OnPress);
+			button.m_useContent = Make("UseContent", action.transform);
+			button.m_buySCContent = Make("BuySCContent", action.transform);
+			button.m_SCPriceText = Add<Text>("SCPriceText", button.m_buySCContent.transform);
+			button.m_buyAdContent = Make("BuyAdContent", action.transform);
+			button.m_buyIAPContent = Make("BuyIAPContent", action.transform);
+			button.m_IAPPriceText = Add<Text>("IAPPriceText", button.m_buyIAPContent.transform);
+			button.m_appearAnim = Clip("CharacterActionAppear", 0.2f);
+			button.m_disappearAnim = Clip("CharacterActionDisappear", 0.2f);
+			button.m_animator = Animator(action, button.m_appearAnim, button.m_disappearAnim);
+
+			Button("ButtonCloseCharacterSelection", content, page.Close);
 			Fill(page.gameObject);
 			return page;
 		}

@@ -53,7 +53,7 @@ namespace Host
 			library.Characters = CharacterNames.Select((name, i) => new CharacterLibraryItem
 			{
 				Name = name,
-				Character = Engine.BuildAsset(() => { Character c = Add<Character>(name); c.m_name = name; return c; }),
+				Character = Engine.BuildAsset(() => CharacterModel(name)),
 				Unlock = i == 0 ? CharacterLibraryItem.UnlockType.Start
 					: i == 2 ? CharacterLibraryItem.UnlockType.Ad
 					: i == CharacterNames.Length - 1 ? CharacterLibraryItem.UnlockType.IAP : CharacterLibraryItem.UnlockType.SC
