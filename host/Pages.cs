@@ -58,7 +58,10 @@ namespace Host
 			return page;
 		}
 
-		/// <summary>The store: its camera, the content with the online store (PackAd) and offline store, the dash popup.</summary>
+		/// <summary>
+		/// The store: its camera, the content with the online store (PackAd, the four coin packs, the dash)
+		/// and offline store, the ad-for-coins button, the dash popup; the purchasing and video-result popups.
+		/// </summary>
 		public static global::InAppPurchasePage InAppPurchasePage(Transform parent)
 		{
 			var page = Make("InAppPurchasePage", parent, typeof(Camera)).AddComponent<global::InAppPurchasePage>();
@@ -67,28 +70,122 @@ namespace Host
 			Transform content = page.m_content.transform;
 			page.m_storeContent = Make("StoreContent", content);
 			page.m_storeOnline = Make("StoreOnline", page.m_storeContent.transform);
-			Make("PackAd", page.m_storeOnline.transform);
+			Transform online = page.m_storeOnline.transform;
+			Make("PackAd", online);
+			Add<Text>("RemoveAdsText", online).text = "Any purchase removes ads!";
+			for (int i = 1; i <= 4; i++)
+			{
+				GameObject go = Button("ButtonBuySCPack" + i, online, null).gameObject;
+				var pack = go.AddComponent<ButtonBuyIAPSCPack>();
+				go.GetComponent<Button>().onClick.AddListener(pack.Buy);
+				pack.m_iap = (IAPDefinitions.IAP_ID)i;
+				pack.m_iapItem = (IAPItem)(i - 1);
+				pack.m_amountText = Add<Text>("Amount" + i, go.transform);
+				pack.m_bonusText = Add<Text>("Bonus" + i, go.transform);
+				pack.m_priceText = Add<Text>("Price" + i, go.transform);
+			}
+			BuyDash("ButtonBuyDash", online);
 			page.m_storeOffline = Make("StoreOffline", page.m_storeContent.transform);
-			page.m_dashPopup = Make("DashPopup", content);
-			Button("ButtonCloseDash", page.m_dashPopup.transform, page.Close);
-			page.m_adSCText = Add<Text>("AdSCText", page.m_storeContent.transform);
+			Transform ad = Button("ButtonAdSC", page.m_storeContent.transform, page.ShowAdToGetSC).transform;
+			page.m_adSCText = Add<Text>("AdSCText", ad);
 			Button("ButtonCloseStore", content, page.Close);
+
+			page.m_dashPopup = Make("DashPopup", content);
+			page.m_dashPopup.SetActive(false);
+			BuyDash("ButtonBuyDashPopup", page.m_dashPopup.transform);
+			Button("ButtonCloseDash", page.m_dashPopup.transform, page.Close);
+
+			// Beside the content, so that they are ready (Start) before the store first opens.
+			var purchasing = page.m_purchasingPopup = Popup<PurchasingPopup>("PurchasingPopup", page.transform);
+			Transform panels = purchasing.m_content.transform;
+			purchasing.m_contentInProgress = Make("PurchaseInProgress", panels);
+			purchasing.m_contentSuccess = Make("PurchaseSuccess", panels);
+			purchasing.m_contentFailed = Make("PurchaseFailed", panels);
+			Button("ButtonClosePurchasing", panels, purchasing.Close);
+			var video = page.m_videoResultPopup = Popup<VideoResultPopup>("VideoResultPopup", page.transform);
+			panels = video.m_content.transform;
+			video.m_contentSuccess = Make("VideoSuccess", panels);
+			video.m_textAmount = Add<Text>("VideoAmount", video.m_contentSuccess.transform);
+			video.m_contentFailed = Make("VideoFailed", panels);
+			Button("ButtonCloseVideoResult", panels, video.Close);
 			Fill(page.gameObject);
 			return page;
+
+			static void BuyDash(string name, Transform parent)
+			{
+				GameObject go = Button(name, parent, null).gameObject;
+				var dash = go.AddComponent<ButtonBuyIAPDash>();
+				go.GetComponent<Button>().onClick.AddListener(dash.Buy);
+				dash.m_iapItem = IAPItem.UnlimitedDash;
+				dash.m_priceText = Add<Text>("DashPrice", go.transform);
+				dash.m_boughtContent = Make("DashBought", go.transform);
+			}
 		}
 
-		/// <summary>The prize wheel page: the wheel with its audio and the timer's texts under the hidden content.</summary>
+		/// <summary>The prize wheel page: its Animation, the hidden content with the wheel (two rings of eight slots,
+		/// highlighters, effects, audio, arrow), the timer with the ad spin button, the bonus spin, collect and close
+		/// buttons, the swipe tutorial and the ad-failed popup.</summary>
 		public static global::SpinnerPage SpinnerPage(Transform parent)
 		{
 			var page = Make("SpinnerPage", parent, typeof(SpinnerTimer)).AddComponent<global::SpinnerPage>();
 			page.m_dontDestroyOnLoad = false;
+			page.m_appearClip = Clip("SpinnerAppear", 0.4f);
+			page.m_disappearClip = Clip("SpinnerDisappear", 0.4f);
+			page.m_animator = Animator(page.gameObject, page.m_appearClip, page.m_disappearClip);
 			page.m_content = Content(page.transform);
-			page.m_spinner = Make("Spinner", page.m_content.transform, typeof(SpinnerAudio)).AddComponent<Spinner>();
+			Transform content = page.m_content.transform;
+
+			Spinner spinner = page.m_spinner = Make("Spinner", content, typeof(SpinnerAudio)).AddComponent<Spinner>();
+			// A ring turns about z with drag enough to stop a spin in seconds; its eight slots sit 45 degrees apart.
+			SpinnerRing Ring(string name, SpinnerRing.Type type, Spinner.State afterState)
+			{
+				var body = Add<Rigidbody>(name, spinner.transform);
+				body.useGravity = false;
+				body.angularDrag = 2f;
+				var ring = body.gameObject.AddComponent<SpinnerRing>();
+				ring.m_type = type;
+				ring.m_afterState = afterState;
+				ring.m_forceMinMax = new Vector2(20f, 30f);
+				ring.m_idleForce = 20f;
+				ring.m_slots = new SpinnerSlot[8];
+				for (int i = 0; i < 8; i++)
+				{
+					ring.m_slots[i] = Make("Slot" + (i + 1), ring.transform, typeof(TextMesh)).AddComponent<SpinnerSlot>();
+					ring.m_slots[i].transform.localEulerAngles = new Vector3(0f, 0f, -45f * i);
+				}
+				ring.m_dimFull = Make("DimFull", ring.transform);
+				ring.m_dimHole = Make("DimHole", ring.transform);
+				return ring;
+			}
+			spinner.m_topRing = Ring("TopRing", SpinnerRing.Type.Top, Spinner.State.AfterSpin);
+			spinner.m_bottomRing = Ring("BottomRing", SpinnerRing.Type.Bottom, Spinner.State.AfterBonusSpin);
+			spinner.m_highlighters = new SpinnerHighlighter[3];
+			for (int i = 0; i < 3; i++)
+			{
+				spinner.m_highlighters[i] = Add<SpinnerHighlighter>("Highlight" + (Spinner.Highlight)i, spinner.transform);
+				spinner.m_highlighters[i].m_type = (Spinner.Highlight)i;
+			}
+			var arrow = Clip("ArrowPoint", 0.5f);
+			spinner.m_arrow = Animator(Make("Arrow", spinner.transform), arrow);
+			spinner.m_arrow.clip = arrow;
+			Add<SpinnerEffects>("Effects", spinner.transform).m_flashFadeTime = 0.5f;
+
 			var timer = page.GetComponent<SpinnerTimer>();
-			timer.m_content = Make("Timer", page.m_content.transform);
+			timer.m_content = Make("Timer", content);
 			timer.m_hours = Add<Text>("Hours", timer.m_content.transform);
 			timer.m_minutes = Add<Text>("Minutes", timer.m_content.transform);
 			timer.m_seconds = Add<Text>("Seconds", timer.m_content.transform);
+			page.m_buttonSpin = Button("ButtonSpin", timer.m_content.transform, page.ActivateSpinThroughVideo).gameObject;
+			page.m_buttonBonusSpin = Button("ButtonBonusSpin", content, page.ActivateSpinThroughVideo).gameObject;
+			page.m_buttonCollect = Button("ButtonCollect", content, null).gameObject.AddComponent<SpinnerButtonCollect>();
+			page.m_buttonCollect.GetComponent<Button>().onClick.AddListener(page.m_buttonCollect.Collect);
+			page.m_buttonCollect.m_prize = Add<Text>("CollectPrize", page.m_buttonCollect.transform);
+			page.m_buttonClose = Button("ButtonCloseSpinner", content, page.Close).gameObject;
+			page.m_swipeTutorial = Make("SwipeTutorial", content);
+			page.m_swipeFinger = Make("SwipeFinger", page.m_swipeTutorial.transform).transform;
+			page.m_adFailedPopup = Make("AdFailedPopup", content);
+			Button("ButtonCloseAdFailed", page.m_adFailedPopup.transform, page.CloseAdResult);
+			page.m_adFailedPopup.SetActive(false);
 			Fill(page.gameObject);
 			return page;
 		}

@@ -36,6 +36,7 @@ namespace Host
 			Engine.Composers["Init"] = Init;
 			if (Resources.Load("LoadingScreen") == null) Resources.Register("LoadingScreen", LoadingScreen());
 			Engine.Composers["MainMenu"] = MainMenuScene;
+			foreach (LevelDefinition level in LevelDefinitions.GetStoryLevelsAsList().Where(l => l.Episode.Type == EpisodeDefinition.EpisodeType.Levels)) Engine.Composers[level.Scene] = LevelScene;
 		}
 
 		public static GameObject Make(string name, Transform parent = null, params Type[] components)
