@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class CharacterSelectionTests : GameTest
+	public class CharacterSelectionTests : LevelTest
 	{
 		static CharacterSelectionPage Page => CharacterSelectionPage.Instance;
 		static CharacterSelectionActionButton Action => Page.m_actionButton;
@@ -21,7 +21,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BuyingAndUsingACharacterMakesItCurrentAcrossARestart()
+		public void BuyingAndUsingACharacterThenPlayingALevelAsIt()
 		{
 			Run(0.5f);
 			Assert.Equal(200, ResourceManager.CurrentSCAmount);
@@ -52,15 +52,20 @@ namespace Game.Tests
 
 			Assert.True(Device.Tap("ButtonCharacterAction"));
 			Assert.Same(Item(1).Character, CharacterLibrary.CurrentCharacter);
+			Assert.Equal(1, SaveData.GetCurrentCharacterIndex());
 			Assert.False(Page.m_content.activeSelf);
 			Assert.True(RenderSettings.fog);
 			Assert.True(MainMenu.Instance.m_sceneCamera.enabled);
-			Assert.Equal(0, Engine.ExceptionCount);
 
-			Restart();
-			Run(0.5f);
-			Assert.Equal(1, SaveData.GetCurrentCharacterIndex());
-			Assert.Same(Item(1).Character, CharacterLibrary.CurrentCharacter);
+			Assert.True(Device.Tap("LevelButton_" + Level));
+			Run(0.2f);
+			Assert.True(Device.Tap("ButtonPlay"));
+			Run(1.5f);
+			Assert.Equal(Level, Engine.ActiveScene);
+			Assert.Equal(Item(1).Character.m_name, Player.GetComponentInChildren<Character>().m_name);
+			SkipIntro();
+			WalkTo(3f);
+			Assert.Equal(GameState.Ingame, Game.GameState);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
@@ -104,6 +109,23 @@ namespace Game.Tests
 			Run(0.5f);
 			Assert.Equal(Item(4).Name, Page.m_nameText[0].text);
 			Assert.True(Action.m_useContent.activeSelf);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void TheGameOverPageOpensTheSamePageInALevelAndClosingTurnsTheCamerasBackOn()
+		{
+			LoadLevel();
+			SkipIntro();
+			Game.OnLevelCompleted();
+			Run(1f);
+			Assert.True(Device.Tap("ButtonCharacters"));
+			Run(0.3f);
+			Assert.False(CameraManager.Instance.IngameCamera.enabled);
+			Assert.Equal(Item(0).Name, Page.m_nameText[0].text);
+			Assert.False(Page.m_arrowLeft.activeSelf);
+			Assert.True(Device.Tap("ButtonCloseCharacterSelection"));
+			Assert.True(CameraManager.Instance.IngameCamera.enabled);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
