@@ -64,6 +64,7 @@ namespace Host
 			Add<AdManager>("AdManager");
 			Add<IAPManager>("IAPManager");
 			Add<SocialManager>("SocialManager");
+			Add<ShareToServices>("ShareToServices");
 			Add<Initializer>("Initializer");
 		}
 	}

@@ -52,6 +52,7 @@ public class GameOverPage : Popup
         Debug.Log("wq debug GameOverPage::Open method...");
         
         base.Open();
+        SingletonBehaviour<ShareToServices>.Instance.TakeScreenshot();
 
         // Modes other than default and racing open the popup without either content group.
         if (GameManager.GameMode == GameMode.Walking) {
