@@ -1,6 +1,7 @@
 // The regular story levels (every "Ep…Level…" scene of a Levels episode): one composer for all.
-// A straight path of ground tiles along +z with three sugar cubes, a key, a coffee cup and the
-// goal at its end; the player, the camera with its intro sequence, the in-game UI and its pages.
+// A straight path of ground tiles along +z with three sugar cubes, a key, a coffee cup, a hot stove
+// beside it and the goal at its end; the player, the camera with its intro sequence, the in-game
+// UI and its pages.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -15,7 +16,7 @@ namespace Host
 		public const float TileSize = 4f;
 
 		/// <summary>Where the goal's trigger sits on the path.</summary>
-		public static readonly Vector3 GoalPosition = new Vector3(0f, 0.5f, 16f);
+		public static readonly Vector3 GoalPosition = new Vector3(0f, 0.5f, 18f);
 
 		/// <summary>The layer of the ground that the legs look for.</summary>
 		public static int GroundLayer => LayerMask.NameToLayer("Ground");
@@ -103,6 +104,15 @@ namespace Host
 			cup.m_missionObjectType = MissionSubType.Physics_CoffeeCup;
 			cup.GetComponent<Rigidbody>().drag = 2f;
 			Fill(cup.gameObject);
+
+			// A hot stove beside the path: its trigger burns a player who dashes into it.
+			GameObject stove = Make("Stove");
+			stove.transform.position = new Vector3(3f, 0.5f, 15f);
+			stove.AddComponent<BoxCollider>().isTrigger = true;
+			var burns = stove.AddComponent<DeathObject>();
+			burns.m_causeOfDeath = PlayerCharacter.DeathCause.Burnt;
+			burns.m_cameraShakeValues = new CameraShakeValues(0.5f, 1f);
+			Fill(stove);
 
 			LevelGoal();
 			Fill(player.gameObject);
