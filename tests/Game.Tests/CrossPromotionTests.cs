@@ -10,7 +10,7 @@ namespace Game.Tests
 {
 	public class CrossPromotionTests : GameTest
 	{
-		/// <summary>Serves stubs/promo-server on 127.0.0.1 with python's static file server, as the start does.</summary>
+		/// <summary>Serves stubs/promo-server on 127.0.0.1 with its serve.py, as the start does.</summary>
 		sealed class PromoServer : IDisposable
 		{
 			readonly Process m_process;
@@ -20,7 +20,7 @@ namespace Game.Tests
 			{
 				string root = AppContext.BaseDirectory;
 				while (!Directory.Exists(Path.Combine(root, "stubs", "promo-server"))) root = Path.GetDirectoryName(root);
-				m_process = Process.Start(new ProcessStartInfo("python3", $"-m http.server {Port} --bind 127.0.0.1 --directory stubs/promo-server")
+				m_process = Process.Start(new ProcessStartInfo("python3", $"stubs/promo-server/serve.py {Port}")
 				{
 					WorkingDirectory = root, RedirectStandardError = true, RedirectStandardOutput = true
 				});
@@ -46,18 +46,115 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ServedDataSetsThisGamesIntervalsAndLoadsTheImages()
+		public void ServedDataSetsThisGamesIntervalsAndTheMenuOpensTheInterstitial()
 		{
 			using (new PromoServer())
 			{
 				Restart();
 				RunUntil(() => CrossPromotion.IsInitialized, 10);
+				Run(0.5f);
 
-				Assert.True(CrossPromotion.IsInitialized);
+				Assert.Equal("MainMenu", Engine.ActiveScene);
 				Assert.Equal(3, CrossPromotion.AdInterval);
 				Assert.Equal(2, CrossPromotion.SquareInterval);
 				Assert.True(CrossPromotion.InterstitialEnabled);
 				Assert.All(CrossPromotion.Data.ItemData, item => Assert.Equal(64, item.Sprite.texture.width));
+				// On Android only the other game shown there can come up; its two links open their URLs.
+				string screen = Host.Device.Show();
+				Assert.Contains("title: Other game A", screen);
+				Assert.Contains("Text: Download", screen);
+				string opened = null;
+				Application.LogCallback log = (text, stack, type) => { if (text.StartsWith("Application.OpenURL")) opened = text; };
+				Application.logMessageReceived += log;
+				Assert.True(Host.Device.Tap("CrossPromotionButton(Clone)"));
+				Application.logMessageReceived -= log;
+				Assert.EndsWith("https://promo.example/download/android/other-game-a", opened);
+				Assert.Equal(0, Engine.ExceptionCount);
+			}
+		}
+
+		[Fact]
+		public void AMissingOrMalformedFileKeepsTheOfflineDefaultsAndNoInterstitial()
+		{
+			using (var server = new PromoServer())
+			{
+				// The address answers with the server's 404 page, which is no JSON.
+				Environment.SetEnvironmentVariable("GAME_URL_MAP", $"https://promo.example/=http://127.0.0.1:{server.Port}/missing/");
+				Restart();
+				RunUntil(() => false, 1.5f);
+
+				Assert.False(CrossPromotion.IsInitialized);
+				Assert.Equal(5, CrossPromotion.AdInterval);
+				Assert.Equal(4, CrossPromotion.SquareInterval);
+				Assert.False(CrossPromotion.InterstitialEnabled);
+				Assert.False(UnityEngine.Object.FindObjectOfType<CrossPromotionInterstitial>().m_content.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void GameplayCountersDecideAdsAndAnyPurchaseStopsSkippableAdsAndPromotion()
+		{
+			Run(0.5f);
+			GameManager.GameplaysSinceLoadForSkippableAds = 4;
+			Assert.False(AdManager.ShouldShowSkippableVideoAd());
+			GameManager.GameplaysSinceLoadForSkippableAds = 5;
+			Assert.True(AdManager.ShouldShowSkippableVideoAd());
+			Assert.Equal(0, GameManager.GameplaysSinceLoadForSkippableAds);
+
+			GameManager.GameplaysSinceLastCrossPromoSquare = 4;
+			Assert.True(AdManager.ShouldShowCrossPromo());
+			Assert.False(AdManager.ShouldShowRewardedLevelEnd());
+			GameManager.GameplaysSinceLastCrossPromoSquare = 5;
+			Assert.True(AdManager.ShouldShowRewardedLevelEnd());
+
+			SaveData.SaveHasBoughtIAP();
+			GameManager.GameplaysSinceLoadForSkippableAds = 5;
+			Assert.False(AdManager.ShouldShowSkippableVideoAd());
+			Assert.False(AdManager.ShouldShowCrossPromo());
+			Assert.True(AdManager.ShouldShowRewardedLevelEnd());
+		}
+
+		static ItemData Item(string id, string priority, string android, string ios, string type = "game") => new ItemData
+		{
+			ID = id, Priority = priority, ShowOnAndroid = android, ShowOnIOS = ios, Type = type,
+			URLDownloadIOS = id + "-ios", URLDownloadAndroid = id + "-android", URLYoutube = id + "-video"
+		};
+
+		[Fact]
+		public void RandomItemsFollowPriorityAndPlatformAndLinksFollowTheirType()
+		{
+			Run(0.1f);
+			CrossPromotion.Data = new Data
+			{
+				ItemData = new[] { Item("this-game", "9", "true", "true"), Item("a", "3", "true", "true"), Item("b", "1", "false", "true"), Item("c", "5", "true", "true", "link") },
+				URLFacebook = "fb", URLTwitter = "tw"
+			};
+			UnityEngine.Random.InitState(1);
+			try
+			{
+				var picks = new System.Collections.Generic.List<string>();
+				for (int i = 0; i < 400; i++) picks.Add(CrossPromotion.GetRandomPromoItem(true).ID);
+				Assert.All(picks, id => Assert.Equal("a", id));
+
+				Environment.SetEnvironmentVariable("GAME_PLATFORM", "IPhonePlayer");
+				picks.Clear();
+				for (int i = 0; i < 400; i++) picks.Add(CrossPromotion.GetRandomPromoItem().ID);
+				Assert.DoesNotContain("this-game", picks);
+				Assert.InRange(picks.FindAll(id => id == "c").Count, 200, 300);
+				Assert.InRange(picks.FindAll(id => id == "b").Count, 20, 80);
+
+				ItemData item = CrossPromotion.Data.ItemData[1];
+				Assert.Equal(new[] { "Download", "a-ios" }, CrossPromotion.GetLinkData(new Link { Type = "download" }, item));
+				Assert.Equal(new[] { "Watch Video", "a-video" }, CrossPromotion.GetLinkData(new Link { Type = "youtube" }, item));
+				Assert.Equal(new[] { "Facebook", "fb" }, CrossPromotion.GetLinkData(new Link { Type = "facebook" }, item));
+				Assert.Equal(new[] { "Twitter", "tw" }, CrossPromotion.GetLinkData(new Link { Type = "twitter" }, item));
+				Assert.Equal(new[] { "Default", "www.promo.example" }, CrossPromotion.GetLinkData(new Link { Type = "blog" }, item));
+				Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
+				Assert.Equal(new[] { "Download", "a-android" }, CrossPromotion.GetLinkData(new Link { Type = "download" }, item));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
 			}
 		}
 	}
