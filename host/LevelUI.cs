@@ -134,6 +134,7 @@ namespace Host
 			rewarded.m_text = Label("RewardedAdText", rewarded.transform);
 			page.m_rewardedAdButton = rewarded.gameObject;
 			Button("ButtonCharacters", end, ui.OpenCharacterSelectionPage);
+			Button("ButtonShare", end, null).gameObject.AddComponent<ButtonShareToServices>();
 			page.m_racingContent = Make("RacingContent", page.m_content.transform);
 			page.m_crossPromoSquare = Make("CrossPromoSquare", page.m_content.transform, typeof(Button), typeof(Image)).AddComponent<ALVORIA.CrossPromotion.CrossPromotionDisplay>();
 			return page;
