@@ -3,12 +3,14 @@ using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
 using ALVORIA.CrossPromotion;
+using Host;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 namespace Game.Tests
 {
-	public class CrossPromotionTests : GameTest
+	public class CrossPromotionTests : LevelTest
 	{
 		/// <summary>Serves stubs/promo-server on 127.0.0.1 with its serve.py, as the start does.</summary>
 		sealed class PromoServer : IDisposable
@@ -69,6 +71,45 @@ namespace Game.Tests
 				Assert.True(Host.Device.Tap("CrossPromotionButton(Clone)"));
 				Application.logMessageReceived -= log;
 				Assert.EndsWith("https://promo.example/download/android/other-game-a", opened);
+				Assert.Equal(0, Engine.ExceptionCount);
+			}
+		}
+
+		[Fact]
+		public void GameplaysBringTheSquareThenTheRewardedButtonThenASkippableAdOnRestart()
+		{
+			using (new PromoServer())
+			{
+				Restart();
+				RunUntil(() => CrossPromotion.IsInitialized, 10);
+				LoadLevel();
+				Run(0.1f);
+				Engine.LoadNow(Level);
+				SkipIntro();
+				Game.OnLevelFailed(PlayerCharacter.DeathCause.NotOnGround);
+				Run(1.5f);
+				Assert.True(Device.Tap("ButtonSkipRevive"));
+				Run(0.5f);
+				CrossPromotionDisplay square = IngameUIManager.Instance.GameOverPage.m_crossPromoSquare;
+				Assert.True(square.m_content.activeInHierarchy);
+				Assert.Same(CrossPromotion.Data.ItemData[1].Sprite, square.m_image.sprite);
+				Assert.False(Shown("ButtonRewardedAd"));
+
+				Assert.True(Device.Tap("ButtonRestartBig"));
+				Run(2f);
+				SkipIntro();
+				Game.OnLevelFailed(PlayerCharacter.DeathCause.NotOnGround);
+				Run(1.5f);
+				Assert.True(Device.Tap("ButtonSkipRevive"));
+				Run(0.5f);
+				Assert.Empty(Advertisement.Shown);
+				Assert.True(Device.Tap("ButtonRewardedAd"));
+				Assert.Equal(new[] { "rewardedLevelEnd" }, Advertisement.Shown);
+				Assert.Equal(350, ResourceManager.CurrentSCAmount);
+
+				GameManager.GameplaysSinceLoadForSkippableAds = 3;
+				Assert.True(Device.Tap("ButtonRestartBig"));
+				Assert.Equal(2, Advertisement.Shown.Count);
 				Assert.Equal(0, Engine.ExceptionCount);
 			}
 		}

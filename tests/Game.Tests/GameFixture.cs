@@ -40,6 +40,9 @@ namespace Game.Tests
 			PlayerPrefs.Unload();
 			foreach (var (field, value) in s_statics) field.SetValue(null, value);
 			UnityEngine.SocialPlatforms.Local.ResetStandIn();
+			UnityEngine.Advertisements.Advertisement.Ready = true;
+			UnityEngine.Advertisements.Advertisement.NextResult = UnityEngine.Advertisements.ShowResult.Finished;
+			UnityEngine.Advertisements.Advertisement.Shown.Clear();
 			Scenes.Register();
 			Engine.LoadNow("Init");
 			Assert.Equal(0, Engine.ExceptionCount);
