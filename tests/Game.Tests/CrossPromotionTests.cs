@@ -65,12 +65,8 @@ namespace Game.Tests
 				string screen = Host.Device.Show();
 				Assert.Contains("title: Other game A", screen);
 				Assert.Contains("Text: Download", screen);
-				string opened = null;
-				Application.LogCallback log = (text, stack, type) => { if (text.StartsWith("Application.OpenURL")) opened = text; };
-				Application.logMessageReceived += log;
 				Assert.True(Host.Device.Tap("CrossPromotionButton(Clone)"));
-				Application.logMessageReceived -= log;
-				Assert.EndsWith("https://promo.example/download/android/other-game-a", opened);
+				Assert.Equal("Application.OpenURL: https://promo.example/download/android/other-game-a", Logged[Logged.Count - 1]);
 				Assert.Equal(0, Engine.ExceptionCount);
 			}
 		}

@@ -16,8 +16,14 @@ namespace Game.Tests
 	{
 		protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
+		/// <summary>What the game logged since the test began.</summary>
+		protected readonly List<string> Logged = new List<string>();
+
+		void OnLog(string text, string stackTrace, LogType type) => Logged.Add(text);
+
 		protected GameTest()
 		{
+			Application.logMessageReceived += OnLog;
 			Directory.CreateDirectory(DataDir);
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 			// No test reaches outside this machine: the promotion address goes to a closed local port
@@ -52,6 +58,7 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
+			Application.logMessageReceived -= OnLog;
 			Engine.Reset();
 			PlayerPrefs.Unload();
 			Directory.Delete(DataDir, true);

@@ -18,9 +18,6 @@ namespace Game.Tests
 		[Fact]
 		public void ChoosingAndPlayingALevelLoadsItThroughTheLoadingScreen()
 		{
-			string asked = null;
-			Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) asked = text; };
-			Application.logMessageReceived += log;
 			Run(0.5f);
 			Device.Execute("swipe -200 0");
 			Run(0.5f);
@@ -43,9 +40,7 @@ namespace Game.Tests
 			Assert.Contains(tip.Substring("TIP: ".Length), Tips.TipList);
 			Assert.Equal(Level(1, 1), GameManager.CurrentLevel);
 			Run(1.5f);
-			Application.logMessageReceived -= log;
-			if (Engine.Composers.ContainsKey("Ep001Level001")) Assert.Equal("Ep001Level001", Engine.ActiveScene);
-			else Assert.Contains("'Ep001Level001'", asked);
+			Assert.Equal("Ep001Level001", Engine.ActiveScene);
 		}
 
 		[Fact]

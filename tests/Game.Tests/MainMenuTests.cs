@@ -145,9 +145,6 @@ namespace Game.Tests
 		[Fact]
 		public void SettingsSignOutSignInAndPrivacyPolicy()
 		{
-			var logged = new List<string>();
-			Application.LogCallback log = (text, stack, type) => logged.Add(text);
-			Application.logMessageReceived += log;
 			Run(0.5f);
 			MainMenu menu = MainMenu.Instance;
 			Assert.True(Device.Tap("ButtonSettings"));
@@ -165,8 +162,7 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find("ButtonSignInToGoogle"));
 
 			menu.settingsPopup.PrivacyPolicyButton();
-			Application.logMessageReceived -= log;
-			Assert.Contains(logged, l => l.StartsWith("Application.OpenURL: https://www.iubenda.com/privacy-policy/"));
+			Assert.Contains(Logged, l => l.StartsWith("Application.OpenURL: https://www.iubenda.com/privacy-policy/"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}

@@ -46,9 +46,6 @@ namespace Game.Tests
 		[Fact]
 		public void ReportsAndSocialScreensNeedSignInAndADeclinedSignInIsKept()
 		{
-			var logged = new List<string>();
-			Application.LogCallback log = (text, stack, type) => logged.Add(text);
-			Application.logMessageReceived += log;
 			Run(0.5f);
 			Assert.True(Social.localUser.authenticated);
 			Assert.True(Device.Tap("ButtonLeaderboards"));
@@ -59,10 +56,9 @@ namespace Game.Tests
 			ReportAchievement.DoReport(AchievementID.ID.Toasty);
 			SocialManager.ReportHighscore(LeaderboardID.GetPlatformSpecificID(LeaderboardID.ID.KitchenScore), 10);
 			Assert.True(Device.Tap("ButtonLeaderboards"));
-			Application.logMessageReceived -= log;
 			Assert.Single(Local.Achievements);
 			Assert.Empty(Local.Scores);
-			Assert.Single(logged.FindAll(l => l == "Social: leaderboards UI shown"));
+			Assert.Single(Logged.FindAll(l => l == "Social: leaderboards UI shown"));
 
 			Restart();
 			Run(0.5f);
@@ -72,18 +68,14 @@ namespace Game.Tests
 		[Fact]
 		public void OpeningTheStoreTheCharactersAndTheRacingMenuReachAnalytics()
 		{
-			var logged = new List<string>();
-			Application.LogCallback log = (text, stack, type) => logged.Add(text);
-			Application.logMessageReceived += log;
 			Run(0.5f);
 			Assert.True(Device.Tap("ButtonIAPStore"));
 			InAppPurchasePage.Instance.Close();
 			Assert.True(Device.Tap("ButtonCharacterSelection"));
 			CharacterSelectionPage.Instance.Close();
 			RacingMenu.Instance.Open();
-			Application.logMessageReceived -= log;
 			foreach (string name in new[] { "IAPStoreOpened", "CharacterStoreOpened", "RacingMenuOpened" })
-				Assert.Contains("Analytics: custom event '" + name + "'", logged);
+				Assert.Contains("Analytics: custom event '" + name + "'", Logged);
 		}
 	}
 }
