@@ -33,7 +33,7 @@ namespace Game.Tests
 		void WinsTheLevel(string level)
 		{
 			Assert.True(DefeatBoss.Completed);
-			WalkTo(15.5f);
+			WalkTo(Scenes.GoalPosition.z - 0.5f);
 			RunUntil(() => Game.GameState == GameState.LevelEnd, 8f);
 			Run(0.5f);
 			Assert.Equal("LEVEL COMPLETED!", Text("Topic"));
