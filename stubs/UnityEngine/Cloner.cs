@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -26,7 +27,10 @@ namespace UnityEngine
 		static bool IsSerializableClass(Type t) =>
 			!t.IsPrimitive && !t.IsEnum && t != typeof(string) && !typeof(Object).IsAssignableFrom(t)
 			&& !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
-			&& t.Namespace != "System" && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null;
+			&& t.Namespace != "System" && !t.IsAbstract;
+
+		/// <summary>As Unity's deserialiser: the class's own constructor when it has one without parameters, else none.</summary>
+		static object New(Type t) => t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : RuntimeHelpers.GetUninitializedObject(t);
 
 		/// <summary>What AddComponent's deserialisation gives a fresh component's fields.</summary>
 		internal static void FillSerializable(object target, int depth = 0)
@@ -42,7 +46,7 @@ namespace UnityEngine
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
 				else if (IsSerializableClass(t) && !t.IsValueType)
 				{
-					object value = Activator.CreateInstance(t);
+					object value = New(t);
 					FillSerializable(value, depth + 1);
 					f.SetValue(target, value);
 				}
@@ -89,7 +93,7 @@ namespace UnityEngine
 			if (t.IsPrimitive || t.IsEnum || t.IsValueType && t.Namespace == "UnityEngine") return value;
 			if (IsSerializableClass(t) || t.IsValueType && t.IsDefined(typeof(SerializableAttribute), false))
 			{
-				object copy = t.IsValueType ? value : Activator.CreateInstance(t);
+				object copy = t.IsValueType ? value : New(t);
 				CopyFields(value, copy, map);
 				return copy;
 			}
