@@ -35,6 +35,8 @@ namespace Host
 			switch (words[0])
 			{
 				case "tap": return Tap(arg);
+				case "press": return Pointer(arg, "OnPointerDown");
+				case "release": return Pointer(arg, "OnPointerUp");
 				case "touch": Input.Press(s_center); Engine.Step(Frame); Input.Release(); return true;
 				case "hold": Input.Press(s_center); Run(Number(arg)); Input.Release(); return true;
 				case "swipe":
@@ -68,6 +70,15 @@ namespace Host
 			Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.interactable);
 			if (button == null) return Say("No active, interactable button " + name);
 			Engine.Send(button, "OnPointerClick", new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+			return true;
+		}
+
+		/// <summary>Presses or releases the active pointer handlers on the GameObject named name (a UI area held down, such as a steering half).</summary>
+		public static bool Pointer(string name, string message)
+		{
+			var handlers = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(h => h.name == name && (h is UnityEngine.EventSystems.IPointerDownHandler || h is UnityEngine.EventSystems.IPointerUpHandler)).ToArray();
+			if (handlers.Length == 0) return Say("No active pointer area " + name);
+			foreach (MonoBehaviour h in handlers) Engine.Send(h, message, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
 			return true;
 		}
 

@@ -43,7 +43,8 @@ namespace Host
 			return character;
 		}
 
-		static void LevelScene()
+		/// <summary>What every level holds (the story levels and, in racing mode, the racing ones): the managers, the player, the camera, the in-game UI and pages.</summary>
+		static PlayerCharacter LevelBase()
 		{
 			if (GameManager.CurrentLevel == null)
 				GameManager.CurrentLevel = LevelDefinitions.LevelDefinitionsDict[Engine.ActiveScene];
@@ -56,14 +57,6 @@ namespace Host
 			Add<EventSystem>("EventSystem");
 			Add<PopupManager>("PopupManager");
 
-			for (int i = 0; i < GroundTiles; i++)
-			{
-				GameObject tile = Make("Ground" + (i + 1));
-				tile.layer = GroundLayer;
-				tile.transform.position = new Vector3(0f, -0.5f, i * TileSize);
-				tile.AddComponent<BoxCollider>().size = new Vector3(TileSize, 1f, TileSize);
-			}
-
 			PlayerCharacter player = Player();
 			LevelCamera();
 			LevelUI();
@@ -73,6 +66,19 @@ namespace Host
 			var missions = Add<MissionManager>("MissionManager");
 			missions.m_dontDestroyOnLoad = false;
 			missions.m_missionStarPrefab = Prefab("MissionStar", go => go.AddComponent<MissionStar>());
+			return player;
+		}
+
+		static void LevelScene()
+		{
+			PlayerCharacter player = LevelBase();
+			for (int i = 0; i < GroundTiles; i++)
+			{
+				GameObject tile = Make("Ground" + (i + 1));
+				tile.layer = GroundLayer;
+				tile.transform.position = new Vector3(0f, -0.5f, i * TileSize);
+				tile.AddComponent<BoxCollider>().size = new Vector3(TileSize, 1f, TileSize);
+			}
 
 			for (int i = 0; i < 3; i++)
 			{

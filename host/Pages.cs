@@ -160,16 +160,47 @@ namespace Host
 			return page;
 		}
 
-		/// <summary>The racing menu: its camera, the hidden content with the episodes' scroll snap.</summary>
+		/// <summary>
+		/// The racing menu: its camera, the hidden content with the episodes' scroll snap (one RacingEpisodePage per
+		/// racing episode: topic, level button that plays the level, locked and unlockable contents with their texts),
+		/// the arrows and the close button.
+		/// </summary>
 		public static global::RacingMenu RacingMenu(Transform parent)
 		{
 			GameObject go = Make("RacingMenu", parent, typeof(Camera));
 			GameObject content = Content(go.transform);
 			var scroll = Make("Episodes", content.transform).AddComponent<HorizontalScrollSnap>();
 			scroll.GetComponent<ScrollRect>().content = Make("EpisodePages", scroll.transform, typeof(RectTransform)).GetComponent<RectTransform>();
+			foreach (EpisodeDefinitions.RacingEpisodeID id in System.Enum.GetValues(typeof(EpisodeDefinitions.RacingEpisodeID)))
+			{
+				int n = EpisodeDefinitions.GetRacingEpisodeDefinition(id).Index;
+				var page = Add<RacingEpisodePage>("RacingEpisode" + n, scroll.GetComponent<ScrollRect>().content);
+				page.m_episode = id;
+				Transform t = page.transform;
+				page.m_episodeTopics = new[] { Add<Text>("RacingTopic" + n, t) };
+				var idle = Clip("RacingEpisodeIdle", 2f);
+				page.m_idleAnimator = Animator(Make("Idle", t), idle);
+				page.m_idleAnimator.clip = idle;
+
+				page.m_levelContent = Make("LevelContent", t);
+				GameObject button = Button("LevelButton", page.m_levelContent.transform, page.Play).gameObject;
+				page.m_lvlBtn = button.AddComponent<global::LevelButton>();
+				page.m_lvlBtn.m_lvlNumberTexts = Add<Text>("Number", button.transform);
+				page.m_lvlBtn.m_contentLocked = Make("Locked", button.transform);
+				page.m_lvlBtn.m_contentUnlocked = Make("Unlocked", button.transform);
+
+				page.m_unlockableContent = Make("UnlockableContent", t);
+				page.m_currentStarsText = Add<Text>("RacingCurrentStars" + n, page.m_unlockableContent.transform);
+				page.m_requiredStarsText = Add<Text>("RacingRequiredStars" + n, page.m_unlockableContent.transform);
+				page.m_priceText = Add<Text>("RacingPrice" + n, page.m_unlockableContent.transform);
+				Button("ButtonUnlockRacing" + n, page.m_unlockableContent.transform, page.UnlockViaSC);
+				page.m_lockedContent = Make("LockedContent", t);
+			}
 			var menu = go.AddComponent<global::RacingMenu>();
 			menu.m_dontDestroyOnLoad = false;
 			menu.m_content = content;
+			menu.m_arrowLeft = Button("ButtonRacingArrowLeft", content.transform, menu.PreviousPage).gameObject;
+			menu.m_arrowRight = Button("ButtonRacingArrowRight", content.transform, menu.NextPage).gameObject;
 			Button("ButtonCloseRacing", content.transform, menu.Close);
 			Fill(go);
 			return menu;

@@ -37,6 +37,7 @@ namespace Host
 			if (Resources.Load("LoadingScreen") == null) Resources.Register("LoadingScreen", LoadingScreen());
 			Engine.Composers["MainMenu"] = MainMenuScene;
 			foreach (LevelDefinition level in LevelDefinitions.GetStoryLevelsAsList().Where(l => l.Episode.Type == EpisodeDefinition.EpisodeType.Levels)) Engine.Composers[level.Scene] = LevelScene;
+			foreach (LevelDefinition level in LevelDefinitions.GetAllLevelsAsList().Where(l => l.Episode.Type == EpisodeDefinition.EpisodeType.Racing)) Engine.Composers[level.Scene] = RacingScene;
 		}
 
 		public static GameObject Make(string name, Transform parent = null, params Type[] components)
