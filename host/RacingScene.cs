@@ -49,8 +49,7 @@ namespace Host
 
 			var spline = Add<Dreamteck.Splines.SplineComputer>("CourseSpline");
 			spline.points = new Vector3[17];
-			// It starts a little before the goal line, so that a car's progress wraps just before its lap is added.
-			for (int i = 0; i <= 16; i++) spline.points[i] = OnCourse(22.5f * i - 15f);
+			for (int i = 0; i <= 16; i++) spline.points[i] = OnCourse(22.5f * i);
 
 			Trigger<RacingGoalTrigger>("GoalLine", OnCourse(0f, 0.5f), new Vector3(1f, 1f, 10f)).m_type = RacingGoalTrigger.Type.Goal;
 			Trigger<RacingGoalTrigger>("Midpoint", OnCourse(180f, 0.5f), new Vector3(1f, 1f, 10f)).m_type = RacingGoalTrigger.Type.Midpoint;
@@ -129,7 +128,7 @@ namespace Host
 			car.m_spline = go.AddComponent<Dreamteck.Splines.SplineProjector>();
 			car.m_spline.computer = spline;
 			car.Acceleration = 2f;
-			car.MaxSpeed = 20f;
+			car.MaxSpeed = 19f;
 			car.TurnAcc = 0.1f;
 			car.TurnMaxSpeed = 5f;
 			car.DownForce = 2000f;
