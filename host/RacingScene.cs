@@ -51,10 +51,10 @@ namespace Host
 			spline.points = new Vector3[17];
 			for (int i = 0; i <= 16; i++) spline.points[i] = OnCourse(22.5f * i);
 
-			Trigger<RacingGoalTrigger>("GoalLine", OnCourse(0f, 0.5f), new Vector3(1f, 1f, 10f)).m_type = RacingGoalTrigger.Type.Goal;
-			Trigger<RacingGoalTrigger>("Midpoint", OnCourse(180f, 0.5f), new Vector3(1f, 1f, 10f)).m_type = RacingGoalTrigger.Type.Midpoint;
-			SavePoint("SavePointStart", CarStart, 0f, new Vector3(4f, 1f, 4f));
-			SavePoint("SavePointMidpoint", OnCourse(180f), 270f, new Vector3(2f, 1f, 8f));
+			RacingTrigger<RacingGoalTrigger>("GoalLine", OnCourse(0f, 0.5f), new Vector3(1f, 1f, 10f)).m_type = RacingGoalTrigger.Type.Goal;
+			RacingTrigger<RacingGoalTrigger>("Midpoint", OnCourse(180f, 0.5f), new Vector3(1f, 1f, 10f)).m_type = RacingGoalTrigger.Type.Midpoint;
+			RacingSavePoint("SavePointStart", CarStart, 0f, new Vector3(4f, 1f, 4f));
+			RacingSavePoint("SavePointMidpoint", OnCourse(180f), 270f, new Vector3(2f, 1f, 8f));
 
 			ScoreObject("ScoreBox1", 90f, RacingScoreObject.Type.Physics, 250);
 			ScoreObject("ScoreBox2", 135f, RacingScoreObject.Type.Physics, 250);
@@ -75,7 +75,7 @@ namespace Host
 			Fill(car.gameObject);
 		}
 
-		static T Trigger<T>(string name, Vector3 position, Vector3 size) where T : Component
+		static T RacingTrigger<T>(string name, Vector3 position, Vector3 size) where T : Component
 		{
 			var trigger = Add<T>(name);
 			trigger.transform.position = position;
@@ -84,9 +84,9 @@ namespace Host
 			return trigger;
 		}
 
-		static void SavePoint(string name, Vector3 position, float yaw, Vector3 size)
+		static void RacingSavePoint(string name, Vector3 position, float yaw, Vector3 size)
 		{
-			var save = Trigger<TriggerSaveRevivePoint>(name, position + new Vector3(0f, 0.5f, 0f), size);
+			var save = RacingTrigger<TriggerSaveRevivePoint>(name, position + new Vector3(0f, 0.5f, 0f), size);
 			save.m_revivePoint = Make("RevivePoint", save.transform).transform;
 			save.m_revivePoint.position = position;
 			save.m_revivePoint.rotation = Quaternion.Euler(0f, yaw, 0f);
