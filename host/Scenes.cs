@@ -38,6 +38,7 @@ namespace Host
 			Engine.Composers["MainMenu"] = MainMenuScene;
 			foreach (LevelDefinition level in LevelDefinitions.GetStoryLevelsAsList().Where(l => l.Episode.Type == EpisodeDefinition.EpisodeType.Levels)) Engine.Composers[level.Scene] = LevelScene;
 			foreach (var boss in BossScenes) Engine.Composers[boss.Key] = boss.Value;
+			foreach (LevelDefinition level in LevelDefinitions.GetAllLevelsAsList().Where(l => l.Episode.Type == EpisodeDefinition.EpisodeType.Racing)) Engine.Composers[level.Scene] = RacingScene;
 		}
 
 		public static GameObject Make(string name, Transform parent = null, params Type[] components)
