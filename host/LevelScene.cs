@@ -118,6 +118,7 @@ namespace Host
 			burns.m_causeOfDeath = PlayerCharacter.DeathCause.Burnt;
 			burns.m_cameraShakeValues = new CameraShakeValues(0.5f, 1f);
 			Fill(stove);
+			Hazards();
 
 			LevelGoal();
 			Fill(player.gameObject);

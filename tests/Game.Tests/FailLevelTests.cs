@@ -130,5 +130,63 @@ namespace Game.Tests
 			Assert.True(LevelSelection.ReturningWithoutCompletion);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
+
+		/// <summary>Dashes left off the path at the bay's z into the hazard there, which kills: the same path as any death, with the cause's text.</summary>
+		static void DieInBay(float z, params string[] texts)
+		{
+			WalkTo(z);
+			Device.Execute("swipe -100 0");
+			for (int i = 0; i < 60 && Game.GameState == GameState.Ingame; i++) Engine.Step(Device.Frame);
+			Assert.Equal(GameState.WaitingForRevive, Game.GameState);
+			Run(0.1f);
+			Assert.Contains(Text("DeathCauseText"), texts);
+		}
+
+		static bool Achieved(AchievementID.ID id) => UnityEngine.SocialPlatforms.Local.Achievements.ContainsKey(AchievementID.GetPlatformSpecificID(id));
+
+		[Fact]
+		public void TheSprinklerTheDropTheBallsAndTheMowerKillWithTheirCauses()
+		{
+			LoadLevel();
+			SkipIntro();
+			DieInBay(Scenes.SprinklerBay, "GRPLBLPR!", "AIR?!");
+			Assert.Empty(UnityEngine.SocialPlatforms.Local.Achievements);
+			Run(1.1f);
+			Assert.True(Device.Tap("ButtonReviveAd"));
+
+			DieInBay(Scenes.DropBay, "SPLAT!", "SQUISH!");
+			Assert.True(Achieved(AchievementID.ID.Splat));
+			Run(1.1f);
+			Assert.True(Device.Tap("ButtonReviveAd"));
+
+			DieInBay(Scenes.BallBay, "OUCH!", "WHY?!");
+			Assert.True(Achieved(AchievementID.ID.Ouch));
+			Run(1.1f);
+			Assert.True(Device.Tap("ButtonReviveAd"));
+
+			DieInBay(Scenes.MowerBay, "SLICED!", "CUT!");
+			Assert.Equal(2, UnityEngine.SocialPlatforms.Local.Achievements.Count);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void ARevivePutsTheMowerBackClearsTheCrumbsAndRewindsTheLamp()
+		{
+			LoadLevel();
+			SkipIntro();
+			DieInBay(Scenes.MowerBay, "SLICED!", "CUT!");
+			Transform mower = GameObject.Find("Mower").transform;
+			AnimationState swing = GameObject.Find("SwingingLamp").GetComponent<Animation>()["Swing"];
+			Run(1.1f);
+			Assert.NotEqual(Scenes.MowerStart, mower.position);
+			Assert.True(swing.time > 1f);
+
+			Assert.True(Device.Tap("ButtonReviveSC"));
+			Assert.Equal(Scenes.MowerStart, mower.position);
+			Assert.Equal(0f, swing.time);
+			Engine.Step(Device.Frame);
+			Assert.False(GameObject.Find("Crumbs"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
 	}
 }

@@ -1,0 +1,126 @@
+// The story level's hazards that kill, on a lawn along the left of the path (x from -6 to -2), one
+// bay each, reached by a dash to the left from the path at the bay's z: a sprinkler whose stream
+// runs down the lawn, a drop started by a trigger event, a ball machine started by another, and a
+// mower that a third sends across the lawn on a spline. Beside the path, a revive clears the crumbs
+// and rewinds the swinging lamp. Nothing reaches the path itself.
+using Dreamteck.Splines;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		/// <summary>The z on the path from which a dash to the left runs into each bay.</summary>
+		public const float SprinklerBay = 2.5f, DropBay = 7f, BallBay = 11f, MowerBay = 15f;
+
+		/// <summary>Where the mower's spline starts, across the lawn.</summary>
+		public static readonly Vector3 MowerStart = new Vector3(-12f, 0f, MowerBay + 0.4f);
+
+		/// <summary>A trigger event at the path's left edge that the dash into a bay crosses, calling start.</summary>
+		static TriggerEvent BayTrigger(string name, float z, UnityEngine.Events.UnityAction start)
+		{
+			var trigger = Add<TriggerEvent>(name);
+			trigger.transform.position = new Vector3(-3f, 1f, z);
+			trigger.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 3f);
+			trigger.GetComponent<BoxCollider>().isTrigger = true;
+			trigger.m_stopPlayerOnTrigger = false;
+			trigger.m_customEvents = new[] { new EventTrigger.TriggerEvent() };
+			trigger.m_customEvents[0].AddListener(data => start());
+			return trigger;
+		}
+
+		/// <summary>A trigger box that kills the player who touches it.</summary>
+		static DeathObject Deadly(GameObject go, Vector3 size, PlayerCharacter.DeathCause cause)
+		{
+			var box = go.AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = true;
+			var death = go.AddComponent<DeathObject>();
+			death.m_causeOfDeath = cause;
+			death.m_cameraShakeValues = new CameraShakeValues(0.5f, 0.5f);
+			return death;
+		}
+
+		static void Hazards()
+		{
+			GameObject lawn = Make("Lawn");
+			lawn.layer = GroundLayer;
+			lawn.transform.position = new Vector3(-4f, -0.5f, 9f);
+			lawn.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 22f);
+
+			// The sprinkler: its stream runs down the lawn (-z) from its nozzle, killing whoever it
+			// reaches (the sphere cast skips a player it starts inside, so one on the path is safe).
+			var sprinkler = Add<Sprinkler>("Sprinkler");
+			sprinkler.transform.position = new Vector3(-5f, 0f, SprinklerBay + 4f);
+			sprinkler.m_nozzle1 = Make("Nozzle1", sprinkler.transform);
+			sprinkler.m_nozzle1.transform.localPosition = new Vector3(0f, 1f, 0f);
+			sprinkler.m_nozzle1.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+			sprinkler.m_causeOfDeath = PlayerCharacter.DeathCause.Drown;
+			sprinkler.m_LayerMask = 1 << LayerMask.NameToLayer("Default");
+			Fill(sprinkler.gameObject);
+
+			// The drop: activated by its trigger event, it drops a pot where it hangs (on the bay, at
+			// head height: nothing falls here), then every 4 s where the player is while in its area.
+			var drop = Add<DeadlyObjectDrop>("DeadlyObjectDrop");
+			drop.transform.position = new Vector3(-5f, 1f, DropBay + 0.4f);
+			drop.m_droppableObject = Prefab("Pot", go => Deadly(go, Vector3.one, PlayerCharacter.DeathCause.Squished));
+			drop.m_collider = Make("DropArea").AddComponent<BoxCollider>();
+			drop.m_collider.transform.position = new Vector3(-4f, 1f, DropBay);
+			drop.m_collider.GetComponent<BoxCollider>().size = new Vector3(4f, 4f, 3f);
+			drop.m_collider.isTrigger = true;
+			BayTrigger("DropTrigger", DropBay, drop.Activate);
+
+			// The ball machine: started by its trigger event, it shoots a ball along +x at once and
+			// then every second; each ball is gone before it reaches the path.
+			var balls = Add<ProjectileSpawner>("BallMachine");
+			balls.transform.position = new Vector3(-5.5f, 0f, BallBay + 0.4f);
+			balls.m_projectileSpawnNode = Make("SpawnNode", balls.transform).transform;
+			balls.m_projectileSpawnNode.localPosition = new Vector3(0f, 1f, 0f);
+			balls.m_projectileSpawnNode.rotation = Quaternion.Euler(0f, 90f, 0f);
+			balls.m_shootInterval = 1f;
+			balls.m_projectilePrefab = Prefab("Ball", go =>
+			{
+				Deadly(go, Vector3.one * 0.5f, PlayerCharacter.DeathCause.Hit);
+				go.AddComponent<Rigidbody>().useGravity = false;
+				var ball = go.AddComponent<Projectile>();
+				ball.m_shootingForce = 15f;
+				ball.m_destroyAfterSeconds = 0.2f;
+				Fill(go);
+			});
+			Fill(balls.gameObject);
+			BayTrigger("BallTrigger", BallBay, balls.Initialize);
+
+			// The mower: hidden until its trigger event starts it along its spline across the lawn
+			// towards the path; it stays at the lawn's edge.
+			var spline = Add<SplineComputer>("MowerSpline");
+			spline.points = new[] { MowerStart, new Vector3(-3f, 0f, MowerStart.z) };
+			GameObject mowerObject = Make("Mower", null, typeof(AudioSource));
+			mowerObject.AddComponent<Rigidbody>().isKinematic = true;
+			var follower = mowerObject.AddComponent<SplineFollower>();
+			follower.computer = spline;
+			follower.autoFollow = false;
+			var mower = mowerObject.AddComponent<ChaserGeneric>();
+			mower.followSpeed = 8f;
+			mower.stayAliveAtEnd = true;
+			mower.chaserDeathCollider = Deadly(Make("Blades", mowerObject.transform), new Vector3(1f, 2f, 1f), PlayerCharacter.DeathCause.Cut).GetComponent<Collider>();
+			mower.chaserDeathCollider.GetComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
+			Fill(mowerObject);
+			mowerObject.SetActive(false);
+			var mowerStart = Add<ChaserCustomEvent>("MowerStart");
+			mowerStart.chaserGeneric = mower;
+			Fill(mowerStart.gameObject);
+			BayTrigger("MowerTrigger", MowerBay, mowerStart.InitializeChaser);
+
+			Add<DestroyOnRevive>("Crumbs").transform.position = new Vector3(-3f, 0f, 1f);
+			AnimationClip swing = Clip("Swing", 20f);
+			swing.wrapMode = WrapMode.Loop;
+			GameObject lamp = Make("SwingingLamp");
+			lamp.transform.position = new Vector3(-3f, 3f, 9f);
+			Animation animation = Animator(lamp, swing);
+			animation.clip = swing;
+			animation.playAutomatically = true;
+			lamp.AddComponent<RewindAnimationOnRevive>();
+		}
+	}
+}
