@@ -20,13 +20,9 @@ namespace Host
 		/// <summary>A trigger event at the path's left edge that the dash into a bay crosses, calling start.</summary>
 		static TriggerEvent BayTrigger(string name, float z, UnityEngine.Events.UnityAction start)
 		{
-			var trigger = Add<TriggerEvent>(name);
-			trigger.transform.position = new Vector3(-3f, 1f, z);
-			trigger.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 3f);
-			trigger.GetComponent<BoxCollider>().isTrigger = true;
+			var trigger = Zone<TriggerEvent>(name, new Vector3(-3f, 1f, z), new Vector3(1f, 2f, 3f));
 			trigger.m_stopPlayerOnTrigger = false;
-			trigger.m_customEvents = new[] { new EventTrigger.TriggerEvent() };
-			trigger.m_customEvents[0].AddListener(data => start());
+			trigger.m_customEvents = new[] { Event(start) };
 			return trigger;
 		}
 

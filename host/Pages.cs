@@ -9,13 +9,6 @@ namespace Host
 {
 	public static partial class Scenes
 	{
-		static GameObject Content(Transform page)
-		{
-			GameObject content = Make("Content", page);
-			content.SetActive(false);
-			return content;
-		}
-
 		/// <summary>
 		/// The character store: its camera, the content with the name text, the characters' display list on a
 		/// scroll snap (one display per library character, made when the page first opens), the arrows, the
@@ -25,7 +18,7 @@ namespace Host
 		{
 			var page = Make("CharacterSelectionPage", parent, typeof(Camera)).AddComponent<global::CharacterSelectionPage>();
 			page.m_dontDestroyOnLoad = false;
-			page.m_content = Content(page.transform);
+			page.m_content = Hidden("Content", page.transform);
 			Transform content = page.m_content.transform;
 			page.m_nameText = new[] { Add<Text>("NameText", content) };
 
@@ -66,7 +59,7 @@ namespace Host
 		{
 			var page = Make("InAppPurchasePage", parent, typeof(Camera)).AddComponent<global::InAppPurchasePage>();
 			page.m_dontDestroyOnLoad = false;
-			page.m_content = Content(page.transform);
+			page.m_content = Hidden("Content", page.transform);
 			Transform content = page.m_content.transform;
 			page.m_storeContent = Make("StoreContent", content);
 			page.m_storeOnline = Make("StoreOnline", page.m_storeContent.transform);
@@ -132,7 +125,7 @@ namespace Host
 			page.m_appearClip = Clip("SpinnerAppear", 0.4f);
 			page.m_disappearClip = Clip("SpinnerDisappear", 0.4f);
 			page.m_animator = Animator(page.gameObject, page.m_appearClip, page.m_disappearClip);
-			page.m_content = Content(page.transform);
+			page.m_content = Hidden("Content", page.transform);
 			Transform content = page.m_content.transform;
 
 			Spinner spinner = page.m_spinner = Make("Spinner", content, typeof(SpinnerAudio)).AddComponent<Spinner>();
@@ -198,7 +191,7 @@ namespace Host
 		public static global::RacingMenu RacingMenu(Transform parent)
 		{
 			GameObject go = Make("RacingMenu", parent, typeof(Camera));
-			GameObject content = Content(go.transform);
+			GameObject content = Hidden("Content", go.transform);
 			var scroll = Make("Episodes", content.transform).AddComponent<HorizontalScrollSnap>();
 			scroll.GetComponent<ScrollRect>().content = Make("EpisodePages", scroll.transform, typeof(RectTransform)).GetComponent<RectTransform>();
 			foreach (EpisodeDefinitions.RacingEpisodeID id in System.Enum.GetValues(typeof(EpisodeDefinitions.RacingEpisodeID)))

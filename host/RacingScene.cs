@@ -51,8 +51,8 @@ namespace Host
 			spline.points = new Vector3[17];
 			for (int i = 0; i <= 16; i++) spline.points[i] = OnCourse(22.5f * i);
 
-			RacingTrigger<RacingGoalTrigger>("GoalLine", OnCourse(0f, 0.5f), new Vector3(1f, 1f, 10f)).m_type = RacingGoalTrigger.Type.Goal;
-			RacingTrigger<RacingGoalTrigger>("Midpoint", OnCourse(180f, 0.5f), new Vector3(1f, 1f, 10f)).m_type = RacingGoalTrigger.Type.Midpoint;
+			Zone<RacingGoalTrigger>("GoalLine", OnCourse(0f, 0.5f), new Vector3(1f, 1f, 10f)).m_type = RacingGoalTrigger.Type.Goal;
+			Zone<RacingGoalTrigger>("Midpoint", OnCourse(180f, 0.5f), new Vector3(1f, 1f, 10f)).m_type = RacingGoalTrigger.Type.Midpoint;
 			RacingSavePoint("SavePointStart", CarStart, 0f, new Vector3(4f, 1f, 4f));
 			RacingSavePoint("SavePointMidpoint", OnCourse(180f), 270f, new Vector3(2f, 1f, 8f));
 
@@ -75,18 +75,9 @@ namespace Host
 			Fill(car.gameObject);
 		}
 
-		static T RacingTrigger<T>(string name, Vector3 position, Vector3 size) where T : Component
-		{
-			var trigger = Add<T>(name);
-			trigger.transform.position = position;
-			trigger.gameObject.AddComponent<BoxCollider>().size = size;
-			trigger.GetComponent<BoxCollider>().isTrigger = true;
-			return trigger;
-		}
-
 		static void RacingSavePoint(string name, Vector3 position, float yaw, Vector3 size)
 		{
-			var save = RacingTrigger<TriggerSaveRevivePoint>(name, position + new Vector3(0f, 0.5f, 0f), size);
+			var save = Zone<TriggerSaveRevivePoint>(name, position + new Vector3(0f, 0.5f, 0f), size);
 			save.m_revivePoint = Make("RevivePoint", save.transform).transform;
 			save.m_revivePoint.position = position;
 			save.m_revivePoint.rotation = Quaternion.Euler(0f, yaw, 0f);
