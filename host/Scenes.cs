@@ -52,6 +52,8 @@ namespace Host
 
 		static void Init()
 		{
+			// First, so that its first-launch wipe comes before SocialManager stores the sign-in choice.
+			Add<Initializer>("Initializer");
 			CharacterLibrary library = Add<CharacterLibrary>("CharacterLibrary");
 			library.Characters = CharacterNames.Select((name, i) => new CharacterLibraryItem
 			{
@@ -67,7 +69,6 @@ namespace Host
 			Add<IAPManager>("IAPManager");
 			Add<SocialManager>("SocialManager");
 			Add<ShareToServices>("ShareToServices");
-			Add<Initializer>("Initializer");
 		}
 	}
 }
