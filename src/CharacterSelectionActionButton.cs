@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class CharacterSelectionActionButton : MonoBehaviour
 {
     /// <summary>
-    /// Set by one of the Init methods; OnPress before any Init call has nothing to invoke.
+    /// Set by one of the Init methods, which the page calls for the character it shows.
     /// </summary>
     private System.Action PressAction;
     

@@ -73,7 +73,7 @@ public class CharacterSelectionPage : SingletonBehaviour<CharacterSelectionPage>
         yield return null;
 
         Initialize();
-        UpdateArrows();
+        ChangePage();
         
         m_camera.enabled = true;
         // Restarting the timer keeps the release that opened the page from counting as a page

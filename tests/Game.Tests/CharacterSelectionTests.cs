@@ -100,6 +100,12 @@ namespace Game.Tests
 			Assert.Equal(Item(4).Name, Page.m_nameText[0].text);
 			Assert.Equal(4, Page.m_snapRect.CurrentScreen());
 			Assert.True(Page.m_arrowLeft.activeSelf && Page.m_arrowRight.activeSelf);
+			// The first press, before any page change, uses the character shown.
+			Assert.True(Device.Tap("ButtonCharacterAction"));
+			Assert.False(Page.m_content.activeSelf);
+			Assert.Equal(4, SaveData.GetCurrentCharacterIndex());
+			Assert.True(Device.Tap("ButtonCharacterSelection"));
+			Run(0.3f);
 
 			Device.Execute("swipe 200 0");
 			Run(0.5f);
