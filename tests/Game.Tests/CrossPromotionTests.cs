@@ -89,6 +89,9 @@ namespace Game.Tests
 				CrossPromotionDisplay square = IngameUIManager.Instance.GameOverPage.m_crossPromoSquare;
 				Assert.True(square.m_content.activeInHierarchy);
 				Assert.Same(CrossPromotion.Data.ItemData[1].Sprite, square.m_image.sprite);
+				int logged = Logged.Count;
+				Assert.True(Device.Tap("CrossPromoSquare"));
+				Assert.Single(Logged.GetRange(logged, Logged.Count - logged), l => l.StartsWith("Application.OpenURL"));
 				Assert.False(Shown("ButtonRewardedAd"));
 
 				Assert.True(Device.Tap("ButtonRestartBig"));

@@ -16,16 +16,18 @@ namespace ALVORIA.CrossPromotion
 
         private bool m_opened = false;
 
+        private void Awake()
+        {
+            m_button = GetComponent<Button>();
+            m_button.onClick.AddListener(OnClick);
+        }
+
         // OnEnable.
         private void OnEnable()
         {
             // Every enable resets the display to hidden and non-clickable until Open is called.
             m_content.SetActive(false);
-            m_button = GetComponent<Button>();
             m_button.interactable = false;
-            // OnEnable adds the listener each time, so after N enables one click runs OnClick N
-            // times.
-            m_button.onClick.AddListener(OnClick);
             m_inputImage = GetComponent<Image>();
             m_inputImage.enabled = false;
         }
