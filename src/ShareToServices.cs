@@ -34,8 +34,8 @@ public class ShareToServices : SingletonBehaviour<ShareToServices>
 		}
 		else
 		{
-			// Shares the file Screenshot.png from persistent data, which TakeScreenshot should
-			// have written first; otherwise the share may have no image or an old one.
+			// Shares the file Screenshot.png from persistent data, which TakeScreenshot wrote when
+			// the game-over page opened.
 			NativeShare.Share( shareText + " " + m_urlAndroid, Application.persistentDataPath + "/Screenshot.png", string.Empty, string.Empty, "image/png", true, string.Empty );
 		}
 	}
