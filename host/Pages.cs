@@ -61,7 +61,7 @@ namespace Host
 			page.m_dontDestroyOnLoad = false;
 			page.m_content = Hidden("Content", page.transform);
 			Transform content = page.m_content.transform;
-			page.m_storeContent = Make("StoreContent", content);
+			page.m_storeContent = Hidden("StoreContent", content);
 			page.m_storeOnline = Make("StoreOnline", page.m_storeContent.transform);
 			Transform online = page.m_storeOnline.transform;
 			Make("PackAd", online);
@@ -81,7 +81,7 @@ namespace Host
 			page.m_storeOffline = Make("StoreOffline", page.m_storeContent.transform);
 			Transform ad = Button("ButtonAdSC", page.m_storeContent.transform, page.ShowAdToGetSC).transform;
 			page.m_adSCText = Add<Text>("AdSCText", ad);
-			Button("ButtonCloseStore", content, page.Close);
+			Button("ButtonCloseStore", page.m_storeContent.transform, page.Close);
 
 			page.m_dashPopup = Make("DashPopup", content);
 			page.m_dashPopup.SetActive(false);

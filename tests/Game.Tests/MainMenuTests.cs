@@ -127,6 +127,7 @@ namespace Game.Tests
 			Restart();
 			Run(0.5f);
 			Assert.True(InAppPurchasePage.Instance.m_dashPopup.activeInHierarchy);
+			Assert.False(InAppPurchasePage.Instance.m_storeContent.activeInHierarchy);
 			Assert.True(Device.Tap("ButtonCloseDash"));
 			Assert.False(InAppPurchasePage.Instance.m_content.activeSelf);
 
