@@ -75,6 +75,9 @@ namespace Host
 
 			menu.RateThisAppPage = Popup<RateThisAppPage>("RateThisAppPage", canvas);
 			Button("ButtonCloseRateThisApp", menu.RateThisAppPage.m_content.transform, menu.RateThisAppPage.Close);
+			var rate = Button("ButtonRate", menu.RateThisAppPage.m_content.transform, null).gameObject.AddComponent<ButtonOpenUrl>();
+			rate.m_urlIOS = ShareToServices.Instance.m_urlIOS;
+			rate.m_urlAndroid = ShareToServices.Instance.m_urlAndroid;
 
 			menu.CrossPromo = Popup<CrossPromotionInterstitial>("CrossPromotionInterstitial", canvas);
 			var item = menu.CrossPromo.m_crossPromotionItem = Add<CrossPromotionItem>("CrossPromotionItem", menu.CrossPromo.m_content.transform);

@@ -108,6 +108,8 @@ namespace Game.Tests
 			Restart();
 			Run(0.5f);
 			Assert.True(MainMenu.Instance.RateThisAppPage.m_content.activeSelf);
+			Assert.True(Device.Tap("ButtonRate"));
+			Assert.Equal("Application.OpenURL: " + ShareToServices.Instance.m_urlAndroid, Logged[Logged.Count - 1]);
 			Assert.True(Device.Tap("ButtonCloseRateThisApp"));
 			Run(0.5f);
 			Assert.False(MainMenu.Instance.RateThisAppPage.m_content.activeSelf);
