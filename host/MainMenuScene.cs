@@ -113,7 +113,8 @@ namespace Host
 			var storeButton = Button("ButtonIAPStore", bar, null).gameObject.AddComponent<ButtonOpenIAPStore>();
 			storeButton.GetComponent<Button>().onClick.AddListener(storeButton.Open);
 			Button("ButtonLeaderboards", bar, null).gameObject.AddComponent<SocialButton>().m_type = SocialButton.Type.Leaderboards;
-			Button("ButtonCharacterSelection", bar, menu.OpenCharacterSelection);
+			var preview = Button("ButtonCharacterSelection", bar, menu.OpenCharacterSelection).gameObject.AddComponent<CharacterSelectionButton>();
+			preview.m_characterNode = Make("CharacterNode", preview.transform).transform;
 			page.m_buttonRacing = Button("ButtonRacing", bar, racing.Open).gameObject;
 			return page;
 		}

@@ -25,6 +25,7 @@ namespace Game.Tests
 		{
 			Run(0.5f);
 			Assert.Equal(200, ResourceManager.CurrentSCAmount);
+			Assert.Equal(Item(0).Character.m_name, MainMenu.Instance.MainPage.GetComponentInChildren<Character>().m_name);
 			Assert.True(Device.Tap("ButtonCharacterSelection"));
 			Run(0.3f);
 			Assert.True(Page.m_content.activeSelf);
@@ -59,6 +60,7 @@ namespace Game.Tests
 
 			Assert.True(Device.Tap("LevelButton_" + Level));
 			Run(0.2f);
+			Assert.Equal(Item(1).Character.m_name, MainMenu.Instance.MainPage.GetComponentInChildren<Character>().m_name);
 			Assert.True(Device.Tap("ButtonPlay"));
 			Run(1.5f);
 			Assert.Equal(Level, Engine.ActiveScene);
