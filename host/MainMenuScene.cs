@@ -1,6 +1,6 @@
 // The "MainMenu" scene: the menu's camera with MainMenu and PopupManager, the main page's
 // buttons, the coin HUD, the star indicator, the level selection, the popups (settings, quit,
-// rate this app, cross-promotion), the per-scene AudioManager and the shared pages.
+// rate this app, cross-promotion, more games), the per-scene AudioManager and the shared pages.
 using System.Linq;
 using ALVORIA.CrossPromotion;
 using UnityEngine;
@@ -81,7 +81,7 @@ namespace Host
 
 			menu.CrossPromo = Popup<CrossPromotionInterstitial>("CrossPromotionInterstitial", canvas);
 			var item = menu.CrossPromo.m_crossPromotionItem = Add<CrossPromotionItem>("CrossPromotionItem", menu.CrossPromo.m_content.transform);
-			item.m_buttonPrefab = Prefab("CrossPromotionButton", go =>
+			GameObject linkPrefab = item.m_buttonPrefab = Prefab("CrossPromotionButton", go =>
 			{
 				var link = go.AddComponent<CrossPromotionButton>();
 				link.m_text = Add<Text>("Text", go.transform);
@@ -89,8 +89,21 @@ namespace Host
 			});
 			Button("ButtonCloseCrossPromo", menu.CrossPromo.m_content.transform, null).gameObject.AddComponent<PopupCloseButton>();
 
+			// The more-games page: one item per promoted game (its links on the same buttons), or the offline content.
+			var games = Popup<CrossPromotionPage>("CrossPromotionPage", canvas);
+			games.m_onlineContent = Make("OnlineContent", games.m_content.transform);
+			games.m_offlineContent = Make("OfflineContent", games.m_content.transform);
+			games.m_itemParent = Make("Items", games.m_onlineContent.transform).transform;
+			games.m_itemPrefab = Prefab("CrossPromotionPageItem", go =>
+			{
+				go.AddComponent<CrossPromotionItem>().m_buttonPrefab = linkPrefab;
+				Fill(go);
+			});
+			Button("ButtonCloseMoreGames", games.m_content.transform, null).gameObject.AddComponent<PopupCloseButton>();
+			Button("ButtonMoreGames", canvas, null).gameObject.AddComponent<PopupOpenButton>().m_popup = games;
+
 			// The open popups' contents: back opens the quit popup only when none of them shows.
-			menu.rectTransformExtras = new[] { menu.settingsPopup, menu.quitPopup, menu.RateThisAppPage, (Popup)menu.CrossPromo }
+			menu.rectTransformExtras = new Popup[] { menu.settingsPopup, menu.quitPopup, menu.RateThisAppPage, menu.CrossPromo, games }
 				.Select(p => p.m_content.GetComponent<RectTransform>()).ToArray();
 
 			Fill(canvas.gameObject);

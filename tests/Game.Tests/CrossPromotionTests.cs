@@ -67,6 +67,15 @@ namespace Game.Tests
 				Assert.Contains("Text: Download", screen);
 				Assert.True(Host.Device.Tap("CrossPromotionButton(Clone)"));
 				Assert.Equal("Application.OpenURL: https://promo.example/download/android/other-game-a", Logged[Logged.Count - 1]);
+
+				// The more-games page lists the same game, with its links.
+				Assert.True(Host.Device.Tap("ButtonCloseCrossPromo"));
+				Run(0.5f);
+				Assert.True(Host.Device.Tap("ButtonMoreGames"));
+				Run(0.5f);
+				Assert.NotNull(GameObject.Find("Other game ACrossPromo"));
+				Assert.True(Host.Device.Tap("CrossPromotionButton(Clone)"));
+				Assert.Equal("Application.OpenURL: https://promo.example/download/android/other-game-a", Logged[Logged.Count - 1]);
 				Assert.Equal(0, Engine.ExceptionCount);
 			}
 		}
@@ -128,6 +137,8 @@ namespace Game.Tests
 				Assert.Equal(4, CrossPromotion.SquareInterval);
 				Assert.False(CrossPromotion.InterstitialEnabled);
 				Assert.False(UnityEngine.Object.FindObjectOfType<CrossPromotionInterstitial>().m_content.activeSelf);
+				Assert.True(Host.Device.Tap("ButtonMoreGames"));
+				Assert.True(UnityEngine.Object.FindObjectOfType<CrossPromotionPage>().m_offlineContent.activeSelf);
 			}
 		}
 
