@@ -70,10 +70,10 @@ namespace Host
 			});
 		}
 
-		/// <summary>A child with a Button whose onClick calls handler: what the scene's button holds.</summary>
+		/// <summary>A child UI object (a RectTransform) with a Button whose onClick calls handler: what the scene's button holds.</summary>
 		public static UnityEngine.UI.Button Button(string name, Transform parent, UnityEngine.Events.UnityAction handler)
 		{
-			var button = Make(name, parent).AddComponent<UnityEngine.UI.Button>();
+			var button = Make(name, parent, typeof(RectTransform)).AddComponent<UnityEngine.UI.Button>();
 			if (handler != null) button.onClick.AddListener(handler);
 			return button;
 		}

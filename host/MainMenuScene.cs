@@ -48,7 +48,7 @@ namespace Host
 			menu.m_cameraPosMultiplier = 2f;
 
 			Transform canvas = Make("Canvas").transform;
-			menu.m_inputDisabler = Make("InputDisabler", canvas);
+			menu.m_inputDisabler = Make("InputDisabler", canvas, typeof(RectTransform));
 			menu.m_inputDisabler.SetActive(false);
 			menu.m_scParticle = Add<ParticleSystem>("SCParticle", canvas);
 
@@ -62,10 +62,11 @@ namespace Host
 			stars.m_currentStarsText = Add<Text>("CurrentStarsText", stars.transform);
 			stars.m_maxStarsText = Add<Text>("MaxStarsText", stars.transform);
 
-			SpinnerPage(null);
-			InAppPurchasePage(null);
-			CharacterSelectionPage(null);
-			menu.MainPage = MainPage(canvas, menu, RacingMenu(null));
+			var spinner = SpinnerPage(null);
+			var store = InAppPurchasePage(null);
+			var characters = CharacterSelectionPage(null);
+			var racing = RacingMenu(null);
+			menu.MainPage = MainPage(canvas, menu, racing);
 			menu.LevelSelection = LevelSelectionScreens(canvas);
 			menu.settingsPopup = Settings(canvas, menu);
 
@@ -102,9 +103,15 @@ namespace Host
 			Button("ButtonCloseMoreGames", games.m_content.transform, null).gameObject.AddComponent<PopupCloseButton>();
 			Button("ButtonMoreGames", canvas, null).gameObject.AddComponent<PopupOpenButton>().m_popup = games;
 
-			// The open popups' contents: back opens the quit popup only when none of them shows.
-			menu.rectTransformExtras = new Popup[] { menu.settingsPopup, menu.quitPopup, menu.RateThisAppPage, menu.CrossPromo, games }
-				.Select(p => p.m_content.GetComponent<RectTransform>()).ToArray();
+			// The open popups' and pages' contents that MainMenu does not check itself: back opens the quit popup only when none of them shows.
+			menu.rectTransformExtras = new Popup[] { menu.settingsPopup, menu.quitPopup, menu.RateThisAppPage, menu.CrossPromo, games }.Select(p => p.m_content)
+				.Concat(menu.LevelSelection.GetComponentsInChildren<global::EpisodePage>(true).Select(e => e.m_prewarmContent)).Append(racing.m_content)
+				.Select(c => c.GetComponent<RectTransform>()).ToArray();
+
+			// Each page's close button is pressed by the back key too, unless the input disabler shows over it.
+			string[] closes = { "ButtonCloseSettings", "ButtonCloseSpinner", "ButtonCloseStore", "ButtonCloseDash", "ButtonCloseCharacterSelection", "ButtonCloseRacing", "ButtonClosePrewarm", "ButtonCloseMoreGames" };
+			foreach (Button close in new Component[] { canvas, spinner, store, characters, racing }.SelectMany(c => c.GetComponentsInChildren<Button>(true)).Where(b => closes.Contains(b.name)))
+				close.gameObject.AddComponent<BackButton>().overlapRect = menu.m_inputDisabler.GetComponent<RectTransform>();
 
 			Fill(canvas.gameObject);
 			Fill(audio.gameObject);
@@ -167,7 +174,7 @@ namespace Host
 			int levels = LevelDefinitions.GetLevelDefinitionsFromEpisode(episode).Count;
 			for (int i = 0; i < levels; i++) LevelButton(page.m_levelsParent.transform);
 
-			page.m_prewarmContent = Make("PrewarmContent", t);
+			page.m_prewarmContent = Make("PrewarmContent", t, typeof(RectTransform));
 			page.m_prewarmContent.SetActive(false);
 			page.m_prewarmTopic = Add<Text>("PrewarmTopic", page.m_prewarmContent.transform);
 			Button("ButtonPlay", page.m_prewarmContent.transform, page.Play);

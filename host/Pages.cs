@@ -191,7 +191,8 @@ namespace Host
 		public static global::RacingMenu RacingMenu(Transform parent)
 		{
 			GameObject go = Make("RacingMenu", parent, typeof(Camera));
-			GameObject content = Hidden("Content", go.transform);
+			GameObject content = Make("Content", go.transform, typeof(RectTransform));
+			content.SetActive(false);
 			var scroll = Make("Episodes", content.transform).AddComponent<HorizontalScrollSnap>();
 			scroll.GetComponent<ScrollRect>().content = Make("EpisodePages", scroll.transform, typeof(RectTransform)).GetComponent<RectTransform>();
 			foreach (EpisodeDefinitions.RacingEpisodeID id in System.Enum.GetValues(typeof(EpisodeDefinitions.RacingEpisodeID)))

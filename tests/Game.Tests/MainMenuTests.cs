@@ -63,7 +63,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BackKeyOpensTheQuitPopupOnlyWhenNoPageIsOpen()
+		public void BackKeyClosesTheOpenPageThenOpensTheQuitPopup()
 		{
 			Run(0.5f);
 			MainMenu menu = MainMenu.Instance;
@@ -71,15 +71,18 @@ namespace Game.Tests
 			Run(0.5f);
 			Device.Execute("key Escape");
 			Run(0.5f);
-			Assert.False(menu.quitPopup.m_content.activeSelf);
-			Assert.True(Device.Tap("ButtonCloseSettings"));
-			Run(0.5f);
+			Assert.False(menu.settingsPopup.m_content.activeSelf);
 
 			InAppPurchasePage.Instance.OpenStore();
 			Device.Execute("key Escape");
+			Assert.False(InAppPurchasePage.Instance.m_content.activeSelf);
+
+			Assert.True(Device.Tap("LevelButton_Ep001Level001"));
 			Run(0.5f);
+			Device.Execute("key Escape");
+			Run(0.5f);
+			Assert.False(LevelSelection.InPrewarm);
 			Assert.False(menu.quitPopup.m_content.activeSelf);
-			InAppPurchasePage.Instance.Close();
 
 			Device.Execute("key Escape");
 			Run(0.5f);
