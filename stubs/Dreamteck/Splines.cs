@@ -1,7 +1,7 @@
 // Stand-in for the Dreamteck Splines plug-in (Dreamteck.Splines): a path is a SplineComputer with
 // a polyline of world points. A SplineFollower moves along it by followSpeed units a second while
 // autoFollow and raises onEndReached at the end; a SplineProjector gives the percent of the point
-// of the path nearest its target (its own transform unless projectTarget is set).
+// of the path nearest its own transform.
 // onEndReached is a plain Action: the project declares its own SplineReachHandler in src/, which
 // this assembly cannot see, and its handlers bind to either.
 using System;
@@ -102,13 +102,12 @@ namespace Dreamteck.Splines
 	public class SplineProjector : MonoBehaviour
 	{
 		public SplineComputer computer;
-		public Transform projectTarget;
 
 		public SplineResult projectResult
 		{
 			get
 			{
-				Vector3 position = (projectTarget != null ? projectTarget : transform).position;
+				Vector3 position = transform.position;
 				if (computer == null) return new SplineResult { position = position };
 				double percent = computer.Project(position);
 				return new SplineResult { percent = percent, position = computer.Evaluate(percent) };

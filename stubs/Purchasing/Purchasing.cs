@@ -1,5 +1,5 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the store initialises with the products added
-// to the builder, each priced from the stand-in's own metadata (Prices, else DefaultPrice). It
+// to the builder, each priced from the stand-in's own metadata (DefaultPrice). It
 // never takes payment: every purchase fails (OnPurchaseFailed) and restore reports false.
 // Only a test's own call to StoreController.CompleteNextPurchase() / CompleteNextRestore() makes
 // the next one succeed. The store answers on a later frame, as a real store does.
@@ -44,7 +44,7 @@ namespace UnityEngine.Purchasing
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
 			string store = Application.platform == RuntimePlatform.IPhonePlayer ? AppleAppStore.Name : GooglePlay.Name;
-			Products.Add(new ProductDefinition(id, storeIDs?.For(store) ?? id, type));
+			Products.Add(new ProductDefinition(id, storeIDs?.For(store) ?? id));
 			return this;
 		}
 	}
@@ -53,10 +53,9 @@ namespace UnityEngine.Purchasing
 	{
 		public string id { get; }
 		public string storeSpecificId { get; }
-		public ProductType type { get; }
-		public ProductDefinition(string id, string storeSpecificId, ProductType type)
+		public ProductDefinition(string id, string storeSpecificId)
 		{
-			this.id = id; this.storeSpecificId = storeSpecificId; this.type = type;
+			this.id = id; this.storeSpecificId = storeSpecificId;
 		}
 	}
 
@@ -79,7 +78,6 @@ namespace UnityEngine.Purchasing
 	{
 		readonly List<Product> m_products;
 		internal ProductCollection(List<Product> products) { m_products = products; }
-		public Product[] all => m_products.ToArray();
 		public Product WithID(string id) => m_products.FirstOrDefault(p => p.definition.id == id);
 	}
 
@@ -128,9 +126,7 @@ namespace UnityEngine.Purchasing
 	/// <summary>The stand-in's store: controller, extension provider and Apple extensions in one.</summary>
 	public class StoreController : IStoreController, IExtensionProvider, IAppleExtensions
 	{
-		/// <summary>Stand-in only: the price string per product id, and the price of any other.</summary>
-		public static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
-		public static string DefaultPrice = "$0.99";
+		const string DefaultPrice = "$0.99";
 
 		static int s_paidPurchases, s_paidRestores;
 
@@ -146,7 +142,7 @@ namespace UnityEngine.Purchasing
 		{
 			m_listener = listener;
 			products = new ProductCollection(definitions.Select(d => new Product(d,
-				new ProductMetadata(Prices.TryGetValue(d.id, out string price) ? price : DefaultPrice))).ToList());
+				new ProductMetadata(DefaultPrice))).ToList());
 		}
 
 		public void InitiatePurchase(Product product)

@@ -20,7 +20,7 @@ namespace UnityEngine.UI
 		public class ButtonClickedEvent : UnityEvent { }
 
 		[SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-		public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+		public ButtonClickedEvent onClick => m_OnClick;
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{

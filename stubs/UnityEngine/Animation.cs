@@ -29,13 +29,7 @@ namespace UnityEngine
 		readonly List<(string Path, string Property, AnimationCurve Curve)> m_curves = new List<(string, string, AnimationCurve)>();
 		/// <summary>Stand-in: settable, not taken from the curves.</summary>
 		public float length { get; set; }
-		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
-		public AnimationEvent[] events
-		{
-			get => m_events.ToArray();
-			set { m_events.Clear(); if (value != null) m_events.AddRange(value); }
-		}
 		public void AddEvent(AnimationEvent e) => m_events.Add(e);
 		internal List<AnimationEvent> EventList => m_events;
 		/// <summary>Stand-in: only Transform curves of "localPosition.x", ".y" or ".z" are sampled.</summary>
@@ -64,8 +58,6 @@ namespace UnityEngine
 		float m_eventsFrom;
 		bool m_eventsFromIncluded;
 
-		public AnimationClip clip => m_clip;
-		public string name => m_name;
 		public float length => m_clip != null ? m_clip.length : 0f;
 		public float speed = 1f;
 		public float time
@@ -270,8 +262,6 @@ namespace UnityEngine
 	{
 		public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
 		public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-		public void SetKeys(GradientColorKey[] colors, GradientAlphaKey[] alphas) { colorKeys = colors; alphaKeys = alphas; }
 
 		public Color Evaluate(float t)
 		{

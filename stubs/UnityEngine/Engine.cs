@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop (a stand-in-only entry that the host and the tests call):
 // object registry, Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy messages,
-// coroutines, Invoke, Destroy at the end of the frame and scene loading through the composers
+// coroutines, Destroy at the end of the frame and scene loading through the composers
 // that the host registers. Plain own code.
 using System;
 using System.Collections;
@@ -20,7 +20,6 @@ namespace UnityEngine
 		static readonly HashSet<Component> s_awoken = new HashSet<Component>();
 		static readonly HashSet<Component> s_started = new HashSet<Component>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 		static readonly List<Object> s_destroyQueue = new List<Object>();
 		static readonly List<KeyValuePair<float, Object>> s_timedDestroys = new List<KeyValuePair<float, Object>>();
 		static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
@@ -34,14 +33,12 @@ namespace UnityEngine
 		/// <summary>Raised when a script calls Application.Quit.</summary>
 		public static bool QuitRequested { get; internal set; }
 
-		class InvokeEntry { public MonoBehaviour Owner; public string Method; public float Time; public float Rate; }
-
 		/// <summary>Clears every object and all engine state (tests start from nothing).</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray()) DestroyNow(go);
 			s_objects.Clear(); s_components.Clear(); s_awoken.Clear(); s_started.Clear();
-			s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear(); s_timedDestroys.Clear();
+			s_coroutines.Clear(); s_destroyQueue.Clear(); s_timedDestroys.Clear();
 			s_pendingScene = null; ActiveScene = ""; ExceptionCount = 0; QuitRequested = false;
 			s_deferred = null; s_assetDepth = 0;
 			Time.Reset(); Input.Reset();
@@ -186,19 +183,12 @@ namespace UnityEngine
 			ForEachLive("FixedUpdate");
 			Physics.Simulate();
 			ForEachLive("Update");
-			RunInvokes();
 			RunCoroutines(false);
 			Animation.Tick();
 			ForEachLive("LateUpdate");
 			RunCoroutines(true);
 			EndOfFrame();
 			Input.EndFrame();
-		}
-
-		/// <summary>Runs frames at 60 per second for the given time.</summary>
-		public static void Run(float seconds)
-		{
-			for (float t = 0; t < seconds - 1e-4f; t += 1f / 60f) Step(1f / 60f);
 		}
 
 		static bool Live(Component c) => !c.m_destroyed && s_awoken.Contains(c) && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
@@ -273,7 +263,7 @@ namespace UnityEngine
 				if (active && (!(c is Behaviour b) || b.enabled)) Send(c, "OnDisable");
 				Send(c, "OnDestroy");
 			}
-			if (c is MonoBehaviour mb) { StopCoroutines(mb); CancelInvoke(mb, null); }
+			if (c is MonoBehaviour mb) StopCoroutines(mb);
 			c.m_destroyed = true;
 			s_awoken.Remove(c);
 			s_started.Remove(c);
@@ -375,25 +365,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in s_coroutines.Where(c => c.Owner == owner).ToArray()) Finish(co);
 		}
-
-		// ---------------------------------------------------------------- Invoke
-
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float rate) =>
-			s_invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + time, Rate = rate });
-		internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-			s_invokes.RemoveAll(e => e.Owner == owner && (method == null || e.Method == method));
-		internal static bool IsInvoking(MonoBehaviour owner, string method) => s_invokes.Any(e => e.Owner == owner && e.Method == method);
-
-		static void RunInvokes()
-		{
-			foreach (InvokeEntry e in s_invokes.ToArray())
-			{
-				if (e.Owner.m_destroyed) { s_invokes.Remove(e); continue; }
-				if (Time.time < e.Time) continue;
-				if (e.Rate > 0) e.Time += e.Rate; else s_invokes.Remove(e);
-				Send(e.Owner, e.Method);
-			}
-		}
 	}
 
 	public class YieldInstruction { }
@@ -416,7 +387,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -426,30 +396,8 @@ namespace UnityEngine
 		public void Reset() { }
 	}
 
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float m_end;
-		public WaitForSecondsRealtime(float seconds) { m_end = Time.realtimeSinceStartup + seconds; }
-		public override bool keepWaiting => Time.realtimeSinceStartup < m_end;
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-		public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting => !m_predicate();
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-		public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting => m_predicate();
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get; internal set; }
-		public virtual float progress => isDone ? 1f : 0f;
 	}
 }

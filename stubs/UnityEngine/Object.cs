@@ -32,7 +32,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) { if (obj) Engine.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
 		[Obsolete] public static void DestroyObject(Object obj) => Destroy(obj);
 		[Obsolete] public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
 		public static void DontDestroyOnLoad(Object target)
@@ -60,8 +59,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class ScriptableObject : Object
 	{
@@ -74,18 +71,14 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-		public bool CompareTag(string t) => gameObject.CompareTag(t);
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public Component GetComponent(Type t) => gameObject.GetComponent(t);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-		public T[] GetComponentsInParent<T>() => gameObject.GetComponentsInParent<T>();
-		public void SendMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(method, value, o);
 	}
 
 	public class Behaviour : Component
@@ -112,12 +105,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
 		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
 		public void StopAllCoroutines() => Engine.StopCoroutines(this);
-		public void Invoke(string method, float time) => Engine.Invoke(this, method, time, -1f);
-		public void InvokeRepeating(string method, float time, float rate) => Engine.Invoke(this, method, time, rate);
-		public void CancelInvoke() => Engine.CancelInvoke(this, null);
-		public void CancelInvoke(string method) => Engine.CancelInvoke(this, method);
-		public bool IsInvoking(string method) => Engine.IsInvoking(this, method);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public sealed class GameObject : Object
@@ -129,7 +116,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 		public bool isStatic;
-		public HideFlags hideFlags;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
@@ -144,10 +130,8 @@ namespace UnityEngine
 				if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
 		}
 
-		public GameObject gameObject => this;
 		public bool activeSelf => m_activeSelf;
 		public bool activeInHierarchy => m_activeSelf && !m_destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool CompareTag(string t) => tag == t;
 		public void SetActive(bool value) => Engine.SetActive(this, value);
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -190,12 +174,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (Component c in m_components.ToArray())
-				if (c is MonoBehaviour mb) Engine.Send(mb, method, value);
-		}
-
 		public static GameObject Find(string name)
 		{
 			if (name.Contains('/'))
@@ -211,8 +189,5 @@ namespace UnityEngine
 			}
 			return Engine.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllGameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
 }

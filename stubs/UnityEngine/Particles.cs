@@ -1,6 +1,5 @@
 // Stand-in for Unity's ParticleSystem: no particles. Play runs the system (and those under it,
-// as Unity's Play does) for its main module's duration in game time (default 0), or for ever
-// when it loops; isPlaying is true meanwhile. Plain own code.
+// as Unity's Play does, and on enable) for a duration of 0; isPlaying is true meanwhile. Plain own code.
 namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
@@ -13,24 +12,11 @@ namespace UnityEngine
 			public float startSize;
 		}
 
-		/// <summary>The settings that Play reads, set as in Unity: <c>var m = ps.main; m.duration = 2;</c></summary>
-		public struct MainModule
-		{
-			readonly ParticleSystem m_system;
-			internal MainModule(ParticleSystem system) { m_system = system; }
-			public float duration { get => m_system.m_duration; set => m_system.m_duration = value; }
-			public bool loop { get => m_system.m_loop; set => m_system.m_loop = value; }
-			public bool playOnAwake { get => m_system.m_playOnAwake; set => m_system.m_playOnAwake = value; }
-		}
-
-		float m_duration;
-		bool m_loop;
-		bool m_playOnAwake = true;
 		bool m_playing;
 		float m_end;
 
-		public MainModule main => new MainModule(this);
-		public bool isPlaying => m_playing && (m_loop || Time.time < m_end);
+		/// <summary>No composer gives a system a duration, so it plays for none.</summary>
+		public bool isPlaying => m_playing && Time.time < m_end;
 		public int particleCount => 0;
 
 		public void Play()
@@ -38,7 +24,7 @@ namespace UnityEngine
 			foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>())
 			{
 				ps.m_playing = true;
-				ps.m_end = Time.time + ps.m_duration;
+				ps.m_end = Time.time;
 			}
 		}
 
@@ -50,7 +36,7 @@ namespace UnityEngine
 		public int GetParticles(Particle[] particles) => 0;
 		public void SetParticles(Particle[] particles, int size) { }
 
-		void OnEnable() { if (m_playOnAwake) Play(); }
+		void OnEnable() => Play();
 		void OnDisable() => m_playing = false;
 	}
 }

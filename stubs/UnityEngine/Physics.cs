@@ -40,7 +40,7 @@ namespace UnityEngine
 		public RigidbodyInterpolation interpolation;
 		public CollisionDetectionMode collisionDetectionMode;
 
-		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+		public Quaternion rotation => transform.rotation;
 		public void MoveRotation(Quaternion rot) => transform.rotation = rot;
 
 		/// <summary>The velocity change a force gives, as one Unity physics step applies it.</summary>
@@ -185,7 +185,6 @@ namespace UnityEngine
 		}
 
 		int m_Mask;
-		public int value { get => m_Mask; set => m_Mask = value; }
 		public static implicit operator int(LayerMask mask) => mask.m_Mask;
 		public static implicit operator LayerMask(int mask) => new LayerMask { m_Mask = mask };
 

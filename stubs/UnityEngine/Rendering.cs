@@ -47,7 +47,6 @@ namespace UnityEngine
 				}
 				return m_instance;
 			}
-			set { m_instance = value; m_instanceOwner = GetInstanceID(); }
 		}
 	}
 
@@ -158,11 +157,8 @@ namespace UnityEngine
 	public sealed class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
 
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-			new Sprite { texture = texture, rect = rect, pivot = pivot };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
 	}
 
 	public static class RenderSettings

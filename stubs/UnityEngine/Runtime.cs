@@ -16,10 +16,9 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float smoothDeltaTime => deltaTime;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime { get; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static float timeSinceLevelLoad => time - s_levelLoadTime;
-		public static float realtimeSinceStartup => unscaledTime;
 		public static int frameCount { get; private set; }
 		static float s_levelLoadTime;
 
@@ -44,7 +43,6 @@ namespace UnityEngine
 		public static void LogError(object message) => Write(LogType.Error, message);
 		public static void LogException(Exception e) => Write(LogType.Exception, e);
 		public static void DrawLine(Vector3 a, Vector3 b, Color c = default, float duration = 0) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c = default, float duration = 0) { }
 
 		static void Write(LogType type, object message)
 		{
@@ -65,8 +63,6 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform =>
 			Enum.TryParse(Environment.GetEnvironmentVariable("GAME_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.Android;
-		public static bool isEditor => platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor;
-		public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
 		public static string persistentDataPath
 		{
 			get
@@ -79,7 +75,6 @@ namespace UnityEngine
 			}
 		}
 		public static int targetFrameRate { get; set; } = -1;
-		public static string version => "1.0";
 		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 		public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
 	}
@@ -94,7 +89,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
@@ -164,9 +158,9 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1080;
-		public static int height { get; set; } = 1920;
-		public static float dpi { get; set; } = 160f;
+		public static int width { get; } = 1080;
+		public static int height { get; } = 1920;
+		public static float dpi { get; } = 160f;
 	}
 
 	/// <summary>
