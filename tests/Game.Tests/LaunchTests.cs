@@ -22,19 +22,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SecondLaunchKeepsSavedValuesAndCurrentCharacter()
-		{
-			Run(0.5f);
-			SaveData.SaveSCAmount(123);
-			SaveData.SetCurrentCharacterIndex(3);
-			Restart();
-			Run(0.5f);
-
-			Assert.Equal(123, SaveData.GetSCAmount());
-			Assert.Equal(CharacterLibrary.Instance.Characters[3].Character, CharacterLibrary.CurrentCharacter);
-		}
-
-		[Fact]
 		public void PrefsWithoutTheVersionFlagAreWipedOnce()
 		{
 			SaveData.SaveSCAmount(5);

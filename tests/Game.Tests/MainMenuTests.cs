@@ -8,7 +8,6 @@ namespace Game.Tests
 {
 	public class MainMenuTests : GameTest
 	{
-		static GameObject Find(string name) => Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 
 		[Fact]
 		public void MainMenuOpensFromInitWithSavedCoinsAndStars()

@@ -1,8 +1,6 @@
-using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -11,32 +9,12 @@ namespace Game.Tests
 	/// The racing menu and a race on the composed course: a car that holds right drives the ring
 	/// (goal at its top, midpoint at its bottom), three score objects worth 1000 on it, two laps.
 	/// </summary>
-	public class RacingTests : GameTest
+	public class RacingTests : LevelTest
 	{
-		const string Level = "Racing001";
+		new const string Level = "Racing001";
 
-		static GameManager Game => GameManager.Instance;
 		static PlayerCar Car => PlayerCar.Instance;
 		static LevelDefinition Definition => LevelDefinitions.LevelDefinitionsDict[Level];
-
-		static string Text(string name) => Object.FindObjectsOfType<Text>().FirstOrDefault(t => t.name == name)?.text;
-		static bool Shown(string button) => Object.FindObjectsOfType<Button>().Any(b => b.name == button && b.interactable);
-
-		/// <summary>Launches and loads the level as the racing page's Play does.</summary>
-		void LoadLevel()
-		{
-			Run(0.5f);
-			GameManager.CurrentLevel = Definition;
-			Engine.LoadNow(Level);
-		}
-
-		/// <summary>A touch skips the camera intro; then the prewarm shows.</summary>
-		static void SkipIntro()
-		{
-			Run(0.6f);
-			Device.Execute("touch");
-			Run(2f);
-		}
 
 		/// <summary>The tap that starts the countdown, and the 3 s up to GO.</summary>
 		static void StartRace()
@@ -123,7 +101,7 @@ namespace Game.Tests
 		[Fact]
 		public void ALapCountsOnlyAfterTheMidpointAndOnlyThePlayersLapsReachTheGame()
 		{
-			LoadLevel();
+			LoadLevel(Level);
 			SkipIntro();
 			StartRace();
 			Collider goal = GameObject.Find("GoalLine").GetComponent<Collider>(), midpoint = GameObject.Find("Midpoint").GetComponent<Collider>();
@@ -156,7 +134,7 @@ namespace Game.Tests
 		public void TheResultCountsTimeRankAndPhysicsPointsAndKeepsTheBest()
 		{
 			// The course's data: 10000 time points, less 33 a second from 5 s on, rounded down to tens.
-			LoadLevel();
+			LoadLevel(Level);
 			Run(0.5f);
 			GameOverRacingPage page = Object.FindObjectOfType<GameOverPage>().m_racingPage;
 			string board = LeaderboardID.GetPlatformSpecificID(Definition.LeaderID);
@@ -186,7 +164,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheRankIsTheNumberOfCarsFurtherAlong()
 		{
-			LoadLevel();
+			LoadLevel(Level);
 			SkipIntro();
 			Transform ai1 = GameObject.Find("AICar1").transform, ai2 = GameObject.Find("AICar2").transform;
 			// All before their first lap: the order is how far round the ring they are.
@@ -206,7 +184,7 @@ namespace Game.Tests
 		[Fact]
 		public void ACarThatFallsOrGetsStuckIsPutBackAtItsLastSavePoint()
 		{
-			LoadLevel();
+			LoadLevel(Level);
 			SkipIntro();
 			StartRace();
 			// Not steering, the car leaves the ring straight ahead and drops off the far edge.

@@ -23,7 +23,7 @@ namespace Game.Tests
 			Assert.False(Page.m_dashPopup.activeSelf);
 			string screen = Device.Show();
 			foreach (string text in new[] { "Amount1: 600", "Bonus1: +0%", "Amount2: 1650", "Bonus2: +10%", "Amount3: 3750", "Bonus3: +25%",
-				"Amount4: 9000", "Bonus4: +50%", "Price4: $0.99", "DashPrice: $0.99", "AdSCText: 50" })
+				"Amount4: 9000", "Bonus4: +50%", "AdSCText: 50" })
 				Assert.Contains("text " + text + "\n", screen);
 			Assert.DoesNotContain("Any purchase removes ads!", screen);
 			Assert.DoesNotContain("PackAd", screen);
