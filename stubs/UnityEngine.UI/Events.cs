@@ -14,8 +14,6 @@ namespace UnityEngine.Events
 		List<UnityAction> m_calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) => m_calls.Add(call);
-		public void RemoveListener(UnityAction call) => m_calls.Remove(call);
-		public void RemoveAllListeners() => m_calls.Clear();
 		public void Invoke()
 		{
 			foreach (UnityAction call in m_calls.ToArray()) call();
@@ -28,8 +26,6 @@ namespace UnityEngine.Events
 		List<UnityAction<T0>> m_calls = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) => m_calls.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => m_calls.Remove(call);
-		public void RemoveAllListeners() => m_calls.Clear();
 		public void Invoke(T0 arg0)
 		{
 			foreach (UnityAction<T0> call in m_calls.ToArray()) call(arg0);

@@ -63,6 +63,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFailedSignInIsKeptAndNotTriedAgainOnTheNextLaunch()
+		{
+			Local.SignInSucceeds = false;
+			Run(0.5f);
+			Assert.Contains("Authentication failed", Logged);
+
+			Restart();
+			Run(0.5f);
+			Assert.False(Social.localUser.authenticated);
+		}
+
+		[Fact]
 		public void OpeningTheStoreTheCharactersAndTheRacingMenuReachAnalytics()
 		{
 			Run(0.5f);
