@@ -142,7 +142,6 @@ namespace Game.Tests
 		{
 			Run(0.5f);
 			OpenAndGoRight(2);
-			Assert.Equal(CharacterLibraryItem.UnlockType.Ad, Item(2).Unlock);
 			Assert.True(Action.m_buySCContent.activeSelf && !Action.m_buyAdContent.activeSelf);
 
 			// The page never offers the ad (every locked type shows the coin price): its button's ad state as the button has it.

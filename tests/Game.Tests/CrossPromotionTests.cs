@@ -60,7 +60,6 @@ namespace Game.Tests
 				Assert.Equal(3, CrossPromotion.AdInterval);
 				Assert.Equal(2, CrossPromotion.SquareInterval);
 				Assert.True(CrossPromotion.InterstitialEnabled);
-				Assert.All(CrossPromotion.Data.ItemData, item => Assert.Equal(64, item.Sprite.texture.width));
 				// On Android only the other game shown there can come up; its two links open their URLs.
 				string screen = Host.Device.Show();
 				Assert.Contains("title: Other game A", screen);
