@@ -46,9 +46,6 @@ namespace Host
 		/// <summary>What every level holds (the story levels and, in racing mode, the racing ones): the managers, the player, the camera, the in-game UI and pages.</summary>
 		static PlayerCharacter LevelBase()
 		{
-			if (GameManager.CurrentLevel == null)
-				GameManager.CurrentLevel = LevelDefinitions.LevelDefinitionsDict[Engine.ActiveScene];
-
 			Make("GameManager", null, typeof(CommonShortcutKeys)).AddComponent<GameManager>().m_dontDestroyOnLoad = false;
 			var audio = Add<AudioManager>("AudioManager");
 			audio.m_dontDestroyOnLoad = false;
