@@ -110,10 +110,7 @@ namespace Host
 			// A hot stove beside the path: its trigger burns a player who dashes into it.
 			GameObject stove = Make("Stove");
 			stove.transform.position = new Vector3(3f, 0.5f, 15f);
-			stove.AddComponent<BoxCollider>().isTrigger = true;
-			var burns = stove.AddComponent<DeathObject>();
-			burns.m_causeOfDeath = PlayerCharacter.DeathCause.Burnt;
-			burns.m_cameraShakeValues = new CameraShakeValues(0.5f, 1f);
+			Deadly(stove, Vector3.one, PlayerCharacter.DeathCause.Burnt).m_cameraShakeValues = new CameraShakeValues(0.5f, 1f);
 			Fill(stove);
 			Hazards();
 
