@@ -35,7 +35,9 @@ public static class LevelDefinitions
 		m_levelDefinitionsDict = new Dictionary<string, LevelDefinition>();
 
 		// Regular episodes have 5 levels, boss episodes one; scenes are named after the episode
-		// index and the level index, e.g. "Ep001Level001".
+		// index and the level index, e.g. "Ep001Level001". The regular levels take the mission sets
+		// in turn.
+		int regularLevel = 0;
 		for ( int i = 0; i < EpisodeDefinitions.StoryEPDefs.Length; i++ )
 		{
 			EpisodeDefinition ep = EpisodeDefinitions.StoryEPDefs[ i ];
@@ -48,7 +50,7 @@ public static class LevelDefinitions
 			{
 				for ( int n = 1; n <= m_levelsPerEpisode; n++ )
 				{
-					AddLevel( new LevelDefinition( n, ep, GetStorySceneName( ep, n ), GetLevelMissions() ) );
+					AddLevel( new LevelDefinition( n, ep, GetStorySceneName( ep, n ), GetLevelMissions( regularLevel++ ) ) );
 				}
 			}
 		}
@@ -110,16 +112,76 @@ public static class LevelDefinitions
 	}
 
 	/// <summary>
-	/// Three missions of distinct types, since a mission's completion is saved under its type.
+	/// Three missions of distinct types, since a mission's completion is saved under its type. One
+	/// set for each level of the two kitchen episodes; the later episodes take them again in turn.
 	/// </summary>
-	static MissionDefinition[] GetLevelMissions()
+	static MissionDefinition[] GetLevelMissions( int regularLevel )
 	{
-		return new[]
+		MissionDefinition[][] sets =
 		{
-			new MissionDefinition( MissionType.Collect, MissionSubType.Collectible_SugarCube, 3 ),
-			new MissionDefinition( MissionType.Find, MissionSubType.Find_Key, 1 ),
-			new MissionDefinition( MissionType.Physics, MissionSubType.Physics_CoffeeCup, 1 )
+			new[]
+			{
+				new MissionDefinition( MissionType.Collect, MissionSubType.Collectible_SugarCube, 3 ),
+				new MissionDefinition( MissionType.Find, MissionSubType.Find_Key, 1 ),
+				new MissionDefinition( MissionType.Physics, MissionSubType.Physics_CoffeeCup, 1 )
+			},
+			new[]
+			{
+				new MissionDefinition( MissionType.Collect, MissionSubType.Collectible_SugarCube, 3 ),
+				new MissionDefinition( MissionType.Dash, MissionSubType.Dash_CoffeeCup, 1 ),
+				new MissionDefinition( MissionType.Physics, MissionSubType.Physics_SodaCan, 1 )
+			},
+			new[]
+			{
+				new MissionDefinition( MissionType.Find, MissionSubType.Find_Lollipop, 1 ),
+				new MissionDefinition( MissionType.Defeat, MissionSubType.Defeat_PotChaser, 1 ),
+				new MissionDefinition( MissionType.Physics, MissionSubType.Physics_MilkCarton, 1 )
+			},
+			new[]
+			{
+				new MissionDefinition( MissionType.Collect, MissionSubType.Collectible_SugarCube, 3 ),
+				new MissionDefinition( MissionType.Dash, MissionSubType.Dash_WineBottle, 1 ),
+				new MissionDefinition( MissionType.Custom, MissionSubType.Custom_DryRoom, 1 )
+			},
+			new[]
+			{
+				new MissionDefinition( MissionType.Find, MissionSubType.Find_Key, 1 ),
+				new MissionDefinition( MissionType.Defeat, MissionSubType.Defeat_PotChaser, 1 ),
+				new MissionDefinition( MissionType.Custom, MissionSubType.Custom_LiftPile, 1 )
+			},
+			new[]
+			{
+				new MissionDefinition( MissionType.Collect, MissionSubType.Collectible_SugarCube, 3 ),
+				new MissionDefinition( MissionType.Defeat, MissionSubType.Defeat_Vacuum, 1 ),
+				new MissionDefinition( MissionType.Physics, MissionSubType.Physics_WineBottle, 1 )
+			},
+			new[]
+			{
+				new MissionDefinition( MissionType.Find, MissionSubType.Find_Lollipop, 1 ),
+				new MissionDefinition( MissionType.Dash, MissionSubType.Dash_BeerBottle, 1 ),
+				new MissionDefinition( MissionType.Custom, MissionSubType.Custom_LiftPile, 1 )
+			},
+			new[]
+			{
+				new MissionDefinition( MissionType.Collect, MissionSubType.Collectible_SugarCube, 3 ),
+				new MissionDefinition( MissionType.Find, MissionSubType.Find_Key, 1 ),
+				new MissionDefinition( MissionType.Physics, MissionSubType.Physics_BeerBottle, 1 )
+			},
+			new[]
+			{
+				new MissionDefinition( MissionType.Dash, MissionSubType.Dash_CoffeeCup, 1 ),
+				new MissionDefinition( MissionType.Defeat, MissionSubType.Defeat_PotChaser, 1 ),
+				new MissionDefinition( MissionType.Custom, MissionSubType.Custom_DryRoom, 1 )
+			},
+			new[]
+			{
+				new MissionDefinition( MissionType.Collect, MissionSubType.Collectible_SugarCube, 3 ),
+				new MissionDefinition( MissionType.Find, MissionSubType.Find_Lollipop, 1 ),
+				new MissionDefinition( MissionType.Physics, MissionSubType.Physics_PaperRoll, 1 )
+			}
 		};
+
+		return sets[ regularLevel % sets.Length ];
 	}
 
 	/// <summary>
