@@ -106,6 +106,7 @@ namespace Host
 			cup.m_missionObjectType = MissionSubType.Physics_CoffeeCup;
 			cup.GetComponent<Rigidbody>().drag = 2f;
 			Fill(cup.gameObject);
+			Missions(findKey, cup);
 
 			// A hot stove beside the path: its trigger burns a player who dashes into it.
 			GameObject stove = Make("Stove");
