@@ -170,6 +170,7 @@ namespace Host
 			manager.m_weightRigidbody = weight.GetComponent<Rigidbody>();
 			manager.m_weightRigidbody.mass = 10f;
 			manager.m_weightRigidbody.drag = 1f;
+			manager.m_weightRigidbody.useGravity = false;
 			weight.AddComponent<TriggerableObject>().m_identifierIndex = 1;
 			manager.m_weightCollision = weight.AddComponent<OnCollisionProxy>();
 			manager.m_weightCollision.m_triggerType = OnCollisionProxy.TriggerType.Player;
@@ -340,6 +341,7 @@ namespace Host
 			GameObject nail = Prefab("Nail", go =>
 			{
 				go.AddComponent<Rigidbody>().drag = 10f;
+				go.GetComponent<Rigidbody>().useGravity = false;
 				go.AddComponent<BoxCollider>();
 			});
 			for (int i = 0; i < 2; i++)

@@ -105,6 +105,7 @@ namespace Host
 			cup.transform.position = new Vector3(0f, 0.6f, 13.5f);
 			cup.m_missionObjectType = MissionSubType.Physics_CoffeeCup;
 			cup.GetComponent<Rigidbody>().drag = 2f;
+			cup.GetComponent<Rigidbody>().useGravity = false;
 			Fill(cup.gameObject);
 			Missions(findKey, cup);
 

@@ -97,6 +97,7 @@ namespace Host
 			if (type == RacingScoreObject.Type.Physics)
 			{
 				go.AddComponent<Rigidbody>().drag = 2f;
+				go.GetComponent<Rigidbody>().useGravity = false;
 				score.m_impactMultiplier = 5f;
 			}
 			else
@@ -139,7 +140,7 @@ namespace Host
 			return car;
 		}
 
-		/// <summary>The player's car: no gravity here, so its height and tilt are held; its wheels touch the floor.</summary>
+		/// <summary>The player's car: its height and tilt are held (nothing holds it up against gravity); its wheels touch the floor.</summary>
 		static PlayerCar PlayerCarObject(Dreamteck.Splines.SplineComputer spline)
 		{
 			GameObject go = Make("PlayerCar");

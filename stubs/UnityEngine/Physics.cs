@@ -1,12 +1,12 @@
 // Stand-in for Unity's physics (Rigidbody, the colliders, Collision, RaycastHit, LayerMask,
 // Physics): no real simulation. Each Physics.Simulate (once a frame, called by Engine.Step) a
-// non-kinematic Rigidbody moves by its velocity and turns by its angularVelocity (drag applies,
-// no gravity, no collision response). Colliders are their world-space bounding boxes; a trigger
-// whose box starts or stops overlapping another active collider's box sends OnTriggerEnter /
-// OnTriggerExit to both sides, and a non-kinematic body's collider that starts, goes on or stops
-// overlapping a solid collider sends OnCollisionEnter / Stay / Exit to both sides. As in Unity, a
-// collider that is disabled, deactivated or destroyed leaves without an Exit message. Queries
-// test the same boxes. Plain own code.
+// non-kinematic Rigidbody moves by its velocity and turns by its angularVelocity; Physics.gravity
+// pulls it when its useGravity is on (drag applies, no collision response). Colliders are their
+// world-space bounding boxes; a trigger whose box starts or stops overlapping another active
+// collider's box sends OnTriggerEnter / OnTriggerExit to both sides, and a non-kinematic body's
+// collider that starts, goes on or stops overlapping a solid collider sends OnCollisionEnter /
+// Stay / Exit to both sides. As in Unity, a collider that is disabled, deactivated or destroyed
+// leaves without an Exit message. Queries test the same boxes. Plain own code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,7 +34,6 @@ namespace UnityEngine
 		public float angularDrag = 0.05f;
 		public float maxAngularVelocity = 7f;
 		public bool isKinematic;
-		/// <summary>Kept, but there is no gravity here.</summary>
 		public bool useGravity = true;
 		public RigidbodyConstraints constraints;
 		public RigidbodyInterpolation interpolation;
@@ -76,6 +75,7 @@ namespace UnityEngine
 		internal void Step(float dt)
 		{
 			if (isKinematic || dt <= 0f) return;
+			if (useGravity) velocity += Physics.gravity * dt;
 			velocity *= Mathf.Max(0f, 1f - drag * dt);
 			angularVelocity *= Mathf.Max(0f, 1f - angularDrag * dt);
 			if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
@@ -202,6 +202,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~4;
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 		static Dictionary<(Collider, Collider), bool> s_touching = new Dictionary<(Collider, Collider), bool>();
 
 		static Collider[] LiveColliders() => Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToArray();
