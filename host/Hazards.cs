@@ -15,7 +15,7 @@ namespace Host
 		public const float SprinklerBay = 2.5f, DropBay = 7f, BallBay = 11f, MowerBay = 15f;
 
 		/// <summary>Where the mower's spline starts, across the lawn.</summary>
-		public static readonly Vector3 MowerStart = new Vector3(-12f, 0f, MowerBay + 0.4f);
+		public static readonly Vector3 MowerStart = new Vector3(-6f, 0f, MowerBay + 0.4f);
 
 		/// <summary>A trigger event at the path's left edge that the dash into a bay crosses, calling start.</summary>
 		static TriggerEvent BayTrigger(string name, float z, UnityEngine.Events.UnityAction start)
@@ -88,7 +88,8 @@ namespace Host
 			BayTrigger("BallTrigger", BallBay, balls.Initialize);
 
 			// The mower: hidden until its trigger event starts it along its spline across the lawn
-			// towards the path; it stays at the lawn's edge.
+			// towards the path; it stays at the lawn's edge. Its track is short, so that it meets a
+			// player dashing in before the dash ends: the revive point stays on the path, off the track.
 			var spline = Add<SplineComputer>("MowerSpline");
 			spline.points = new[] { MowerStart, new Vector3(-3f, 0f, MowerStart.z) };
 			GameObject mowerObject = Make("Mower", null, typeof(AudioSource));

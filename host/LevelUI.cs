@@ -95,7 +95,7 @@ namespace Host
 		/// <summary>
 		/// The missions popup: the panel that slides in (off screen otherwise), its content with the
 		/// topic, and beside it one item for each of the level's three missions (Start looks for
-		/// them after the content is hidden).
+		/// them after the content is hidden), its achieved part hidden until the page shows it.
 		/// </summary>
 		static IngameMissionsPage MissionsPage(Transform root)
 		{
@@ -110,7 +110,7 @@ namespace Host
 				item.m_descText = new[] { Label("Mission" + (i + 1) + "Text", item.transform) };
 				item.m_descIcon = new[] { Add<Image>("Icon", item.transform) };
 				item.m_descCount = new[] { Label("Mission" + (i + 1) + "Count", item.transform) };
-				item.m_contentAchieved = Make("Achieved", item.transform);
+				item.m_contentAchieved = Hidden("Achieved", item.transform);
 				Label("Mission" + (i + 1) + "Star", item.m_contentAchieved.transform, "*");
 				item.m_contentNotAchieved = Make("NotAchieved", item.transform);
 			}

@@ -170,7 +170,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ARevivePutsTheMowerBackClearsTheCrumbsAndRewindsTheLamp()
+		public void ARevivePutsTheMowerBackToRunPastThePlayerClearsTheCrumbsAndRewindsTheLamp()
 		{
 			LoadLevel();
 			SkipIntro();
@@ -186,6 +186,8 @@ namespace Game.Tests
 			Assert.Equal(0f, swing.time);
 			Engine.Step(Device.Frame);
 			Assert.False(GameObject.Find("Crumbs"));
+			Run(2f);
+			Assert.Equal(GameState.WaitingForStart, Game.GameState);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
