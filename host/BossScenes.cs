@@ -253,8 +253,9 @@ namespace Host
 
 		/// <summary>
 		/// Iron Curtain: the start trigger sets the boss going between its two places beside the path,
-		/// firing at the player on each move. Each plate on the path sets a trap on one of the places;
-		/// the boss walking into a set trap is hit. Its death ends the fight.
+		/// firing at the player on each move: a shot from above its head, lobbed, comes down on the
+		/// player. Each plate on the path sets a trap on one of the places; the boss walking into a set
+		/// trap is hit. Its death ends the fight.
 		/// </summary>
 		static void Boss003Scene()
 		{
@@ -279,12 +280,12 @@ namespace Host
 
 			manager.m_projectileSpawner = Add<ProjectileSpawner>("ProjectileSpawner", boss.transform);
 			manager.m_projectileSpawner.m_projectileSpawnNode = Make("SpawnNode", manager.m_projectileSpawner.transform).transform;
-			manager.m_projectileSpawner.m_projectileSpawnNode.localPosition = new Vector3(0f, 1f, 0f);
+			manager.m_projectileSpawner.m_projectileSpawnNode.localPosition = new Vector3(0f, 2.2f, 0f);
 			manager.m_projectileSpawner.m_projectilePrefab = Prefab("Projectile", go =>
 			{
 				go.AddComponent<BoxCollider>().isTrigger = true;
 				go.GetComponent<BoxCollider>().size = Vector3.one * 0.5f;
-				go.AddComponent<Rigidbody>().useGravity = false;
+				go.AddComponent<Rigidbody>();
 				var death = go.AddComponent<DeathObject>();
 				death.m_causeOfDeath = PlayerCharacter.DeathCause.Hit;
 				death.m_cameraShakeValues = new CameraShakeValues(0.5f, 0.5f);

@@ -94,6 +94,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void IronCurtainsShotComesDownOnAPlayerStandingOnThePath()
+		{
+			LoadLevel("Ep009Level001");
+			SkipIntro();
+			WalkTo(2.5f);
+			RunUntil(() => Find<Projectile>(), 10f);
+			RunUntil(() => Game.GameState == GameState.WaitingForRevive, 2f);
+			Run(0.1f);
+			Assert.Contains(Text("DeathCauseText"), new[] { "OUCH!", "WHY?!" });
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void OnWheelsIsWonByThrowingTwoNailsUnderTheCar()
 		{
 			LoadLevel("Ep012Level001");
