@@ -115,6 +115,7 @@ namespace Host
 			Deadly(stove, Vector3.one, PlayerCharacter.DeathCause.Burnt).m_cameraShakeValues = new CameraShakeValues(0.5f, 1f);
 			Fill(stove);
 			Hazards();
+			LevelProps();
 
 			LevelGoal();
 			Fill(player.gameObject);
