@@ -196,8 +196,8 @@ namespace Host
 
 		/// <summary>
 		/// Wine &amp; Cheese: a piece of cheese carried into the bait trigger sets the trap on the path
-		/// ahead; the boss, coming at a player within 9 units of its place, runs into it and goes back.
-		/// Two pieces, two hits.
+		/// ahead; the boss, coming at a player within 9 units of its place, runs into it and goes back
+		/// (and It's a Trap is reported). Two pieces, two hits.
 		/// </summary>
 		static void Boss002Scene()
 		{
@@ -227,7 +227,7 @@ namespace Host
 			}
 
 			TriggerEvent jaws = Trap("TrapJaws", new Vector3(0f, 1f, 9f), new Vector3(TileSize, 2f, 1f), 2);
-			jaws.m_customEvents = new[] { Event(manager.BossGetHit) };
+			jaws.m_customEvents = new[] { Event(manager.BossGetHit), Event(Achievement(AchievementID.ID.ItsATrap)) };
 			jaws.m_hideObjects = new[] { jaws.gameObject };
 			jaws.gameObject.SetActive(false);
 			TriggerEvent bait = Trap("CheeseBait", new Vector3(0f, 1f, 5f), new Vector3(TileSize, 2f, 1f), 1);

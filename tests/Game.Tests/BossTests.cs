@@ -72,6 +72,7 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find("TrapJaws"));
 			RunUntil(() => !Boss.IsChasing, 6f);
 			Assert.Equal(0, Boss.m_hitpointData.CurrentHitpoint);
+			Assert.True(UnityEngine.SocialPlatforms.Local.Achievements.ContainsKey(AchievementID.GetPlatformSpecificID(AchievementID.ID.ItsATrap)));
 
 			Device.Execute("swipe 0 -100");
 			Run(1f);
