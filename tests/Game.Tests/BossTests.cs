@@ -13,13 +13,6 @@ namespace Game.Tests
 		static GameObject Weight => GameObject.Find("Weight");
 		static MissionManager.MissionPair DefeatBoss => MissionManager.Instance.CurrentMissions[0];
 
-		/// <summary>Runs frames until the condition holds (at most the given seconds).</summary>
-		static void RunUntil(Func<bool> done, float seconds)
-		{
-			for (int i = 0; i < seconds * 60 && !done(); i++) Engine.Step(Device.Frame);
-			Assert.True(done());
-		}
-
 		static void Step() => StepAt(Player.CurrentLeg.LegSide == LegPivotPoint.Side.Right ? 45f : -45f);
 
 		/// <summary>Steps until the player bumps the weight off the path.</summary>

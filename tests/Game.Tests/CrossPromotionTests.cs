@@ -32,19 +32,10 @@ namespace Game.Tests
 					catch (SocketException) { System.Threading.Thread.Sleep(50); }
 				}
 				Environment.SetEnvironmentVariable("GAME_URL_MAP", $"https://promo.example/=http://127.0.0.1:{Port}/");
+				Device.RealTime = true;
 			}
 
-			public void Dispose() { m_process.Kill(); m_process.Dispose(); }
-		}
-
-		static void RunUntil(Func<bool> done, float seconds)
-		{
-			var clock = Stopwatch.StartNew();
-			while (!done() && clock.Elapsed.TotalSeconds < seconds)
-			{
-				Engine.Step(1f / 60f);
-				System.Threading.Thread.Sleep(5);
-			}
+			public void Dispose() { Device.RealTime = false; m_process.Kill(); m_process.Dispose(); }
 		}
 
 		[Fact]
@@ -129,7 +120,7 @@ namespace Game.Tests
 				// The address answers with the server's 404 page, which is no JSON.
 				Environment.SetEnvironmentVariable("GAME_URL_MAP", $"https://promo.example/=http://127.0.0.1:{server.Port}/missing/");
 				Restart();
-				RunUntil(() => false, 1.5f);
+				Run(1.5f);
 
 				Assert.False(CrossPromotion.IsInitialized);
 				Assert.Equal(5, CrossPromotion.AdInterval);

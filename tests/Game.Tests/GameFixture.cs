@@ -56,6 +56,17 @@ namespace Game.Tests
 
 		protected static void Run(float seconds) => Device.Run(seconds);
 
+		/// <summary>Runs frames until the condition holds, at most the given seconds (in real time too while the device runs in real time, so downloads finish meanwhile).</summary>
+		protected static void RunUntil(Func<bool> done, float seconds)
+		{
+			for (float t = 0; t < seconds && !done(); t += Device.Frame)
+			{
+				Engine.Step(Device.Frame);
+				if (Device.RealTime) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(Device.Frame));
+			}
+			Assert.True(done());
+		}
+
 		public void Dispose()
 		{
 			Application.logMessageReceived -= OnLog;

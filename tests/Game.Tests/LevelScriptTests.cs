@@ -15,12 +15,6 @@ namespace Game.Tests
 		static bool Achieved(AchievementID.ID id) => UnityEngine.SocialPlatforms.Local.Achievements.ContainsKey(AchievementID.GetPlatformSpecificID(id));
 		static bool Played(AudioClip clip) => Array.Exists(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip == clip);
 
-		static void RunUntil(Func<bool> done, float seconds)
-		{
-			for (int i = 0; i < seconds * 60 && !done(); i++) Engine.Step(Device.Frame);
-			Assert.True(done());
-		}
-
 		/// <summary>Dashes right from the path onto the first strip.</summary>
 		void EnterYard()
 		{

@@ -23,12 +23,6 @@ namespace Game.Tests
 			Run(3f);
 		}
 
-		/// <summary>Runs until the state is reached (at most the given seconds).</summary>
-		static void RunUntil(System.Func<bool> done, float seconds)
-		{
-			for (float t = 0; t < seconds && !done(); t += Device.Frame) Engine.Step(Device.Frame);
-		}
-
 		[Fact]
 		public void RacesFromTheRacingMenuToTheResultPage()
 		{
