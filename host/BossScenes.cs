@@ -54,7 +54,7 @@ namespace Host
 		/// The story goal and its trigger under a holder GoalHeight up; the holder's lowering clip
 		/// brings them down to the path.
 		/// </summary>
-		static Animation HangingGoal(out AnimationClip lower)
+		static Animation HangingGoal(out AnimationClip lower, out VariateAnimationSpeed variator)
 		{
 			GameObject holder = Make("GoalHolder");
 			GameObject.Find("Goal").transform.SetParent(holder.transform, true);
@@ -63,7 +63,7 @@ namespace Host
 			lower = Clip("GoalLowerDown", 1.5f);
 			lower.SetCurve("", typeof(Transform), "localPosition.y", new AnimationCurve(new Keyframe(0f, GoalHeight), new Keyframe(1.5f, 0f)));
 			Animation animation = Animator(holder, lower);
-			holder.AddComponent<VariateAnimationSpeed>();
+			variator = holder.AddComponent<VariateAnimationSpeed>();
 			return animation;
 		}
 
@@ -91,11 +91,8 @@ namespace Host
 			boss.m_clipDie = Clip("BossDie", 1f);
 			boss.m_animParent = Animator(Make("AnimParent", go.transform), boss.m_clipIdle, boss.m_clipFollow, boss.m_clipGetHit, boss.m_clipDie);
 
-			var death = Zone<DeathObject>("DeathCollider", Vector3.zero, new Vector3(1f, 2f, 1f));
-			death.transform.SetParent(go.transform, false);
+			DeathObject death = Deadly(Make("DeathCollider", go.transform), new Vector3(1f, 2f, 1f), PlayerCharacter.DeathCause.Squished);
 			death.GetComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
-			death.m_causeOfDeath = PlayerCharacter.DeathCause.Squished;
-			death.m_cameraShakeValues = new CameraShakeValues(0.5f, 0.5f);
 			boss.m_disableObjectsOnDeath = new[] { death.gameObject };
 			return boss;
 		}
@@ -186,8 +183,7 @@ namespace Host
 			manager.m_ropeStartNode = Make("RopeStart", hammer.transform).transform;
 			manager.m_ropeEndNode = Make("RopeEnd", weight.transform).transform;
 
-			manager.m_goalAnimator = HangingGoal(out manager.m_goalLowerDown);
-			manager.m_goalAnimVariator = manager.m_goalAnimator.GetComponent<VariateAnimationSpeed>();
+			manager.m_goalAnimator = HangingGoal(out manager.m_goalLowerDown, out manager.m_goalAnimVariator);
 			manager.m_goalGameObject = GameObject.Find("Goal");
 			manager.m_collidersToEnableAfterWin = new Collider[] { GameObject.Find("GoalTrigger").GetComponent<BoxCollider>() };
 			Fill(manager.gameObject);
@@ -243,8 +239,7 @@ namespace Host
 			manager.m_endSequence.m_sequence = new[] { shot };
 			manager.m_endSequence.m_endCameraSetup = Add<CameraSetup_Default>("EndCameraSetup", manager.m_endSequence.transform);
 
-			manager.m_goalAnimator = HangingGoal(out manager.m_goalLowerDown);
-			manager.m_goalAnimVariator = manager.m_goalAnimator.GetComponent<VariateAnimationSpeed>();
+			manager.m_goalAnimator = HangingGoal(out manager.m_goalLowerDown, out manager.m_goalAnimVariator);
 			manager.m_goalGameObject = GameObject.Find("Goal");
 			Fill(manager.gameObject);
 			Fill(manager.m_endSequence.gameObject);
@@ -283,12 +278,8 @@ namespace Host
 			manager.m_projectileSpawner.m_projectileSpawnNode.localPosition = new Vector3(0f, 2.2f, 0f);
 			manager.m_projectileSpawner.m_projectilePrefab = Prefab("Projectile", go =>
 			{
-				go.AddComponent<BoxCollider>().isTrigger = true;
-				go.GetComponent<BoxCollider>().size = Vector3.one * 0.5f;
+				DeathObject death = Deadly(go, Vector3.one * 0.5f, PlayerCharacter.DeathCause.Hit);
 				go.AddComponent<Rigidbody>();
-				var death = go.AddComponent<DeathObject>();
-				death.m_causeOfDeath = PlayerCharacter.DeathCause.Hit;
-				death.m_cameraShakeValues = new CameraShakeValues(0.5f, 0.5f);
 				var projectile = go.AddComponent<Projectile>();
 				projectile.m_shootOnStart = false;
 				projectile.m_destroyAfterSeconds = 3f;
@@ -312,8 +303,7 @@ namespace Host
 				Fill(plate.gameObject);
 			}
 
-			manager.m_goalAnimator = HangingGoal(out manager.m_goalLowerDown);
-			manager.m_goalAnimVariator = manager.m_goalAnimator.GetComponent<VariateAnimationSpeed>();
+			manager.m_goalAnimator = HangingGoal(out manager.m_goalLowerDown, out manager.m_goalAnimVariator);
 			manager.m_goalGameObject = GameObject.Find("Goal");
 			Fill(manager.gameObject);
 			FillBoss(boss);
@@ -352,8 +342,7 @@ namespace Host
 				Fill(bucket.gameObject);
 			}
 
-			manager.m_goalAnimator = HangingGoal(out manager.m_goalLowerClip);
-			manager.m_goalAnimVariator = manager.m_goalAnimator.GetComponent<VariateAnimationSpeed>();
+			manager.m_goalAnimator = HangingGoal(out manager.m_goalLowerClip, out manager.m_goalAnimVariator);
 			FillBoss(boss);
 		}
 	}
