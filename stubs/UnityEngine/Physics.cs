@@ -202,7 +202,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~4;
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+		public static Vector3 gravity { get; } = new Vector3(0f, -9.81f, 0f);
 		static Dictionary<(Collider, Collider), bool> s_touching = new Dictionary<(Collider, Collider), bool>();
 
 		static Collider[] LiveColliders() => Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToArray();
