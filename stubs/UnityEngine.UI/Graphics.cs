@@ -8,7 +8,6 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] Color m_Color = Color.white;
 		public virtual Color color { get => m_Color; set => m_Color = value; }
-		public bool raycastTarget = true;
 	}
 
 	public class MaskableGraphic : Graphic { }

@@ -17,10 +17,6 @@ namespace UnityEngine
 	{
 		public float time;
 		public string functionName;
-		public string stringParameter;
-		public float floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
 	}
 
 	public sealed class AnimationClip : Object
@@ -127,12 +123,8 @@ namespace UnityEngine
 			var p = m?.GetParameters();
 			if (p == null || p.Length == 0) return null;
 			Type t = p[0].ParameterType;
-			if (t == typeof(AnimationEvent)) return e;
-			if (t == typeof(string)) return e.stringParameter;
-			if (t == typeof(float)) return e.floatParameter;
-			if (t == typeof(int)) return e.intParameter;
-			if (t.IsEnum) return Enum.ToObject(t, e.intParameter);
-			return t.IsInstanceOfType(e.objectReferenceParameter) ? e.objectReferenceParameter : null;
+			// No composed event carries a parameter: a method that takes one gets its type's default.
+			return t == typeof(AnimationEvent) ? e : t.IsValueType ? Activator.CreateInstance(t) : null;
 		}
 	}
 
@@ -210,15 +202,11 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-		}
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
-	/// <summary>Hermite curve through its keys, clamped outside them (an empty curve gives 0).</summary>
+	/// <summary>Hermite curve through its keys (flat tangents), clamped outside them (an empty curve gives 0).</summary>
 	[Serializable]
 	public sealed class AnimationCurve
 	{
@@ -238,47 +226,14 @@ namespace UnityEngine
 			float dt = b.time - a.time;
 			if (dt <= 0f) return b.value;
 			float s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
-			return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent
-				+ (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
+			return (2 * s3 - 3 * s2 + 1) * a.value + (-2 * s3 + 3 * s2) * b.value;
 		}
 	}
 
-	public struct GradientColorKey
-	{
-		public Color color;
-		public float time;
-		public GradientColorKey(Color color, float time) { this.color = color; this.time = time; }
-	}
-
-	public struct GradientAlphaKey
-	{
-		public float alpha, time;
-		public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
-	}
-
-	/// <summary>Linear blend between its keys; white when it has none, as a new Unity Gradient.</summary>
+	/// <summary>No composer gives a gradient keys: white, as a new Unity Gradient.</summary>
 	[Serializable]
 	public sealed class Gradient
 	{
-		public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
-		public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-		public Color Evaluate(float t)
-		{
-			Color c = Blend(colorKeys.Select(k => (k.time, k.color)).ToArray(), t, Color.white, (x, y, f) => Color.Lerp(x, y, f));
-			c.a = Blend(alphaKeys.Select(k => (k.time, k.alpha)).ToArray(), t, 1f, (x, y, f) => x + (y - x) * f);
-			return c;
-		}
-
-		static T Blend<T>((float time, T value)[] keys, float t, T none, Func<T, T, float, T> lerp)
-		{
-			if (keys.Length == 0) return none;
-			keys = keys.OrderBy(k => k.time).ToArray();
-			if (t <= keys[0].time) return keys[0].value;
-			for (int i = 1; i < keys.Length; i++)
-				if (t <= keys[i].time)
-					return lerp(keys[i - 1].value, keys[i].value, (t - keys[i - 1].time) / Math.Max(keys[i].time - keys[i - 1].time, 1e-6f));
-			return keys[keys.Length - 1].value;
-		}
+		public Color Evaluate(float t) => Color.white;
 	}
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public float pitch = 1f;
 		public bool loop;
 		public bool mute;
-		public bool playOnAwake = true;
 		public float spatialBlend;
 		public float dopplerLevel = 1f;
 		public float spread;
@@ -44,7 +43,7 @@ namespace UnityEngine
 			if (c != null) m_oneShotEnd = Mathf.Max(m_oneShotEnd, Time.unscaledTime + c.length);
 		}
 
-		void OnEnable() { if (playOnAwake) Play(); }
+		void OnEnable() => Play();
 		void OnDisable() => Stop();
 	}
 }

@@ -121,36 +121,6 @@ namespace UnityEngine
 		internal override Bounds WorldBounds() => BoxBounds(center, size);
 	}
 
-	public sealed class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		internal override Bounds WorldBounds()
-		{
-			Vector3 s = transform.lossyScale;
-			float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-			return new Bounds(transform.TransformPoint(center), Vector3.one * 2f * r);
-		}
-	}
-
-	public sealed class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		public float height = 2f;
-		/// <summary>The axis of its length: 0 = x, 1 = y, 2 = z.</summary>
-		public int direction = 1;
-		internal override Bounds WorldBounds()
-		{
-			Vector3 size = Vector3.one * 2f * radius;
-			size[direction] = Mathf.Max(height, 2f * radius);
-			return BoxBounds(center, size);
-		}
-	}
-
-	/// <summary>No meshes here: a box of the object's size, as the base Collider.</summary>
-	public sealed class MeshCollider : Collider { }
-
 	public struct ContactPoint
 	{
 		public Vector3 point;

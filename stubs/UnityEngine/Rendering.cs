@@ -19,30 +19,22 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Vector2 mainTextureOffset;
-		public Material() { }
-		public Material(Material source)
-		{
-			name = source.name;
-			color = source.color;
-			mainTextureOffset = source.mainTextureOffset;
-		}
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material sharedMaterial;
 		Material m_instance;
 		int m_instanceOwner;
 
-		/// <summary>This renderer's own copy of its shared material, made on first use, as in Unity.</summary>
+		/// <summary>This renderer's own material, made on first use, as in Unity.</summary>
 		public Material material
 		{
 			get
 			{
 				if (m_instance == null || m_instanceOwner != GetInstanceID())
 				{
-					m_instance = sharedMaterial != null ? new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" } : new Material();
+					m_instance = new Material();
 					m_instanceOwner = GetInstanceID();
 				}
 				return m_instance;

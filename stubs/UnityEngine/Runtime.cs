@@ -85,13 +85,10 @@ namespace UnityEngine
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
 		public Vector2 position;
 		public Vector2 deltaPosition;
-		public TouchPhase phase;
 	}
 
 	/// <summary>
@@ -150,9 +147,7 @@ namespace UnityEngine
 		public static Touch GetTouch(int index)
 		{
 			if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
-			TouchPhase phase = !s_wasDown ? TouchPhase.Began : !s_down ? TouchPhase.Ended
-				: s_position != s_lastPosition ? TouchPhase.Moved : TouchPhase.Stationary;
-			return new Touch { position = s_position, deltaPosition = s_position - s_lastPosition, phase = phase };
+			return new Touch { position = s_position, deltaPosition = s_position - s_lastPosition };
 		}
 	}
 
