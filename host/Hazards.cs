@@ -17,13 +17,33 @@ namespace Host
 		/// <summary>Where the mower's spline starts, across the lawn.</summary>
 		public static readonly Vector3 MowerStart = new Vector3(-6f, 0f, MowerBay + 0.4f);
 
-		/// <summary>A trigger event at the path's left edge that the dash into a bay crosses, calling start.</summary>
-		static TriggerEvent BayTrigger(string name, float z, UnityEngine.Events.UnityAction start)
+		/// <summary>A trigger event across a bay at x (width along x), which a dash into the bay crosses, calling call.</summary>
+		static TriggerEvent DashTrigger(string name, float x, float z, UnityEngine.Events.UnityAction call, float width = 0.5f)
 		{
-			var trigger = Zone<TriggerEvent>(name, new Vector3(-3f, 1f, z), new Vector3(1f, 2f, 3f));
+			var trigger = Zone<TriggerEvent>(name, new Vector3(x, 1f, z), new Vector3(width, 2f, 3f));
 			trigger.m_stopPlayerOnTrigger = false;
-			trigger.m_customEvents = new[] { Event(start) };
+			trigger.m_customEvents = new[] { Event(call) };
 			return trigger;
+		}
+
+		/// <summary>
+		/// A chaser, composed as a scene holds it: a kinematic body that its ChaserGeneric sends along
+		/// a spline from start to end at speed, with the collider that kills the player on touch.
+		/// </summary>
+		static ChaserGeneric Chaser(string name, Vector3 start, Vector3 end, float speed, PlayerCharacter.DeathCause cause)
+		{
+			var spline = Add<SplineComputer>(name + "Spline");
+			spline.points = new[] { start, end };
+			GameObject go = Make(name, null, typeof(AudioSource));
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			var follower = go.AddComponent<SplineFollower>();
+			follower.computer = spline;
+			follower.autoFollow = false;
+			var chaser = go.AddComponent<ChaserGeneric>();
+			chaser.followSpeed = speed;
+			chaser.chaserDeathCollider = Deadly(Make("DeathCollider", go.transform), new Vector3(1f, 2f, 1f), cause).GetComponent<Collider>();
+			chaser.chaserDeathCollider.GetComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
+			return chaser;
 		}
 
 		/// <summary>A trigger box that kills the player who touches it.</summary>
@@ -40,10 +60,7 @@ namespace Host
 
 		static void Hazards()
 		{
-			GameObject lawn = Make("Lawn");
-			lawn.layer = GroundLayer;
-			lawn.transform.position = new Vector3(-4f, -0.5f, 9f);
-			lawn.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 22f);
+			Floor("Lawn", -4f, 9f, 4f, 22f);
 
 			// The sprinkler: its stream runs down the lawn (-z) from its nozzle, killing whoever it
 			// reaches (the sphere cast skips a player it starts inside, so one on the path is safe).
@@ -65,7 +82,7 @@ namespace Host
 			drop.m_collider.transform.position = new Vector3(-4f, 1f, DropBay);
 			drop.m_collider.GetComponent<BoxCollider>().size = new Vector3(4f, 4f, 3f);
 			drop.m_collider.isTrigger = true;
-			BayTrigger("DropTrigger", DropBay, drop.Activate);
+			DashTrigger("DropTrigger", -3f, DropBay, drop.Activate, 1f);
 
 			// The ball machine: started by its trigger event, it shoots a ball along +x at once and
 			// then every second; each ball is gone before it reaches the path.
@@ -85,29 +102,19 @@ namespace Host
 				Fill(go);
 			});
 			Fill(balls.gameObject);
-			BayTrigger("BallTrigger", BallBay, balls.Initialize);
+			DashTrigger("BallTrigger", -3f, BallBay, balls.Initialize, 1f);
 
 			// The mower: hidden until its trigger event starts it along its spline across the lawn
 			// towards the path; it stays at the lawn's edge. Its track is short, so that it meets a
 			// player dashing in before the dash ends: the revive point stays on the path, off the track.
-			var spline = Add<SplineComputer>("MowerSpline");
-			spline.points = new[] { MowerStart, new Vector3(-3f, 0f, MowerStart.z) };
-			GameObject mowerObject = Make("Mower", null, typeof(AudioSource));
-			mowerObject.AddComponent<Rigidbody>().isKinematic = true;
-			var follower = mowerObject.AddComponent<SplineFollower>();
-			follower.computer = spline;
-			follower.autoFollow = false;
-			var mower = mowerObject.AddComponent<ChaserGeneric>();
-			mower.followSpeed = 8f;
+			ChaserGeneric mower = Chaser("Mower", MowerStart, new Vector3(-3f, 0f, MowerStart.z), 8f, PlayerCharacter.DeathCause.Cut);
 			mower.stayAliveAtEnd = true;
-			mower.chaserDeathCollider = Deadly(Make("Blades", mowerObject.transform), new Vector3(1f, 2f, 1f), PlayerCharacter.DeathCause.Cut).GetComponent<Collider>();
-			mower.chaserDeathCollider.GetComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
-			Fill(mowerObject);
-			mowerObject.SetActive(false);
+			Fill(mower.gameObject);
+			mower.gameObject.SetActive(false);
 			var mowerStart = Add<ChaserCustomEvent>("MowerStart");
 			mowerStart.chaserGeneric = mower;
 			Fill(mowerStart.gameObject);
-			BayTrigger("MowerTrigger", MowerBay, mowerStart.InitializeChaser);
+			DashTrigger("MowerTrigger", -3f, MowerBay, mowerStart.InitializeChaser, 1f);
 
 			Add<DestroyOnRevive>("Crumbs").transform.position = new Vector3(-3f, 0f, 1f);
 			AnimationClip swing = Clip("Swing", 20f);

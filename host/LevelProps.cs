@@ -34,13 +34,8 @@ namespace Host
 
 		static void LevelProps()
 		{
-			foreach (var (name, x, width) in new[] { ("Yard1", YardStrip1, 4f), ("Yard2", YardStrip2 + 0.5f, 5f) })
-			{
-				GameObject yard = Make(name);
-				yard.layer = GroundLayer;
-				yard.transform.position = new Vector3(x, -0.5f, 19.5f);
-				yard.AddComponent<BoxCollider>().size = new Vector3(width, 1f, 10f);
-			}
+			Floor("Yard1", YardStrip1, 19.5f, 4f, 10f);
+			Floor("Yard2", YardStrip2 + 0.5f, 19.5f, 5f, 10f);
 
 			// The roller: after its delay it rolls up and down its lane (its clip's events play the
 			// sounds and the dust), squishing a player who dashes across the lane as it passes; a

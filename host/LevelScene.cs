@@ -20,6 +20,15 @@ namespace Host
 		/// <summary>The layer of the ground that the legs look for.</summary>
 		public static int GroundLayer => LayerMask.NameToLayer("Ground");
 
+		/// <summary>A floor of the ground layer, width along x and depth along z, its top at y = 0.</summary>
+		static void Floor(string name, float x, float z, float width, float depth)
+		{
+			GameObject floor = Make(name);
+			floor.layer = GroundLayer;
+			floor.transform.position = new Vector3(x, -0.5f, z);
+			floor.AddComponent<BoxCollider>().size = new Vector3(width, 1f, depth);
+		}
+
 		static AudioClipDataList Sounds(string name) =>
 			new AudioClipDataList { Sets = new[] { new AudioClipData { Clip = new AudioClip { name = name } } } };
 
@@ -70,12 +79,7 @@ namespace Host
 		{
 			PlayerCharacter player = LevelBase();
 			for (int i = 0; i < GroundTiles; i++)
-			{
-				GameObject tile = Make("Ground" + (i + 1));
-				tile.layer = GroundLayer;
-				tile.transform.position = new Vector3(0f, -0.5f, i * TileSize);
-				tile.AddComponent<BoxCollider>().size = new Vector3(TileSize, 1f, TileSize);
-			}
+				Floor("Ground" + (i + 1), 0f, i * TileSize, TileSize, TileSize);
 
 			for (int i = 0; i < 3; i++)
 			{

@@ -4,9 +4,7 @@
 // the path at the bay's z: a breakable object for a Dash mission, a chaser for a Defeat mission, the
 // dry room with its rolls or a pile with its pieces for a Custom mission. A level without such a
 // mission has no bay for it.
-using Dreamteck.Splines;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Host
 {
@@ -23,22 +21,7 @@ namespace Host
 		}
 
 		/// <summary>The floor of a bay, from the path's edge to x = 12: a dash to the right lands on it.</summary>
-		static void RightBay(string name, float z)
-		{
-			GameObject floor = Make(name);
-			floor.layer = GroundLayer;
-			floor.transform.position = new Vector3(7f, -0.5f, z);
-			floor.AddComponent<BoxCollider>().size = new Vector3(10f, 1f, 3f);
-		}
-
-		/// <summary>A trigger event across a bay at x, which a dash to the right crosses, calling call once.</summary>
-		static TriggerEvent DashTrigger(string name, float x, float z, UnityAction call)
-		{
-			var trigger = Zone<TriggerEvent>(name, new Vector3(x, 1f, z), new Vector3(0.5f, 2f, 3f));
-			trigger.m_stopPlayerOnTrigger = false;
-			trigger.m_customEvents = new[] { Event(call) };
-			return trigger;
-		}
+		static void RightBay(string name, float z) => Floor(name, 7f, z, 10f, 3f);
 
 		static void Missions(ReportMission findKey, PhysicObject cup)
 		{
@@ -68,20 +51,12 @@ namespace Host
 			if (defeat != MissionSubType.None && defeat != MissionSubType.Defeat_Boss)
 			{
 				RightBay("DefeatBay", DefeatBay);
-				var spline = Add<SplineComputer>("ChaserSpline");
-				spline.points = new[] { new Vector3(13f, 0f, DefeatBay), new Vector3(8.5f, 0f, DefeatBay) };
-				GameObject go = Make(defeat.ToString(), null, typeof(AudioSource));
-				go.transform.position = spline.points[0];
-				go.AddComponent<Rigidbody>().isKinematic = true;
-				var follower = go.AddComponent<SplineFollower>();
-				follower.computer = spline;
-				follower.autoFollow = false;
-				var chaser = go.AddComponent<ChaserGeneric>();
-				chaser.followSpeed = 1f;
+				var from = new Vector3(13f, 0f, DefeatBay);
+				ChaserGeneric chaser = Chaser(defeat.ToString(), from, new Vector3(8.5f, 0f, DefeatBay), 1f, PlayerCharacter.DeathCause.Hit);
+				GameObject go = chaser.gameObject;
+				go.transform.position = from;
 				chaser.collectableItemMaxAmount = 1;
 				chaser.m_missionDefeatType = defeat;
-				chaser.chaserDeathCollider = Deadly(Make("Body", go.transform), new Vector3(1f, 2f, 1f), PlayerCharacter.DeathCause.Hit).GetComponent<Collider>();
-				chaser.chaserDeathCollider.GetComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
 				chaser.explosionParticles = new[] { Make("Explosion", go.transform).AddComponent<ParticleSystem>() };
 				Fill(go);
 				chaser.ObjectsTohideOnExplosion = new[] { chaser.chaserEyes };
