@@ -38,8 +38,8 @@ namespace Host
 			Floor("Yard2", YardStrip2 + 0.5f, 19.5f, 5f, 10f);
 
 			// The roller: after its delay it rolls up and down its lane (its clip's events play the
-			// sounds and the dust), squishing a player who dashes across the lane as it passes; a
-			// player standing on either strip stays clear of it.
+			// sounds and the dust), squishing as it passes a player who dashes across the lane or
+			// stands at either strip's inner edge, within a body's width of the lane.
 			var roller = Add<EnemyGenericRoller>("RollerEnemy");
 			roller.transform.position = new Vector3(RollerLane, 0f, 0f);
 			roller.attackDelay = 1f;
@@ -56,8 +56,8 @@ namespace Host
 
 			// The RC car sequence: a trigger box across the first strip that runs two trigger events in
 			// turn: the RC car drives across the strip ahead (its clip's first event plays its sound),
-			// then a wiener pops up for 1.5 s and turns to look at the player (Witness Wiener). A
-			// revive rewinds it, so that it runs again.
+			// then a wiener pops up for 1.5 s and turns to the fixed WienerLook's rotation, facing back
+			// down the strip towards the trigger (Witness Wiener). A revive rewinds it, so that it runs again.
 			GameObject car = Make("RcCar", null, typeof(GenericAnimationProxy));
 			AnimationClip drive = Move("RcCarDrive", "x", new Keyframe(0f, 3f), new Keyframe(2f, 7f));
 			ClipEvent(drive, 0f, "OnAction001");

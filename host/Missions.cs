@@ -83,11 +83,12 @@ namespace Host
 					var roll = Make("PaperRoll" + (i + 1)).AddComponent<PhysicObject>();
 					roll.transform.position = new Vector3(2.75f + 0.75f * i, 0.5f, CustomBay + 0.5f);
 					roll.transform.localScale = Vector3.one * 0.5f;
-					roll.m_impactMultiplier = 8f;
+					// The dash's push sends a roll off faster than the dash, straight across the bay, and the drag stops it in the room.
+					roll.m_impactMultiplier = 50f;
 					var body = roll.GetComponent<Rigidbody>();
 					body.useGravity = false;
-					body.drag = 1f;
-					body.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
+					body.drag = 5f;
+					body.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
 					roll.gameObject.AddComponent<TriggerableObject>().m_identifierIndex = 55;
 				}
 			}

@@ -7,10 +7,11 @@ namespace Game.Tests
 	/// <summary>The missions that the objects in the bays right of the path report, each played in a level that has it.</summary>
 	public class MissionTests : LevelTest
 	{
-		/// <summary>Walks to the bay's z, dashes to the right into it and runs the seconds.</summary>
-		static void DashRightAt(float z, float seconds)
+		/// <summary>Walks to the bay's z, lets the body turn on its planted leg for the frames, dashes to the right into the bay and runs the seconds.</summary>
+		static void DashRightAt(float z, float seconds, int frames = 0)
 		{
 			WalkTo(z);
+			Run(frames * Device.Frame);
 			Device.Execute("swipe 100 0");
 			Run(seconds);
 		}
@@ -79,7 +80,8 @@ namespace Game.Tests
 		{
 			LoadLevel("Ep001Level004");
 			SkipIntro();
-			DashRightAt(Scenes.CustomBay, 3f);
+			// 22 frames after the step the body has turned to z 11, off the rolls' line, where a dash once scattered them.
+			DashRightAt(Scenes.CustomBay, 3f, 22);
 			Assert.Equal("把房间弄干", Text("Mission3Text"));
 			AssertDone(2);
 			Assert.Equal(0, Engine.ExceptionCount);
