@@ -86,8 +86,8 @@ public class GameOverRacingPage : MonoBehaviour
                 m_highscoreText.text = "BEST " + highscore;
         }
 
-        // Not reported on the Windows standalone player.
-        if (Application.platform != RuntimePlatform.WindowsPlayer)
+        // Not reported on the Windows standalone player, nor without a current level to name the board.
+        if (GameManager.CurrentLevel != null && Application.platform != RuntimePlatform.WindowsPlayer)
             SocialManager.ReportHighscore(LeaderboardID.GetPlatformSpecificID(GameManager.CurrentLevel.LeaderID), totalPoints);
     }
 

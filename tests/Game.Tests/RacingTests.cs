@@ -152,6 +152,12 @@ namespace Game.Tests
 			// The best score and the best time are kept apart.
 			SaveData.LevelSaveData best = SaveData.GetLevelSaveData(Definition);
 			Assert.Equal((12507, 4.5f), (best.BestScore, best.BestTime));
+
+			// A course played with no current level is scored, but neither saved nor reported.
+			GameManager.CurrentLevel = null;
+			page.SetFinalStats(20.9f, 0, 0);
+			Assert.Equal("1", page.m_rankText.text);
+			Assert.Equal(4, Local.Scores[board].Count);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
