@@ -68,9 +68,9 @@ Debug.Log( "wq debug InAppPurchasePage::OpenStore method, IAPManager.IsInitializ
         if (IAPManager.IsInitialized())
         {
             m_storeOnline.SetActive(true);
-            // Find returns null if no active object named "PackAd" exists, so this throws unless
-            // it is present and active.
-            GameObject.Find("PackAd").SetActive(false);
+            // Find sees only active objects, so once an earlier opening has hidden "PackAd" it
+            // returns null and there is nothing left to hide.
+            GameObject.Find("PackAd")?.SetActive(false);
 
             Text[] texts = m_storeOnline.GetComponentsInChildren<Text>();
             for (int i = 0; i < texts.Length; i++)

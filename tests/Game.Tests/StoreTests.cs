@@ -32,6 +32,12 @@ namespace Game.Tests
 			Run(0.1f);
 			Assert.False(Page.m_content.activeSelf);
 			Assert.True(MainMenu.Instance.MainPage.m_bottomButtonsAnimator["BottomButtonsAppear"].time > 0f);
+			// Opened again, the online store shows without the pack its first opening hid.
+			Assert.True(Device.Tap("ButtonIAPStore"));
+			Run(0.1f);
+			Assert.True(Page.m_storeOnline.activeInHierarchy && !Page.m_storeOffline.activeSelf);
+			Assert.True(Device.Tap("ButtonCloseStore"));
+			Run(0.1f);
 
 			// Before IAP is initialised (its controller not yet given), "not enough coins" opens the offline store.
 			typeof(IAPManager).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
