@@ -67,11 +67,11 @@ public class RacingMenu : SingletonBehaviour<RacingMenu>
         MainMenu.Instance.OpenRacingMenu();
         m_camera.enabled = true;
         m_content.SetActive( true );
-        // GameObject.Find returns only active objects, so if any of these buttons is already
-        // hidden the call throws.
-        GameObject.Find("ButtonLeaderboards").SetActive(false);
-        GameObject.Find("ButtonCharacterSelection").SetActive(false);
-        GameObject.Find("ButtonIAPStore").SetActive(false);
+        // GameObject.Find returns only active objects, so a button already hidden (by an earlier
+        // opening or the settings) is not found and stays hidden.
+        GameObject.Find("ButtonLeaderboards")?.SetActive(false);
+        GameObject.Find("ButtonCharacterSelection")?.SetActive(false);
+        GameObject.Find("ButtonIAPStore")?.SetActive(false);
 
         m_content.transform.localScale = new Vector3(1f, 1f, 1f);
 

@@ -48,12 +48,13 @@ public class SettingsPopup : Popup
 		m_restoreFailedContent.SetActive(false);
 		m_content.SetActive(true);
 		base.Open();
-		GameObject.Find ("ButtonRestorePurchases").SetActive (false);
-		GameObject.Find ("ButtonAchievements").SetActive (false);
-		GameObject.Find ("ButtonLeaderboards").SetActive (false);
-		GameObject.Find ("ButtonSignInToGoogle").SetActive (false);
-		GameObject.Find ("PrivacyPolicyButton").SetActive (false);
-		GameObject.Find ("ButtonIAPStore").SetActive (false);
+		// Find sees only active objects, so a reopen finds none of those an earlier open hid.
+		GameObject.Find ("ButtonRestorePurchases")?.SetActive (false);
+		GameObject.Find ("ButtonAchievements")?.SetActive (false);
+		GameObject.Find ("ButtonLeaderboards")?.SetActive (false);
+		GameObject.Find ("ButtonSignInToGoogle")?.SetActive (false);
+		GameObject.Find ("PrivacyPolicyButton")?.SetActive (false);
+		GameObject.Find ("ButtonIAPStore")?.SetActive (false);
 		restorePurchasesButton.SetActive (false);
 		// When signed in, both Google buttons are hidden and the method returns before the text
 		// loop runs.

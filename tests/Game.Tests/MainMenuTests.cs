@@ -170,5 +170,24 @@ namespace Game.Tests
 			Assert.Contains(Logged, l => l.StartsWith("Application.OpenURL: https://www.iubenda.com/privacy-policy/"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
+
+		[Fact]
+		public void TheRacingMenuOpensAgainOverTheButtonsThatItOrTheSettingsHid()
+		{
+			Run(0.5f);
+			Assert.True(Device.Tap("ButtonSettings"));
+			Run(0.5f);
+			Assert.True(Device.Tap("ButtonCloseSettings"));
+			Device.Execute("swipe -200 0");
+			Run(0.5f);
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(Device.Tap("ButtonRacing"));
+				Run(0.5f);
+				Assert.True(Device.Tap("ButtonCloseRacing"));
+				Run(0.5f);
+			}
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
 	}
 }

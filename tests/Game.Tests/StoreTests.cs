@@ -127,8 +127,7 @@ namespace Game.Tests
 			Assert.True(settings.m_restoreFailedContent.activeSelf && !settings.m_restoringContent.activeSelf);
 			Run(2f);
 			Assert.True(settings.m_buttonsContent.activeSelf && !settings.m_restoreFailedContent.activeSelf);
-			// Known fault: the reopen looks up by name the buttons its first open hid (logged).
-			Assert.Equal(1, Engine.ExceptionCount);
+			Assert.Equal(0, Engine.ExceptionCount);
 
 			StoreController.CompleteNextRestore();
 			settings.RestorePurchases();
