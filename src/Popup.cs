@@ -102,8 +102,6 @@ public class Popup : MonoBehaviour
 	{
 		// start closing coroutine
 		m_popupManager.SetPopupActing(true);
-		// This needs a disappear clip whenever an animator is set, because PlayAnimation reads the
-		// clip name.
 		PlayAnimation(m_disappearAnimation);
 		StopOnGoingRoutine();
 		m_onGoingRoutine = StartCoroutine(CloseSequence());
@@ -123,7 +121,7 @@ public class Popup : MonoBehaviour
 
 	void PlayAnimation(AnimationClip clip)
 	{
-		if (m_animator != null)
+		if (m_animator != null && clip != null)
 			m_animator.Play(clip.name);
 	}
 

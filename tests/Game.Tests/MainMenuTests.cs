@@ -172,6 +172,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APopupWithoutItsClipsOpensAndCloses()
+		{
+			Run(0.5f);
+			QuitPopup quit = MainMenu.Instance.quitPopup;
+			quit.m_appearAnimation = quit.m_disappearAnimation = null;
+			Device.Execute("key Escape");
+			Run(0.1f);
+			Assert.True(quit.m_content.activeSelf);
+			Assert.True(Device.Tap("ButtonCloseQuit"));
+			Run(0.1f);
+			Assert.False(quit.m_content.activeSelf);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void TheRacingMenuOpensAgainOverTheButtonsThatItOrTheSettingsHid()
 		{
 			Run(0.5f);
