@@ -55,8 +55,8 @@ public class SwipeInput : SingletonBehaviour<SwipeInput>
 	//Checks the velocity of the swipe to determine which direction to notify of
 	IEnumerator CheckForSwipe()
 	{
-		// While held, this fires OnSwipe every frame once the pointer is more than 10 pixels from
-		// the press point, not once per swipe.
+		// While held, this fires OnSwipe once, as soon as the pointer is more than 10 pixels from
+		// the press point.
 		while ( true )
 		{
 			if ( OnSwipe != null )
@@ -88,6 +88,7 @@ public class SwipeInput : SingletonBehaviour<SwipeInput>
 						else
 							OnSwipe( Direction.Down );
 					}
+					yield break;
 				}
 			}
 

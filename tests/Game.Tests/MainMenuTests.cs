@@ -204,5 +204,22 @@ namespace Game.Tests
 			}
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
+
+		[Fact]
+		public void ASwipeHeldPastItsDistanceIsReportedOnce()
+		{
+			Run(0.5f);
+			new GameObject("SwipeInput").AddComponent<SwipeInput>();
+			var swipes = new List<SwipeInput.Direction>();
+			SwipeInput.OnSwipe += swipes.Add;
+			Input.Press(new Vector2(100f, 100f));
+			Run(0.1f);
+			Input.MoveTo(new Vector2(150f, 90f));
+			Run(0.2f);
+			Input.Release();
+			Run(0.1f);
+			Assert.Equal(new[] { SwipeInput.Direction.Right }, swipes);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
 	}
 }
