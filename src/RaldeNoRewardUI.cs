@@ -33,9 +33,11 @@ public class RaldeNoRewardUI : SingletonBehaviour<RaldeNoRewardUI>
 
     public void Collect()
     {
-        // Currency is added only while the popup is open.
+        // Currency is added only while the popup is open, and once: a press during the disappear
+        // clip finds it closed.
         if (!m_isOpen)
             return;
+        m_isOpen = false;
 
         ResourceManager.AddSC(m_sugarAmount);
         if (SingletonBehaviour<MainMenu>.Instance != null)

@@ -114,6 +114,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheNoRewardPopupPaysOnceThoughCollectIsPressedAgainWhileItCloses()
+		{
+			Run(0.5f);
+			var popup = Scenes.Add<RaldeNoRewardUI>("NoRewardUI");
+			Scenes.Fill(popup.gameObject);
+			popup.m_disappearClip.length = 0.5f;
+			popup.m_animator.AddClip(popup.m_disappearClip, popup.m_disappearClip.name);
+			popup.Initialize(30);
+			popup.Open();
+			popup.Collect();
+			Run(0.1f);
+			popup.Collect();
+			Run(1f);
+			Assert.Equal(230, ResourceManager.CurrentSCAmount);
+			Assert.False(popup.m_content.activeSelf);
+		}
+
+		[Fact]
 		public void RestoreShowsRestoringThenItsResultThenTheButtonsAfterTwoSeconds()
 		{
 			Run(0.5f);
