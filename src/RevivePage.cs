@@ -62,19 +62,15 @@ public class RevivePage : Popup
         SingletonBehaviour<AudioManager>.Instance.PlaySFX( m_audioOnAppear, false );
         m_tickTockSource = SingletonBehaviour<AudioManager>.Instance.PlaySFX( m_tickTockAudio, true );
 
-        // Buttons are only ever disabled here and never re-enabled, so a disabled button stays
-        // disabled on later opens.
-        if (!ResourceManager.HasEnoughSC( m_revivePrice ))
-        {
-            m_scButton.SetReadiness( false );
-            m_scButton.GetComponent<Button>().interactable = false;
-        }
+        // Each open sets both buttons from the balance and the ad now, so a button disabled on an
+        // earlier open comes back once it can be used.
+        bool canPaySC = ResourceManager.HasEnoughSC( m_revivePrice );
+        m_scButton.SetReadiness( canPaySC );
+        m_scButton.GetComponent<Button>().interactable = canPaySC;
 
-        if (!AdManager.IsPlacementReady( AdManager.AdPlacement.Revive ))
-        {
-            m_adButton.SetReadiness( false );
-            m_adButton.GetComponent<Button>().interactable = false;
-        }
+        bool adReady = AdManager.IsPlacementReady( AdManager.AdPlacement.Revive );
+        m_adButton.SetReadiness( adReady );
+        m_adButton.GetComponent<Button>().interactable = adReady;
 
         // Clears the one-press guard, which otherwise blocks every button after the first press.
         m_buttonPressed = false;

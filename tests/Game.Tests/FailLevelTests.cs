@@ -85,6 +85,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AReviveButtonLeftOffOnceComesBackWhenItCanBeUsed()
+		{
+			LoadLevel();
+			SkipIntro();
+			Advertisement.Ready = false;
+			Die();
+			Assert.False(Shown("ButtonReviveAd"));
+			Assert.True(Device.Tap("ButtonReviveSC"));
+
+			Advertisement.Ready = true;
+			ResourceManager.DeductSC(ResourceManager.CurrentSCAmount);
+			Die();
+			Assert.True(Shown("ButtonReviveAd"));
+			Assert.False(Shown("ButtonReviveSC"));
+			Assert.True(Device.Tap("ButtonReviveAd"));
+
+			ResourceManager.AddSC(200);
+			Die();
+			Assert.True(Shown("ButtonReviveSC"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void AFailedAdDoesNotReviveAndTheTimerEndsInGameOver()
 		{
 			LoadLevel();
