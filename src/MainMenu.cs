@@ -281,13 +281,9 @@ public class MainMenu : SingletonBehaviour<MainMenu>
 			{
 				Debug.Log("Authentication successful");
 
-				// On success the choice is stored only if a choice was recorded before; a failure
-				// always records "false".
-				if (PlayerPrefs.HasKey("AuthenticationChoise"))
-				{
-					PlayerPrefs.SetString("AuthenticationChoise", "true");
-					settingsPopup.HideGoogleSignInButton();
-				}
+				// A success records "true" and a failure "false", whether or not a choice was stored.
+				PlayerPrefs.SetString("AuthenticationChoise", "true");
+				settingsPopup.HideGoogleSignInButton();
 			}
 			else
 			{
