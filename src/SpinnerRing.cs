@@ -76,9 +76,9 @@ public class SpinnerRing : MonoBehaviour
    {
       while (true)
       {
-         // Scaled by fixedDeltaTime although it runs every frame, so idle drift grows with frame
-         // rate.
-         m_rb.AddTorque(Vector3.forward * m_idleForce * Time.fixedDeltaTime, ForceMode.Acceleration);
+         // Runs every frame, so it is scaled by the frame's time and idle drift is the same at any
+         // frame rate.
+         m_rb.AddTorque(Vector3.forward * m_idleForce * Time.deltaTime, ForceMode.Acceleration);
          yield return null;
       }
    }
