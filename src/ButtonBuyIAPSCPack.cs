@@ -38,8 +38,8 @@ public class ButtonBuyIAPSCPack : MonoBehaviour
 
 	void OnSuccess()
 	{
-		// Coins are credited each time success is reported, so each report adds the full amount.
-		ResourceManager.AddSC( m_iapSCDef.GetFullAmount() );
+		// The pack's full amount is credited by IAPManager.ProcessPurchase, which every delivery
+		// of the pack passes, also one made while no page is open.
 	}
 
 	void OnFailed(string msg)

@@ -94,7 +94,10 @@ public class IAPManager : SingletonBehaviour<IAPManager>, IStoreListener
 
     public static void SetCallbacks(Action onSuccess, Action<string> onFail)
     {
+        // Removed first, so a handler set again for a purchase that never reported back runs once.
+        OnIAPSuccess -= onSuccess;
         OnIAPSuccess += onSuccess;
+        OnIAPFailed -= onFail;
         OnIAPFailed += onFail;
     }
 
@@ -121,18 +124,22 @@ public class IAPManager : SingletonBehaviour<IAPManager>, IStoreListener
 
         if (String.Equals(args.purchasedProduct.definition.id, GetIAPDefinition(IAPItem.SCPack01).ID, StringComparison.Ordinal))
         {
+            ResourceManager.AddSC(IAPDefinitions.GetSCPackDefinition(IAPDefinitions.IAP_ID.SCPack01).GetFullAmount());
             Debug.Log(string.Format("ProcessPurchase Success. Product: '{0}'", args.purchasedProduct.definition.id));
         }
         else if (String.Equals(args.purchasedProduct.definition.id, GetIAPDefinition(IAPItem.SCPack02).ID, StringComparison.Ordinal))
         {
+            ResourceManager.AddSC(IAPDefinitions.GetSCPackDefinition(IAPDefinitions.IAP_ID.SCPack02).GetFullAmount());
             Debug.Log(string.Format("ProcessPurchase Success. Product: '{0}'", args.purchasedProduct.definition.id));
         }
         else if (String.Equals(args.purchasedProduct.definition.id, GetIAPDefinition(IAPItem.SCPack03).ID, StringComparison.Ordinal))
         {
+            ResourceManager.AddSC(IAPDefinitions.GetSCPackDefinition(IAPDefinitions.IAP_ID.SCPack03).GetFullAmount());
             Debug.Log(string.Format("ProcessPurchase Success. Product: '{0}'", args.purchasedProduct.definition.id));
         }
         else if (String.Equals(args.purchasedProduct.definition.id, GetIAPDefinition(IAPItem.SCPack04).ID, StringComparison.Ordinal))
         {
+            ResourceManager.AddSC(IAPDefinitions.GetSCPackDefinition(IAPDefinitions.IAP_ID.SCPack04).GetFullAmount());
             Debug.Log(string.Format("ProcessPurchase Success. Product: '{0}'", args.purchasedProduct.definition.id));
         }
         else if (String.Equals(args.purchasedProduct.definition.id, GetIAPDefinition(IAPItem.UnlimitedDash).ID, StringComparison.Ordinal))

@@ -79,6 +79,12 @@ namespace Game.Tests
 			Assert.False(dash.GetComponent<Button>().interactable);
 			Assert.True(dash.m_boughtContent.activeSelf && !dash.m_priceText.gameObject.activeSelf);
 			Assert.Equal(coins + 1650, SaveData.GetSCAmount());
+
+			// A paid pack delivered with no page's callbacks set, as a pending one at launch, is credited too.
+			StoreController.CompleteNextPurchase();
+			IAPManager.Instance.BuyProductID(IAPManager.GetIAPDefinition(IAPItem.SCPack03));
+			Run(0.1f);
+			Assert.Equal(coins + 1650 + 3750, SaveData.GetSCAmount());
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
