@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class TimeManager : SingletonBehaviour<TimeManager> 
 {
@@ -28,9 +29,9 @@ public class TimeManager : SingletonBehaviour<TimeManager>
 
    public void SaveCurrentTimeStamp()
    {
-      // Stored with the default culture string format; ConvertStringToDateTime parses it with the
-      // same culture.
-      PlayerPrefs.SetString("SuspendTimeStamp", DateTime.UtcNow.ToString());
+      // Stored in the round-trip format, which reads the same whatever the device's region or
+      // language.
+      PlayerPrefs.SetString("SuspendTimeStamp", DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture));
    }
 
    int SecondsBetweenDateTimes(DateTime dt1, DateTime dt2)
@@ -42,7 +43,10 @@ public class TimeManager : SingletonBehaviour<TimeManager>
    {
       // An empty stored value is treated as now, giving zero elapsed seconds.
       if (str == string.Empty) return DateTime.UtcNow;
-      return Convert.ToDateTime(str);
+      DateTime time;
+      if (DateTime.TryParseExact(str, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out time)) return time;
+      // A timestamp saved before in the device's own format; one that no longer reads counts as now.
+      return DateTime.TryParse(str, out time) ? time : DateTime.UtcNow;
    }
 
    public void OnApplicationPause(bool paused)

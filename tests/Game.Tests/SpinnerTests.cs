@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Host;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -85,6 +86,27 @@ namespace Game.Tests
 			Assert.False(Page.m_buttonSpin.activeInHierarchy);
 			Assert.True(Shown("ButtonCloseSpinner"));
 			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void TheSuspendTimeReadsTheSameAfterTheDevicesRegionChanges()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				Run(0.5f);
+				CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+				Device.Pause(true);
+				CultureInfo.CurrentCulture = new CultureInfo("en-US");
+				Restart();
+				Run(0.5f);
+				Assert.InRange(TimeManager.Instance.SecondsSinceSuspend, 0, 5);
+				Assert.InRange(SpinnerTimer.TimeLeftForSpinInSeconds, 14390f, 14400f);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]
