@@ -301,8 +301,10 @@ public class AudioManager : SingletonBehaviour<AudioManager> {
 
 		PooledAudioSource pooledSource = null;
 
-		// Takes the last free source found; if all are busy the pool grows by one and never
-		// shrinks.
+		// Drops the sources destroyed with an object they were parented to by a play.
+		m_aSourcePool.RemoveAll( s => !s );
+
+		// Takes the last free source found; if all are busy the pool grows by one.
 		for( int i = 0; i < m_aSourcePool.Count; i++ ) {
 			// Grab an unused source
 

@@ -105,6 +105,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASoundWhoseObjectIsDestroyedLeavesThePoolSoTheNextTakesAFreeSource()
+		{
+			LoadLevel();
+			Run(0.5f);
+			var sound = new AudioClipData { Clip = new AudioClip { name = "Beep" } };
+			var follower = new GameObject("Follower");
+			AudioManager.Instance.PlaySFX(sound, follower.transform);
+			Run(0.1f);
+			UnityEngine.Object.Destroy(follower);
+			Run(0.1f);
+			int logged = Logged.Count;
+			Assert.True(AudioManager.Instance.PlaySFX(sound, Vector3.zero));
+			Assert.DoesNotContain(Logged.GetRange(logged, Logged.Count - logged), l => l.StartsWith("Creating new Audio Source"));
+		}
+
+		[Fact]
 		public void TheFirstTouchAfterTheIntroStartsTheGame()
 		{
 			LoadLevel();
