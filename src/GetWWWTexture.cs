@@ -25,7 +25,8 @@ public class GetWWWTexture {
 		if(www.isError) {
 			Debug.Log(www.error);
 		}
-		else {
+		// The target may have been destroyed while the download ran, e.g. by a scene change.
+		else if (target) {
 			
 			UnityEngine.Texture2D cat = ((DownloadHandlerTexture) www.downloadHandler).texture;
 
@@ -33,6 +34,8 @@ public class GetWWWTexture {
 			target.sprite = Sprite.Create(cat,    new Rect(0.0f, 0.0f, cat.width, cat.height), new Vector2(0.5f, 0.5f));
 			target.enabled = true;
 		}
+
+		www.Dispose();
 				
 								
 	}

@@ -133,6 +133,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnInterstitialOpenedWithNoItemToShowFillsOnALaterOpen()
+		{
+			Run(0.5f);
+			var interstitial = UnityEngine.Object.FindObjectOfType<CrossPromotionInterstitial>();
+			CrossPromotion.Data = new Data { ItemData = new[] { Item("this-game", "1", "true", "true") } };
+			interstitial.Open();
+			Assert.DoesNotContain("title:", Host.Device.Show());
+			interstitial.Close();
+			Run(0.5f);
+
+			CrossPromotion.Data = new Data { ItemData = new[] { Item("this-game", "1", "true", "true"), Item("a", "1", "true", "true") } };
+			CrossPromotion.Data.ItemData[1].Title = "Game A";
+			CrossPromotion.Data.ItemData[1].Buttons = new Link[0];
+			interstitial.Open();
+			Assert.Contains("title: Game A", Host.Device.Show());
+		}
+
+		[Fact]
 		public void GameplayCountersDecideAdsAndAnyPurchaseStopsSkippableAdsAndPromotion()
 		{
 			Run(0.5f);

@@ -125,6 +125,10 @@ namespace ALVORIA.CrossPromotion
 
                     yield break;
                 }
+                finally
+                {
+                    www.Dispose();
+                }
 
                 // Stop routine if your data is null or downloading fails.
                 if (Data == null || www == null)
@@ -164,6 +168,7 @@ namespace ALVORIA.CrossPromotion
                     // Pivot is Vector2.zero, the bottom-left corner, unlike GetWWWTexture which
                     // uses the centre.
                     item.Sprite = Sprite.Create(downloadedTexture, new Rect(0.0f, 0.0f, downloadedTexture.width, downloadedTexture.height), Vector2.zero);
+                    textureLoader.Dispose();
                 }
 
                 // Find self in Data to initialize Square And Ad Interval.

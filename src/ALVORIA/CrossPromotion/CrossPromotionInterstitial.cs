@@ -24,18 +24,19 @@ namespace ALVORIA.CrossPromotion {
         /// </summary>
         private void Initialize()
         {
-            // Fills the popup only on the first Open; later opens show the same item. The flag is
-            // set before the null check, so a failed pick is never retried.
+            // Fills the popup on the first Open that picks an item; later opens show the same item.
+            // The flag is set after the null check, so a failed pick is tried again on the next Open.
             if (m_initialized)
                 return;
 
-            m_initialized = true;
             ItemData item = CrossPromotion.GetRandomPromoItem();
 
             if (item == null)
             {
                 return;
             }
+
+            m_initialized = true;
 
             // Set Up UI texts and content.
             m_crossPromotionItem.gameObject.name = item.Title + "CrossPromo";

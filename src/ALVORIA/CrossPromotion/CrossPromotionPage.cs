@@ -62,7 +62,7 @@ namespace ALVORIA.CrossPromotion
 
                 // Only allow shown if with according settings.
                 if ((item.ShowOnAndroid == "true" && Application.platform == RuntimePlatform.Android) ||
-                    (item.ShowOnIOS == "true" && (Application.platform == RuntimePlatform.IPhonePlayer) || (Application.platform == RuntimePlatform.WindowsEditor)))
+                    (item.ShowOnIOS == "true" && ((Application.platform == RuntimePlatform.IPhonePlayer) || (Application.platform == RuntimePlatform.WindowsEditor))))
                 {
                     GameObject itemObj = Instantiate(m_itemPrefab) as GameObject;
                     itemObj.name = item.Title + "CrossPromo";
