@@ -355,6 +355,11 @@ public class EnemyFollower : MonoBehaviour {
 
         yield return new WaitForSeconds(m_delayOnHit);
 
+        // A hit that killed the enemy during the delay leaves it stopped.
+        if (m_isDead) {
+            yield break;
+        }
+
         // Reached only through GetHit after its null check, so m_hitpointData is set here.
         if(m_hitpointData.UseSpeedValues) {
             SetSpeed(m_hitpointData.GetCurrentHitpointData().Speed);

@@ -93,7 +93,8 @@ public class PuzzleBoss001Manager : MonoBehaviour
 	{
 		SetRopePoints();
 
-		if (Input.GetKeyDown(KeyCode.Z))
+		// Debug key: works in the Windows editor only.
+		if (Application.platform == RuntimePlatform.WindowsEditor && Input.GetKeyDown(KeyCode.Z))
 		{
 			m_bossAI.gameObject.SetActive(true);
 			StartCoroutine(BossReset());

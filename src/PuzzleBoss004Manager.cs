@@ -54,7 +54,8 @@ public class PuzzleBoss004Manager : MonoBehaviour
 		m_bossCar.UpdateWheels(m_speed);
 		m_bossCar.EngineAudio(m_speed);
 
-		if (Input.GetKeyDown(KeyCode.Y))
+		// Debug key: works in the Windows editor only.
+		if (Application.platform == RuntimePlatform.WindowsEditor && Input.GetKeyDown(KeyCode.Y))
 		{
 			OnDeath();
 		}

@@ -248,6 +248,31 @@ namespace Game.Tests
 			Assert.Equal(Scenes.GoalHeight, GoalY, 3);
 			Run(2f);
 			Assert.Equal(0f, GoalY, 3);
+			// The hit's delay has passed: the boss that died meanwhile stays stopped.
+			Assert.Equal(0f, Boss.GetSpeed());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void TheBossesDebugKeysDoNothingOnTheDevice()
+		{
+			LoadLevel("Ep012Level001");
+			SkipIntro();
+			Touch();
+			Device.Execute("key Y");
+			Run(1.5f);
+			Assert.False(DefeatBoss.Completed);
+			Assert.False(Boss.m_hitpointData.IsDead);
+
+			LoadLevel("Ep003Level001");
+			SkipIntro();
+			Touch();
+			for (int i = 0; i < 2; i++)
+			{
+				Device.Execute("key Z");
+				Run(2.2f);
+			}
+			Assert.False(DefeatBoss.Completed);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
