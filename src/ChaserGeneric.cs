@@ -121,8 +121,8 @@ public class ChaserGeneric : MonoBehaviour
 	{
 		collectableItemAmount++;
 
-		// Uses >= so items collected after the threshold call Explode again.
-		if (collectableItemAmount >= collectableItemMaxAmount)
+		// Explodes once, on the item that reaches the threshold; later items do nothing.
+		if (collectableItemAmount == collectableItemMaxAmount)
 		{
 			Explode();
 		}
@@ -139,7 +139,6 @@ public class ChaserGeneric : MonoBehaviour
 			explosionParticles[i].Play ();
 		}
 
-		SingletonBehaviour<AudioManager>.Instance.PlaySFX(explosionAudioClip, gameObject.transform.position, false);
 		// With the death collider off the chaser can no longer kill the player.
 		chaserDeathCollider.enabled = false;
 

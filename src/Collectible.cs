@@ -42,9 +42,8 @@ public class Collectible : MonoBehaviour {
 
         if (m_missionStarParent == null) {
             m_missionStarParent = transform.parent;
-        } else {
-            m_missionStar.transform.parent = m_missionStarParent;
         }
+        m_missionStar.transform.parent = m_missionStarParent;
     }
 
     private void OnTriggerEnter(Collider col) {

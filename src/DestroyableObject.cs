@@ -51,9 +51,8 @@ public class DestroyableObject : MonoBehaviour {
 
         if (m_missionStarParent == null) {
             m_missionStarParent = transform.parent;
-        } else {
-            m_missionStar.transform.parent = m_missionStarParent;
         }
+        m_missionStar.transform.parent = m_missionStarParent;
     }
 
     /// <summary>
@@ -94,6 +93,8 @@ public class DestroyableObject : MonoBehaviour {
         
         ReportMissionProgress();
         if (m_destroyOnBreak) {
+            // The explosion is unparented so it keeps playing after this object is hidden.
+            m_explosionEffect.transform.parent = null;
             gameObject.SetActive(false);
         }
     }

@@ -92,15 +92,12 @@ public class PhysicObject : MonoBehaviour
         // The star hovers m_missionStarOffset units above the pivot, 3 by default.
         m_missionStar.transform.position += new Vector3(0, m_missionStarOffset, 0);
 
-        // Parent the star to other object if it has a valid reference... ex.: a fence that will be destroyed with the main object.
+        // Parent the star to other object if it has a valid reference... ex.: a fence that will be destroyed with the main object; else to this object's parent.
         if (m_missionStarParent == null)
         {
             m_missionStarParent = transform.parent;
         }
-        else
-        {
-            m_missionStar.transform.parent = m_missionStarParent;
-        }
+        m_missionStar.transform.parent = m_missionStarParent;
     }
 
     private void OnRevive()

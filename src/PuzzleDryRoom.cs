@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +9,7 @@ public class PuzzleDryRoom : MonoBehaviour
     int m_paperRollsDropped   = 0;
     int m_triggerID           = 55;
     int m_paperRollsNeeded    = 3;
+    HashSet<TriggerableObject> m_paperRollsIn = new HashSet<TriggerableObject>();
 	
 	private void OnTriggerEnter(Collider col)
 	{
@@ -15,15 +17,16 @@ public class PuzzleDryRoom : MonoBehaviour
 		if (triggerable == null)
 			return;
 
-        if (triggerable.m_identifierIndex.Equals(m_triggerID)){
+        // Each roll counts once, however often it enters.
+        if (triggerable.m_identifierIndex.Equals(m_triggerID) && m_paperRollsIn.Add(triggerable)){
             ReportMissionProgress();
 		}
 	}
 
     void ReportMissionProgress(){
         m_paperRollsDropped++;
-        // Because of >=, every roll after the third reports progress again.
-        if (m_paperRollsDropped >= m_paperRollsNeeded){
+        // Reported once, when the third roll is in.
+        if (m_paperRollsDropped == m_paperRollsNeeded){
             MissionManager.Instance.ReportProgress(new MissionDefinition(MissionType.Custom, MissionSubType.Custom_DryRoom, 0, 1), 1);
         }
     }

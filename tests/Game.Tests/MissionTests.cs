@@ -1,3 +1,4 @@
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -32,6 +33,7 @@ namespace Game.Tests
 			SkipIntro();
 			DashRightAt(Scenes.DashBay, 1f);
 			Assert.False(GameObject.Find("Dash_CoffeeCup"));
+			Assert.True(Object.FindObjectOfType<ExplosionEffect>());
 			Assert.Equal("1/1", Text("Mission2Count"));
 			AssertDone(1);
 
@@ -59,6 +61,35 @@ namespace Game.Tests
 			Run(5f);
 			AssertDone(1);
 			Assert.Equal(GameState.Ingame, Game.GameState);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void TheChaserExplodesOnceOnItsLastItem()
+		{
+			LoadLevel("Ep001Level003");
+			SkipIntro();
+			DashRightAt(Scenes.DefeatBay, 0.5f);
+			var chaser = Object.FindObjectOfType<ChaserGeneric>();
+			int reports = Logged.Count;
+			chaser.CollectItem();
+			chaser.CollectItem();
+			Assert.Single(Logged.Skip(reports), l => l.StartsWith("wq debug MissionManager::ReportProgress"));
+			Assert.True(MissionManager.Instance.CurrentMissions[1].Completed);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void AMissionStarFollowsItsObjectsParent()
+		{
+			LoadLevel();
+			Run(0.1f);
+			var shelf = new GameObject("Shelf");
+			var cube = new GameObject("Cube").AddComponent<Collectible>();
+			cube.transform.parent = shelf.transform;
+			cube.m_missionObjectType = MissionSubType.Collectible_SugarCube;
+			Run(0.1f);
+			Assert.NotNull(shelf.GetComponentInChildren<MissionStar>());
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
