@@ -131,8 +131,9 @@ public class RacingScoreObject : MonoBehaviour
         if (OnDestroy != null)
             OnDestroy();
 
-        // Disabling also stops Update and further triggers; the explosion, a child, is disabled
-        // with it.
+        // The explosion is unparented so it keeps playing after this object is disabled below.
+        m_explosionEffect.transform.parent = null;
+        // Disabling also stops Update and further triggers.
         gameObject.SetActive(false);
     }
 

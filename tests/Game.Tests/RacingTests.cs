@@ -63,6 +63,8 @@ namespace Game.Tests
 			Assert.Equal("FINAL LAP!", Text("DeathCauseText"));
 			Run(0.5f);
 			Assert.Equal("1000", Text("RacingPoints"));
+			// The crate broke; its explosion goes on.
+			Assert.True(Object.FindObjectOfType<ExplosionEffect>());
 			Assert.Equal("2nd", Text("RacingRank"));
 			RunUntil(() => Game.GameState == GameState.LevelEnd, 4f);
 			float time = Game.PlayTimer;
