@@ -5,6 +5,9 @@ public class IngameCamera : MonoBehaviour
 {
     public Camera Camera { get; private set; }
 
+    Coroutine m_shakeRoutine;
+    Vector3 m_origLocalPos;
+
     private void Awake()
     {
         Camera = GetComponent<Camera>();
@@ -17,7 +20,14 @@ public class IngameCamera : MonoBehaviour
             return;
         }
 
-        StartCoroutine(ShakeCamera(values));
+        // A new shake replaces a running one, from the position that one started at.
+        if (m_shakeRoutine != null)
+        {
+            StopCoroutine(m_shakeRoutine);
+            transform.localPosition = m_origLocalPos;
+        }
+
+        m_shakeRoutine = StartCoroutine(ShakeCamera(values));
     }
 
     IEnumerator ShakeCamera(CameraShakeValues values)
@@ -25,7 +35,7 @@ public class IngameCamera : MonoBehaviour
         float timer = 0;
         // The shake offsets around the local position at its start. That position is restored when
         // the shake ends.
-        Vector3 origLocalPos = transform.localPosition;
+        m_origLocalPos = transform.localPosition;
 
         while (timer <= 1)
         {
@@ -39,11 +49,12 @@ public class IngameCamera : MonoBehaviour
             float shakeZ = Random.Range(-values.Power, values.Power) * invertedTimer;
             Vector3 shake = new Vector3(shakeX, shakeY, shakeZ);
 
-            transform.localPosition = origLocalPos + shake;
+            transform.localPosition = m_origLocalPos + shake;
 
             yield return null;
         }
 
-        transform.localPosition = origLocalPos;
+        transform.localPosition = m_origLocalPos;
+        m_shakeRoutine = null;
     }
 }

@@ -47,7 +47,22 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
-		/// <summary>Dies where the player stands, as a hazard's trigger makes it.</summary>
+		[Fact]
+		public void AShakeDuringAnotherLeavesTheCameraWhereItWas()
+		{
+			LoadLevel();
+			SkipIntro();
+			IngameCamera camera = CameraManager.Instance.IngameCamera;
+			Vector3 at = camera.transform.localPosition;
+			camera.Shake(new CameraShakeValues(0.5f, 1f));
+			Run(0.3f);
+			camera.Shake(new CameraShakeValues(0.5f, 1f));
+			Run(1.5f);
+			Assert.Equal(at, camera.transform.localPosition);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+				/// <summary>Dies where the player stands, as a hazard's trigger makes it.</summary>
 		static void Die()
 		{
 			Touch();
