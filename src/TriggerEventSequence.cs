@@ -125,12 +125,12 @@ public class TriggerEventSequence : MonoBehaviour
 		
         // The previous routine is not stopped, so calling Trigger from outside while one runs
         // starts a second one alongside it.
-        m_sequenceRoutine = StartCoroutine(EventSequence());
+        m_sequenceRoutine = StartCoroutine(EventSequence(m_delayBeforeSequenceStart));
     }
 
-	IEnumerator EventSequence()
+	IEnumerator EventSequence(float delay)
     {
-        yield return new WaitForSeconds(m_delayBeforeSequenceStart);
+        yield return new WaitForSeconds(delay);
 
 		for (int i = 0; i < m_sequence.Length; ++i)
         {
@@ -144,12 +144,11 @@ public class TriggerEventSequence : MonoBehaviour
             }
 		}
 
-		// The start delay is applied only once; loops begin at once, and it stays zero after a
-		// revive.
-		m_delayBeforeSequenceStart = 0;
+		// The start delay is applied on each trigger, a revive's rewound one too; loops begin at
+		// once.
 		if (m_loop)
         {
-            Trigger();
+            m_sequenceRoutine = StartCoroutine(EventSequence(0f));
         }
     }
 

@@ -102,6 +102,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheRcCarSequenceWaitsItsStartDelayAgainAfterARevive()
+		{
+			EnterYard();
+			UnityEngine.Object.FindObjectOfType<TriggerEventSequence>().m_delayBeforeSequenceStart = 0.5f;
+			Animation car = GameObject.Find("RcCar").GetComponent<Animation>();
+			WalkTo(17.9f);
+			RunUntil(() => car.isPlaying, 1f);
+			Run(3.5f);
+			Player.Die(PlayerCharacter.DeathCause.NotOnGround);
+			Run(1.2f);
+			Assert.True(Device.Tap("ButtonReviveSC"));
+			Run(0.3f);
+			Assert.False(car.isPlaying);
+			Run(0.4f);
+			Assert.True(car.isPlaying);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void TheCatapultArmsOnlyOnceItsWeightHasFallenAndLaunchesItsBasketOnce()
 		{
 			EnterYard();
