@@ -13,6 +13,8 @@ public class CutsceneUI : MonoBehaviour
     
     public void Appear()
     {
+        // A hide still pending from the last Disappear would hide the content after this clip.
+        StopAllCoroutines();
         m_content.SetActive(true);
         m_animator.Play(m_letterboxAppear.name);
     }

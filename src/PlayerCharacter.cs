@@ -527,9 +527,9 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
             m_currentMaxRotationSpeed = m_initialRotationSpeed;
         }
 
-        // After m_hopDelay seconds without a tap the idle hop loop starts; the timer keeps
-        // climbing, so StartHop is called every frame until the next tap resets it.
-        if (m_hopTimer >= m_hopDelay)
+        // The idle hop loop starts once, in the frame the timer passes m_hopDelay seconds without
+        // a tap; HopSequence then loops it until the next tap or death stops it.
+        if (m_hopTimer < m_hopDelay && m_hopTimer + Time.deltaTime >= m_hopDelay)
         {
             StartHop();
         }
@@ -723,6 +723,10 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
     {
         if (m_forceMoveRoutine != null)
             StopCoroutine(m_forceMoveRoutine);
+
+        // A move cut short puts back the speed that ForceMoveRoutine zeroed, as its end does.
+        if (m_beingForceMoved)
+            m_currentMaxRotationSpeed = m_initialRotationSpeed;
 
         InSpecial = false;
         m_beingForceMoved = false;

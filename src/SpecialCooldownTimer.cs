@@ -11,6 +11,7 @@ public class SpecialCooldownTimer : MonoBehaviour
 
 	private bool m_dashPurchased;
 	private bool m_canAnimate;
+	private float m_lastTimer = Mathf.Infinity;
     public AudioClipData m_dashReadyAudio;
 
     private void Start()
@@ -39,13 +40,14 @@ public class SpecialCooldownTimer : MonoBehaviour
 
 		m_content.SetActive(m_timer.value < 1f && SingletonBehaviour<GameManager>.Instance.GameState == GameState.Ingame);
 
-		// This only triggers within 0.1 seconds past the cooldown. m_canAnimate blocks
-		// retriggering until ReadySequence ends.
-		if (currentTimer > maxWaitTime && currentTimer < maxWaitTime + 0.1f && m_canAnimate)
+		// This triggers in the frame the timer passes the cooldown, however long that frame is.
+		// m_canAnimate blocks retriggering until ReadySequence ends.
+		if (currentTimer > maxWaitTime && m_lastTimer <= maxWaitTime && m_canAnimate)
 		{
 			m_canAnimate = false;
 			AnimateReady();
 		}
+		m_lastTimer = currentTimer;
 	}
 
 	private void AnimateReady()
