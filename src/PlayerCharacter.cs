@@ -527,9 +527,9 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
             m_currentMaxRotationSpeed = m_initialRotationSpeed;
         }
 
-        // The idle hop loop starts once, in the frame the timer passes m_hopDelay seconds without
-        // a tap; HopSequence then loops it until the next tap or death stops it.
-        if (m_hopTimer < m_hopDelay && m_hopTimer + Time.deltaTime >= m_hopDelay)
+        // After m_hopDelay seconds without a tap the idle hop loop starts, unless a hop is still
+        // playing; HopSequence then loops it until the next tap or death stops it.
+        if (m_hopTimer >= m_hopDelay && !m_animController.IsHopping())
         {
             StartHop();
         }

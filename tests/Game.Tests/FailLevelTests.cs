@@ -62,7 +62,7 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
-				/// <summary>Dies where the player stands, as a hazard's trigger makes it.</summary>
+		/// <summary>Dies where the player stands, as a hazard's trigger makes it.</summary>
 		static void Die()
 		{
 			Touch();
