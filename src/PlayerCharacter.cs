@@ -57,6 +57,7 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
     public float m_runTapMaxInterval = 0.5f;    //if player taps faster than this value, character speeds up (time between taps)
 
     private float m_previousRotationSpeed;
+    private bool m_rotationStopped; // set by StopRotationTemporarily until ContinueRotation
     private float m_targetStepTilt; // step tilt amount calculated 
 
     private LegPivotPoint m_legLeft;    // left leg
@@ -237,6 +238,8 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
         // The sign picks the spin direction: right pivot turns positive, left pivot negative. The
         // clamp keeps the magnitude within the current max.
         RotationSpeed = Mathf.Clamp(RotationSpeed, -m_currentMaxRotationSpeed, m_currentMaxRotationSpeed);
+        if (m_rotationStopped)
+            RotationSpeed = 0f;
 
         m_rotationPoint = CurrentLeg.GetPivotPoint();
         // The body orbits the planted leg's pivot rather than its own centre; that is what makes
@@ -431,11 +434,13 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
     public void StopRotationTemporarily()
     {
         m_previousRotationSpeed = RotationSpeed;
+        m_rotationStopped = true;
         SetRotationSpeed(0f);
     }
 
     public void ContinueRotation()
     {
+        m_rotationStopped = false;
         SetRotationSpeed(m_previousRotationSpeed);
     }
 
