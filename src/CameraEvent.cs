@@ -19,11 +19,11 @@ public class CameraEvent : MonoBehaviour
     /// </summary>
     public void Activate()
     {
-        PositionRotationPair m_targetData = new PositionRotationPair();
-        m_targetData.Position = m_camera.transform.position;
-        m_targetData.Rotation = m_camera.transform.rotation;
+        PositionRotationPair targetData = new PositionRotationPair();
+        targetData.Position = m_camera.transform.position;
+        targetData.Rotation = m_camera.transform.rotation;
 
-        CameraManager.Instance.SetTargetData(m_targetData);
+        CameraManager.Instance.SetTargetData(targetData);
 
         CameraManager.Instance.SetCameraSpeed(m_speed);
     }

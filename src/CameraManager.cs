@@ -265,11 +265,11 @@ public class CameraManager : SingletonBehaviour<CameraManager>
     /// <summary>
     /// The helpers are turned off so that nothing fights the cutscene events for the camera.
     /// </summary>
-    public void StartCutscene(bool skippable, bool m_letterbox)
+    public void StartCutscene(bool skippable, bool letterbox)
     {
-        Debug.Log("wq debug CameraManager::StartCutscene method executed...,skippable=" + skippable + ", m_letterbox=" + m_letterbox);
+        Debug.Log("wq debug CameraManager::StartCutscene method executed...,skippable=" + skippable + ", m_letterbox=" + letterbox);
         m_cutsceneSkippable = skippable;
-        m_cutsceneLetterbox = m_letterbox;
+        m_cutsceneLetterbox = letterbox;
         m_cutsceneSkipped = false;
         m_cutsceneSkipTimer = 0;
 
