@@ -7,14 +7,14 @@ public class DestroyOnRevive : MonoBehaviour {
     /// OnRevive fires.
     /// </summary>
     private void OnEnable() {
-        GameManager.OnRevive += Destroy;
+        GameManager.OnRevive += OnRevive;
     }
 
     private void OnDisable() {
-        GameManager.OnRevive -= Destroy;
+        GameManager.OnRevive -= OnRevive;
     }
 
-    private void Destroy() {
+    private void OnRevive() {
 
         Destroy(gameObject);
     }

@@ -80,11 +80,11 @@ public class Sprinkler : MonoBehaviour
 		isAlive = false;
 		m_sprinklerAnimation.Stop();
 
-		StartCoroutine(StopCoroutine());
+		StartCoroutine(StopSequence());
 	}
 
 
-	private IEnumerator StopCoroutine()
+	private IEnumerator StopSequence()
 	{
 		// Delay lets the stream already in flight finish before the head plays its die clip.
 		yield return new WaitForSeconds(2.1F);
