@@ -67,8 +67,8 @@ public class Collectible : MonoBehaviour {
         } else if (m_type == Type.Snail) {
             // This halves the current speed, not a stored base, so the effect compounds: 200
             // becomes 100 after one snail and 50 after two.
-            float defaultSpeed = SingletonBehaviour<PlayerCharacter>.Instance.RotationSpeed;
-            SingletonBehaviour<PlayerCharacter>.Instance.SetRotationSpeed(defaultSpeed * 0.5f);
+            float currentSpeed = SingletonBehaviour<PlayerCharacter>.Instance.RotationSpeed;
+            SingletonBehaviour<PlayerCharacter>.Instance.SetRotationSpeed(currentSpeed * 0.5f);
         }
 
         // Mission progress is reported at most once per instance, even if the object is re-enabled

@@ -29,9 +29,9 @@ public class DestroyableObject : MonoBehaviour {
     public float m_missionStarOffset = 3f;
 
     private void Start() {
-        GameObject _instance = Instantiate(m_explosionEffectPrefab.gameObject, transform.position, Quaternion.identity);
-        _instance.transform.parent = gameObject.transform;
-        m_explosionEffect = _instance.GetComponent<ExplosionEffect>();
+        GameObject explosionObject = Instantiate(m_explosionEffectPrefab.gameObject, transform.position, Quaternion.identity);
+        explosionObject.transform.parent = gameObject.transform;
+        m_explosionEffect = explosionObject.GetComponent<ExplosionEffect>();
 
         Initialize();
     }
