@@ -24,7 +24,7 @@ public class PuzzleCatapult : MonoBehaviour
     public AudioClipData basketLaunch;
     public GameObject staticColliders1;
     public GameObject staticColliders2;
-    bool weightHasFellDow;
+    bool weightHasFallenDown;
     bool isArmed;
     bool hasLaunched;
     public Collider eventCollider;
@@ -48,12 +48,12 @@ public class PuzzleCatapult : MonoBehaviour
         {
             // Loading runs only on the first frame the weight is past the threshold; the rope
             // keeps updating afterwards.
-            if (!weightHasFellDow)
+            if (!weightHasFallenDown)
             {
                 basketAnimation.Play(basketLoadClip.name);
                 // The basket rope widens to four points, going over both edges down to the weight.
                 basketLineRenderer.positionCount = 4;
-                weightHasFellDow = true;
+                weightHasFallenDown = true;
                 StartCoroutine(Arming());
             }
 
