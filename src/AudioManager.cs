@@ -91,7 +91,7 @@ public class AudioManager : SingletonBehaviour<AudioManager> {
 		GameObject newSourceObject = new GameObject("SFXSource");
 
 		PooledAudioSource newSource = newSourceObject.AddComponent<PooledAudioSource>();
-		newSource.ASource = newSourceObject.AddComponent<AudioSource>() as AudioSource;
+		newSource.ASource = newSourceObject.AddComponent<AudioSource>();
 		
 		m_aSourcePool.Add(newSource);
 		

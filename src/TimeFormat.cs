@@ -40,7 +40,7 @@ public static class TimeFormat
 		if ( showMilliSeconds )
 		{ 
 			// Keeps hundredths: 1234 ms gives 234 / 10 = 23, shown as "23".
-			seconds += ((int)(t.Milliseconds) / 10).ToString("D2");
+			seconds += (t.Milliseconds / 10).ToString("D2");
 		}
 
 		return seconds;

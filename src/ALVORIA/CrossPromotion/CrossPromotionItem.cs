@@ -38,7 +38,7 @@ namespace ALVORIA.CrossPromotion
         /// <param name="strings"></param>
         public void CreateButton(string[] strings)
         {
-            GameObject btnObj = Instantiate(m_buttonPrefab) as GameObject;
+            GameObject btnObj = Instantiate(m_buttonPrefab);
             btnObj.transform.SetParent(m_buttonContainer);
             btnObj.transform.localScale = Vector3.one;
             // Moves the button onto the container's position; a layout group on the container can

@@ -64,7 +64,7 @@ namespace ALVORIA.CrossPromotion
                 if ((item.ShowOnAndroid == "true" && Application.platform == RuntimePlatform.Android) ||
                     (item.ShowOnIOS == "true" && ((Application.platform == RuntimePlatform.IPhonePlayer) || (Application.platform == RuntimePlatform.WindowsEditor))))
                 {
-                    GameObject itemObj = Instantiate(m_itemPrefab) as GameObject;
+                    GameObject itemObj = Instantiate(m_itemPrefab);
                     itemObj.name = item.Title + "CrossPromo";
                     itemObj.transform.SetParent(m_itemParent);
                     itemObj.transform.localScale = Vector3.one;
