@@ -28,10 +28,10 @@ public class GetWWWTexture {
 		// The target may have been destroyed while the download ran, e.g. by a scene change.
 		else if (target) {
 			
-			UnityEngine.Texture2D cat = ((DownloadHandlerTexture) www.downloadHandler).texture;
+			UnityEngine.Texture2D texture = ((DownloadHandlerTexture) www.downloadHandler).texture;
 
 			// Download and assign the image
-			target.sprite = Sprite.Create(cat,    new Rect(0.0f, 0.0f, cat.width, cat.height), new Vector2(0.5f, 0.5f));
+			target.sprite = Sprite.Create(texture,    new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 			target.enabled = true;
 		}
 
