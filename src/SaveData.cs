@@ -255,9 +255,8 @@ public static class SaveData
 	/// <param name="locked"></param>
 	public static void SaveEpisodeLocked( EpisodeDefinition epDef, bool locked )
 	{
-		// Key reads e.g. "EpisodeData" + name + "Locked"; the suffix is named as a prefix but sits
-		// at the end of the key.
-		PlayerPrefsX.SetBool( m_episodeDataPrefix + epDef.Name + m_lockedPrefix, locked );
+		// Key reads e.g. "EpisodeData" + name + "Locked".
+		PlayerPrefsX.SetBool( m_episodeDataPrefix + epDef.Name + m_lockedSuffix, locked );
 	}
 
 	/// <summary>
@@ -270,7 +269,7 @@ public static class SaveData
 		EpisodeSaveData saveData = new EpisodeSaveData();
 
 		// An episode never saved reads as locked.
-		saveData.Locked = PlayerPrefsX.GetBool( m_episodeDataPrefix + epDef.Name + m_lockedPrefix, true );
+		saveData.Locked = PlayerPrefsX.GetBool( m_episodeDataPrefix + epDef.Name + m_lockedSuffix, true );
 
 		return saveData;
 	}
@@ -282,7 +281,7 @@ public static class SaveData
 	/// <param name="locked"></param>
 	public static void SaveLevelLocked( LevelDefinition lDef, bool locked )
 	{
-		PlayerPrefsX.SetBool( m_levelDataPrefix + lDef.Scene + m_lockedPrefix, locked );
+		PlayerPrefsX.SetBool( m_levelDataPrefix + lDef.Scene + m_lockedSuffix, locked );
 	}
 
 	/// <summary>
@@ -350,7 +349,7 @@ public static class SaveData
 
 		saveData.StarsAchieved = PlayerPrefs.GetInt( m_levelDataPrefix + lDef.Scene + m_starCountSuffix, 0 );
 		// A level never saved reads as locked, matching the episode default.
-		saveData.Locked = PlayerPrefsX.GetBool( m_levelDataPrefix + lDef.Scene + m_lockedPrefix, true );
+		saveData.Locked = PlayerPrefsX.GetBool( m_levelDataPrefix + lDef.Scene + m_lockedSuffix, true );
 
 		// An unplayed level reports a best time of 0, so callers cannot tell it apart from a
 		// zero-second time.
@@ -494,7 +493,7 @@ public static class SaveData
 	static string m_levelDataPrefix = "LevelData";
 	static string m_episodeDataPrefix = "EpisodeData";
 	static string m_missionPrefix = "Mission";
-	static string m_lockedPrefix = "Locked";
+	static string m_lockedSuffix = "Locked";
 	static string m_completedSuffix = "Completed";
 	static string m_starCountSuffix = "StarCount";
 	static string m_bestScoreSuffix = "BestScore";
