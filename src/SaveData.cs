@@ -287,32 +287,32 @@ public static class SaveData
 	/// <summary>
 	/// Sets the amount of collected stars
 	/// </summary>
-	/// <param name="lDev"></param>
+	/// <param name="lDef"></param>
 	/// <param name="starCount"></param>
-	public static void SaveLevelData( LevelDefinition lDev, int starCount )
+	public static void SaveLevelData( LevelDefinition lDef, int starCount )
 	{
-		PlayerPrefs.SetInt( m_levelDataPrefix + lDev.Scene + m_starCountSuffix, starCount );
+		PlayerPrefs.SetInt( m_levelDataPrefix + lDef.Scene + m_starCountSuffix, starCount );
 	}
 
 	/// <summary>
 	/// Keeps the best of each value separately, so a run can improve the best score without
 	/// improving the best time, and the reverse.
 	/// </summary>
-	public static void SaveLevelData( LevelDefinition lDev, int score, float time )
+	public static void SaveLevelData( LevelDefinition lDef, int score, float time )
 	{
 		//Load best time and score
-		int bestScore = PlayerPrefs.GetInt( m_levelDataPrefix + lDev.Scene + m_bestScoreSuffix );
+		int bestScore = PlayerPrefs.GetInt( m_levelDataPrefix + lDef.Scene + m_bestScoreSuffix );
 		// Defaults to positive infinity here so the first finished time always counts as a best,
 		// while GetLevelSaveData reads the same key with a default of 0.
-		float bestTime = PlayerPrefs.GetFloat( m_levelDataPrefix + lDev.Scene + m_bestTimeSuffix, float.PositiveInfinity );
+		float bestTime = PlayerPrefs.GetFloat( m_levelDataPrefix + lDef.Scene + m_bestTimeSuffix, float.PositiveInfinity );
 
 		//Save best score
 		if ( score > bestScore )
-			PlayerPrefs.SetInt( m_levelDataPrefix + lDev.Scene + m_bestScoreSuffix, score );
+			PlayerPrefs.SetInt( m_levelDataPrefix + lDef.Scene + m_bestScoreSuffix, score );
 
 		//Save best time
 		if ( time < bestTime )
-			PlayerPrefs.SetFloat( m_levelDataPrefix + lDev.Scene + m_bestTimeSuffix, time );
+			PlayerPrefs.SetFloat( m_levelDataPrefix + lDef.Scene + m_bestTimeSuffix, time );
 	}
 
 	/// <summary>
