@@ -105,7 +105,7 @@ public class ToasterRailsEnemy : MonoBehaviour
 
 	private void Shoot()
 	{
-		GameObject toast = (GameObject)Instantiate(toastPrefab, weaponNose.transform.position, weaponNose.transform.rotation);
+		GameObject toast = Instantiate(toastPrefab, weaponNose.transform.position, weaponNose.transform.rotation);
 		toast.GetComponent<Rigidbody>().AddForce(weaponNose.transform.forward * shootingPower, ForceMode.Impulse);
 		
 		SingletonBehaviour<AudioManager>.Instance.PlaySFX(toastShoot, toaster.transform.position);
