@@ -46,8 +46,7 @@ public class AICar : MonoBehaviour
     {
         float m_speed;
 
-        Vector3 vel = m_rb.velocity;
-        m_speed = vel.magnitude;
+        m_speed = m_rb.velocity.magnitude;
 
         m_car.EngineAudio(m_speed);
 

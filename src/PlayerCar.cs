@@ -154,8 +154,7 @@ public class PlayerCar : SingletonBehaviour<PlayerCar>
 
     private void Update()
     {
-        float vel = m_rb.velocity.magnitude;
-        Speed = vel;
+        Speed = m_rb.velocity.magnitude;
         Rank = m_car.Ranking;
 
         if (m_dirLeft && !m_dirRight)
