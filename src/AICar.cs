@@ -44,11 +44,11 @@ public class AICar : MonoBehaviour
 
     void Update()
     {
-        float m_speed;
+        float speed;
 
-        m_speed = m_rb.velocity.magnitude;
+        speed = m_rb.velocity.magnitude;
 
-        m_car.EngineAudio(m_speed);
+        m_car.EngineAudio(speed);
 
         if (m_waypointTarget == null)
         {
@@ -72,7 +72,7 @@ public class AICar : MonoBehaviour
             m_agent.speed = m_origSpeed;
         }
 
-        m_car.UpdateWheels(m_speed);
+        m_car.UpdateWheels(speed);
         
     }
 

@@ -33,11 +33,11 @@ public class CarWheel : MonoBehaviour
 		if (m_position == Position.Rear)
 			return;
 		
-		Vector3 m_targetEulerAngles = m_rotateParent.localEulerAngles;
+		Vector3 targetEulerAngles = m_rotateParent.localEulerAngles;
 		// Lerping raw euler angles works near 180 degrees; targets across the 0/360 wrap would
 		// swing the long way round.
-		m_targetEulerAngles.y = Mathf.Lerp (m_targetEulerAngles.y, m_targetRotation, m_turnSpeed * Time.deltaTime);
-		m_rotateParent.localEulerAngles = m_targetEulerAngles;
+		targetEulerAngles.y = Mathf.Lerp (targetEulerAngles.y, m_targetRotation, m_turnSpeed * Time.deltaTime);
+		m_rotateParent.localEulerAngles = targetEulerAngles;
 	}
 
 	public void SetTargetRotation(float target)

@@ -681,9 +681,9 @@ public class PlayerCharacter : SingletonBehaviour<PlayerCharacter>
         }
         else if (cause == DeathCause.Burnt)
         {
-            Vector3 camEulers = transform.eulerAngles;
-            camEulers.z = 0f;
-            transform.eulerAngles = camEulers;
+            Vector3 eulers = transform.eulerAngles;
+            eulers.z = 0f;
+            transform.eulerAngles = eulers;
             Vector3 targetPos = transform.position;
             // A burnt body is raised 0.2 units; position follows m_targetPosition, not physics.
             targetPos.y += 0.2f;

@@ -86,13 +86,13 @@ public class PuzzleBoss002Manager : MonoBehaviour
 
         float time      = 3.0f;
         float t         = 0;
-        Transform thisT = m_bossAI.transform;
+        Transform bossT = m_bossAI.transform;
 
         while (t < 1) {
             // Lerping from the current position with a rising t eases out and reaches the target
             // exactly once t hits 1, after about 3 seconds.
-            thisT.position      = Vector3.Lerp(thisT.position, m_origPosition, t);
-            thisT.rotation      = Quaternion.Lerp(thisT.rotation, m_origRotation, t);
+            bossT.position      = Vector3.Lerp(bossT.position, m_origPosition, t);
+            bossT.rotation      = Quaternion.Lerp(bossT.rotation, m_origRotation, t);
 
             Vector3 newEuler    = new Vector3(0f, 180f, 0f);
             // Lerping Euler angles component-wise can take the long way round when an angle wraps

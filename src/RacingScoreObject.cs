@@ -118,8 +118,8 @@ public class RacingScoreObject : MonoBehaviour
     {
         // Pushes the prop directly away from the player; the impulse size is m_impactMultiplier
         // alone, not the approach speed.
-        Vector3 addTorque = (transform.position - SingletonBehaviour<PlayerCharacter>.Instance.transform.position).normalized;
-        m_rb.AddForce(addTorque * m_impactMultiplier, ForceMode.Impulse);
+        Vector3 direction = (transform.position - SingletonBehaviour<PlayerCharacter>.Instance.transform.position).normalized;
+        m_rb.AddForce(direction * m_impactMultiplier, ForceMode.Impulse);
 
         Destroy(gameObject, m_destroyAfterSeconds);
     }
