@@ -21,15 +21,15 @@ public class UserInput : SingletonBehaviour<UserInput>
 	bool m_inputEnabled = true;
 
 	float m_swipeThreshold = 30;
-	float m_currentDPI = 96;
+	float m_referenceDPI = 96;
 
 	void Start()
 	{
-		if (Screen.dpi > m_currentDPI)
+		if (Screen.dpi > m_referenceDPI)
 		{
 			// The DPI ratio is truncated, so 300 dpi gives 3 × 30 = 90 pixels and 150 dpi stays at
 			// 30.
-			m_swipeThreshold = Mathf.Max(m_swipeThreshold, (int)(Screen.dpi / m_currentDPI) * m_swipeThreshold);
+			m_swipeThreshold = Mathf.Max(m_swipeThreshold, (int)(Screen.dpi / m_referenceDPI) * m_swipeThreshold);
 		}
 	}
 
