@@ -18,7 +18,7 @@ public class ToastShootable : MonoBehaviour
     {
         if (!hasCollided)
          {
-            // The death component is removed whatever was hit, since line 419 also runs.
+            // The death component is removed whatever was hit, since the Destroy below also runs.
             if(coll.gameObject.tag != "Player")
                 Destroy(deathScript);
 
