@@ -44,12 +44,11 @@ public class AICar : MonoBehaviour
 
     void Update()
     {
-        float m_speed;
+        float speed;
 
-        Vector3 vel = m_rb.velocity;
-        m_speed = vel.magnitude;
+        speed = m_rb.velocity.magnitude;
 
-        m_car.EngineAudio(m_speed);
+        m_car.EngineAudio(speed);
 
         if (m_waypointTarget == null)
         {
@@ -73,7 +72,7 @@ public class AICar : MonoBehaviour
             m_agent.speed = m_origSpeed;
         }
 
-        m_car.UpdateWheels(m_speed);
+        m_car.UpdateWheels(speed);
         
     }
 
