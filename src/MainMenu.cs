@@ -96,9 +96,9 @@ public class MainMenu : SingletonBehaviour<MainMenu>
 		Debug.Log("wq debug MainMenu::PressedBackButton method executed...");
 		// True means no page or extra panel is open, so back asks to quit; otherwise back does
 		// nothing here.
-		bool isOpen = CheckOpenMenus();
+		bool noMenuOpen = CheckOpenMenus();
 		//if no other menu is open, ask whether to quit the game
-		if (isOpen == true)
+		if (noMenuOpen == true)
 		{
 			quitPopup.Open();
 		}

@@ -51,16 +51,16 @@ public class PinchZoom : MonoBehaviour
         else
         {
             // Negated so scrolling forward shrinks size and zooms in.
-            var newOrthoSize = -Input.GetAxis("Mouse ScrollWheel");
-            QualitySettings.shadowDistance += newOrthoSize * 100.0f;
+            var zoomDelta = -Input.GetAxis("Mouse ScrollWheel");
+            QualitySettings.shadowDistance += zoomDelta * 100.0f;
             QualitySettings.shadowDistance = Mathf.Clamp(QualitySettings.shadowDistance, m_shadowDistanceMinMax.x, m_shadowDistanceMinMax.y);
 
-            m_camera.orthographicSize += newOrthoSize * m_zoomSpeed * m_wheelSpeedMultiplier;
+            m_camera.orthographicSize += zoomDelta * m_zoomSpeed * m_wheelSpeedMultiplier;
             m_camera.orthographicSize = Mathf.Clamp(m_camera.orthographicSize, m_orthoSizeMinMax.x, m_orthoSizeMinMax.y);
 
             // Field of view changes three times faster than orthographic size for the same wheel
             // input.
-            m_camera.fieldOfView += newOrthoSize * m_zoomSpeed * (m_wheelSpeedMultiplier * 3);
+            m_camera.fieldOfView += zoomDelta * m_zoomSpeed * (m_wheelSpeedMultiplier * 3);
             m_camera.fieldOfView = Mathf.Clamp(m_camera.fieldOfView, m_perspectiveFOVMinMax.x, m_perspectiveFOVMinMax.y);
         }
     }

@@ -132,10 +132,10 @@ public class SpinnerRing : MonoBehaviour
    {
       // Same slot boundaries as GetPrizeIndex but 0..7; returns true once each time the ring
       // enters a new slot.
-      int num = (Mathf.FloorToInt((transform.eulerAngles.z + 22.5f) / 45) % 8);
-      if (num != m_lastIndex)
+      int slotIndex = (Mathf.FloorToInt((transform.eulerAngles.z + 22.5f) / 45) % 8);
+      if (slotIndex != m_lastIndex)
       {
-         m_lastIndex = num;
+         m_lastIndex = slotIndex;
          return true;
       }
 
