@@ -17,7 +17,7 @@ public class CharacterDisplay : MonoBehaviour
 		m_character = character;
 
 		//Create character
-		m_characterObj = Instantiate( m_character.gameObject, m_characterNode.position, Quaternion.identity ) as GameObject;
+		m_characterObj = Instantiate( m_character.gameObject, m_characterNode.position, Quaternion.identity );
 		// Zeroing local values after parenting makes the copy sit exactly on the node at unit
 		// scale, whatever the node's own transform.
 		m_characterObj.transform.parent = m_characterNode;

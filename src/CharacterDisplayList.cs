@@ -27,7 +27,7 @@ public class CharacterDisplayList : MonoBehaviour
 		//Create new characters
 		for ( int i = 0; i < characters.Length; i++ )
 		{
-			GameObject display = Instantiate( m_displayPrefab.gameObject, transform.position, Quaternion.identity ) as GameObject;
+			GameObject display = Instantiate( m_displayPrefab.gameObject, transform.position, Quaternion.identity );
 			// Parents after creation; each call adds new displays to the old ones and never clears
 			// earlier ones.
 			display.transform.SetParent( m_contentParent );

@@ -45,7 +45,7 @@ public class CharacterSelectionButton : MonoBehaviour
 
         m_character = CharacterLibrary.CurrentCharacter;
         //instantiate
-        m_characterObj = GameObject.Instantiate(m_character.gameObject, m_characterNode.position, Quaternion.identity) as GameObject;
+        m_characterObj = GameObject.Instantiate(m_character.gameObject, m_characterNode.position, Quaternion.identity);
         // Parent is set before the local values, so scale, position and rotation are relative to
         // the character node.
         m_characterObj.transform.parent = m_characterNode;

@@ -121,7 +121,7 @@ public class GameOverRacingPage : MonoBehaviour
         // loop can stop short of 1, so the exact value is set after it.
         while (lerp <= 1f)
         {
-            int time = (int)Mathf.Lerp(0f, (float)m_finalStats.TimePoints, lerp);
+            int time = (int)Mathf.Lerp(0f, m_finalStats.TimePoints, lerp);
             m_currentTotalScore = time + totalScore;
             m_timePointsText.text = "+" + time;
             lerp += Time.deltaTime * m_scoreScrollTime;
@@ -138,7 +138,7 @@ public class GameOverRacingPage : MonoBehaviour
         loopSrc.Play();
         while (lerp <= 1f)
         {
-            int rank = (int)Mathf.Lerp(0f, (float)m_finalStats.RankPoints, lerp);
+            int rank = (int)Mathf.Lerp(0f, m_finalStats.RankPoints, lerp);
             m_currentTotalScore = rank + totalScore;
             m_rankPointsText.text = "+" + rank;
             lerp += Time.deltaTime * m_scoreScrollTime;
@@ -154,7 +154,7 @@ public class GameOverRacingPage : MonoBehaviour
         loopSrc.Play();
         while (lerp <= 1f)
         {
-            int physics = (int)Mathf.Lerp(0f, (float)m_finalStats.PhysicsPoints, lerp);
+            int physics = (int)Mathf.Lerp(0f, m_finalStats.PhysicsPoints, lerp);
             m_currentTotalScore = physics + totalScore;
             m_physicsPointsText.text = "+" + physics;
             lerp += Time.deltaTime * m_scoreScrollTime;
