@@ -44,9 +44,7 @@ public class AICar : MonoBehaviour
 
     void Update()
     {
-        float speed;
-
-        speed = m_rb.velocity.magnitude;
+        float speed = m_rb.velocity.magnitude;
 
         m_car.EngineAudio(speed);
 

@@ -70,11 +70,9 @@ public class InterpolateRotations : MonoBehaviour
 
     void UpdateRotation()
     {
-        Quaternion newRot = transform.rotation;
         // This is an exponential approach: each frame covers smoothDeltaTime * speed of the
         // remaining angle.
-        newRot = Quaternion.Lerp(transform.rotation, TargetRotation, Time.smoothDeltaTime * m_rotateSpeed);
-        transform.rotation = newRot;
+        transform.rotation = Quaternion.Lerp(transform.rotation, TargetRotation, Time.smoothDeltaTime * m_rotateSpeed);
     }
 
     Quaternion GetNewRotation() // Used for smooth rotation setup

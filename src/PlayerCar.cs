@@ -110,8 +110,7 @@ public class PlayerCar : SingletonBehaviour<PlayerCar>
         // axis.
         driftVec *= m_rb.velocity.magnitude * 0.06f;
 
-        Vector3 dir;
-        dir = (transform.forward.normalized + driftVec) * m_car.Acceleration;
+        Vector3 dir = (transform.forward.normalized + driftVec) * m_car.Acceleration;
 
         // Forward force is applied only below MaxSpeed and cut to 35% while airborne.
         // VelocityChange ignores mass.

@@ -41,8 +41,7 @@ public class PuzzleCatapult : MonoBehaviour
         lineRendererLeft.SetPosition(1, lineRendererLeft.transform.InverseTransformPoint(lineRendererAttachPointLeft.transform.position));
         lineRendererRight.SetPosition(1, lineRendererRight.transform.InverseTransformPoint(lineRendererAttachPointRight.transform.position));
 
-        float distance;
-        distance = distanceCalculatorPos.transform.position.y - weight.transform.position.y;
+        float distance = distanceCalculatorPos.transform.position.y - weight.transform.position.y;
 
         if (distance > 0.3f)
         {

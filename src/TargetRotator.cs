@@ -37,10 +37,8 @@ public class TargetRotator : MonoBehaviour
     {
 		dir = m_target.position - SingletonBehaviour<PlayerCharacter>.Instance.transform.position;
 		TargetRotation = Quaternion.LookRotation (dir);
-		Quaternion newRot = transform.rotation;
 		// Lerp by delta times speed eases in exponentially: at 60 fps with speed 3 each frame
 		// closes about 5% of the remaining angle.
-		newRot = Quaternion.Lerp (transform.rotation, TargetRotation, Time.smoothDeltaTime * m_rotateSpeed);
-		transform.rotation = newRot;
+		transform.rotation = Quaternion.Lerp (transform.rotation, TargetRotation, Time.smoothDeltaTime * m_rotateSpeed);
 	}
 }
